@@ -6,8 +6,6 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Text;
 using System.Collections;
-using NVSCommon;
-using RecordParserClasses;
 using System.IO;
 using System.Windows.Forms;
 

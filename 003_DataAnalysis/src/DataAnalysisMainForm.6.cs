@@ -12,15 +12,10 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using ChargerDataHandler;
-using ChargerFileParser;
-using DataAnalysis.Data_Points;
-using DataAnalysis.Data_Search;
 using IDATUI;
-using ImproperChargeFilter;
 using Microsoft.VisualBasic.FileIO;
 using NVSParser;
 using Profiler;
-using WaveForm;
 
 using Arction.LightningChartUltimate;
 using Arction.LightningChartUltimate.SeriesXY;

@@ -5,12 +5,9 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using SELDALIO.ChargerAlgorithm;
 using System.Data.SQLite;
 using Arction.LightningChartUltimate;
-using renlanor.Utilities;
 using COBSRecordParser;
-using ArduinoParser;
 
 namespace DataAnalysis
 {

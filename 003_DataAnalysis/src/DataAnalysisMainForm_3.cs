@@ -12,14 +12,12 @@ using System.Text.RegularExpressions;
 using System.Web;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using Arction.WinForms.Charting;
-using Arction.WinForms.Charting.Axes;
-using Arction.WinForms.Charting.LabelPlacement;
-using Arction.WinForms.Charting.SeriesXY;
-using Arction.WinForms.Charting.ViewXY;
+using Arction.LightningChartUltimate;
+using Arction.LightningChartUltimate.Axes;
+using Arction.LightningChartUltimate.SeriesXY;
+using Arction.LightningChartUltimate.Views.ViewXY;
 using ChargerDataHandler;
 using IDATUI;
-using ParserSequence;
 
 #endregion
 
