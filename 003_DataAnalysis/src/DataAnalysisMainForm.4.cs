@@ -406,10 +406,6 @@ namespace DataAnalysis
         private TableLayoutPanel tableLayoutPanel4;
 
         private SplitContainer CyclePlotSplitContainer;
-        private ContextMenu chargeCycleGraphMenu;
-        private ContextMenu cycleLongTermChartOptionMenu;
-
-        private string[] chargeCycleMenuItems;
 
         /// <summary>
         /// License key passed to every LightningChart Ultimate chart.
@@ -417,7 +413,5 @@ namespace DataAnalysis
         public static string LIGHTNING_CHART_ULTIMATE_LICENSE_STR = "";
 
         public static SQLiteConnection cnn;
-
-        public static DataRecordMetaData sDataRecordMetaData;
     }
 }

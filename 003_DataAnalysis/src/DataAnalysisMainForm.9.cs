@@ -23,8 +23,6 @@ namespace DataAnalysis
     
         public static string SupportFolderPath = Path.Combine(Application.StartupPath, "Support");
 
-        public static string LIGHTNING_CHART_ULTIMATE_LICENSE_STR = "YOUR_LIGHTNINGCHART_LICENSE_KEY";
-
         public static int sGraphFormID = 0;
 
         public static Dictionary<string, CycleSpecificGraphForm> sGraphFormIdToGraphFormLookup = new Dictionary<string,CycleSpecificGraphForm>();
@@ -46,8 +44,6 @@ namespace DataAnalysis
                 this.visibility = visibility;
             }
         }
-
-        public static SQLiteConnection cnn = null;
 
         public static DataRecordMetaData sDataRecordMetaData =
             new DataRecordMetaData(
@@ -198,75 +194,6 @@ namespace DataAnalysis
                 {
                     break;
                 }
-            }
-        }
-
-        private void SetChargerMenuTooltip(bool bVisible)
-        {
-            if (this.chargerTreeViewControl1.InvokeRequired)
-            {
-                SetChargerMenuTooltipCallback d = SetChargerMenuTooltip;
-                // Invoke is synchronous, so the worker waits until the menu item has been updated.
-                this.Invoke(d, new object[] { bVisible });
-            }
-            else
-            {
-                // Only the first item of the options context menu is toggled.
-                this.chargerTreeViewControl1.mOptionsContextMenuStrip.Items[0].Visible = bVisible;
-            }
-        }
-
-        //May turn out to be a bottleneck, setting the percentage each time it is refined from an int in [0,100] to a double in [0,1]
-        private void SetProgressPercentage(int percentage)
-        {
-            // Progress callbacks come from the import on the worker thread and must be marshalled
-            // to the UI thread.
-            if (this.InvokeRequired)
-            {
-                SetProgressPercentageCallback d = this.SetProgressPercentage;
-                this.Invoke(d, new object[] { percentage });
-            }
-            else
-            {
-                // The progress form takes a fraction, so for example 45 becomes 0.45.
-                this.progressForm.SetPercentage(percentage / 100d);
-            }
-        }
-
-        private void ShowImportCompleted(MessageBoxIcon messageIcon, int numChargersImported, string errorFile)
-        {
-            if (this.InvokeRequired)
-            {
-                ShowImportCompletedCallback d = this.ShowImportCompleted;
-                this.Invoke(d, new object[] { messageIcon, numChargersImported, errorFile });
-            }
-            else
-            {
-                string messageBoxInfo = String.Empty;
-
-                string messageCaption = string.Empty;
-            
-                messageBoxInfo = String.Format("{0} chargers imported." + Environment.NewLine + Environment.NewLine, numChargersImported);
-
-                messageCaption = "Import Complete";
-
-                // None means no messages were logged. Any other icon means the log file has
-                // entries for this run.
-                if (messageIcon != MessageBoxIcon.None)
-                {
-                    messageBoxInfo += "Errors or Warnings occurred during the import process.  See " + errorFile +
-                    " for details";
-
-                    messageCaption = "Imports Complete With Warnings";
-
-                    // Stop is also matched by Error, so any run that threw gets the error caption.
-                    if (messageIcon == MessageBoxIcon.Stop)
-                    {
-                        messageCaption = "Import Completed With Errors";
-                    }
-                }
-
-                MessageBox.Show(messageBoxInfo, messageCaption, MessageBoxButtons.OK, messageIcon);
             }
         }
     }

@@ -1,0 +1,16 @@
+#!/usr/bin/env bash
+# Builds everything and runs the tests under Mono and Xvfb; ends with "N passed, N failed".
+set -eo pipefail
+cd "$(dirname "$0")/.."
+dotnet build ChargerDataAnalysis.slnx -c Release -nologo -v q
+packages=$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: *//')
+result=$(mktemp)
+status=0
+MONO_IOMAP=all xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+  tests/bin/Release/net48/ChargerDataAnalysis.Tests.dll -noshadow -xml "$result" || status=$?
+python3 - "$result" <<'PY'
+import sys, xml.etree.ElementTree as ET
+a = ET.parse(sys.argv[1]).getroot().find("assembly")
+print(f"{a.get('passed')} passed, {a.get('failed')} failed")
+PY
+exit $status
