@@ -1065,7 +1065,7 @@ namespace ChargerDataHandler
             if (serialNums.Count == 0)
                 return "";
             else
-                return "'" + serialNums.Aggregate("", (curr, next) => curr + "','" + (next ?? "").Replace("'", "''")).Substring(2) + "'";
+                return "'" + serialNums.Aggregate("", (curr, next) => curr + "','" + (next ?? "").Replace("'", "''")).Substring(3) + "'";
         }
 
         /// <summary>

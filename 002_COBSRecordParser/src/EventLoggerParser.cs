@@ -386,14 +386,14 @@ namespace COBSRecordParser
                                         break;
                                     case 2:
                                         short tmp2Bytes = (short)(1 << bitIdx);
-                                        if ((BitConverter.ToInt16(tmpDataBuffer, 0) & tmp2Bytes) > 0)
+                                        if ((BitConverter.ToInt16(tmpDataBuffer, 0) & tmp2Bytes) != 0)
                                         {
                                             bitFieldValue += dataField.mBitFieldToBitFieldBriefName[bitIdx] + "|";
                                         }
                                         break;
                                     case 4:
                                         int tmpByte = (1 << bitIdx);
-                                        if ((BitConverter.ToInt32(tmpDataBuffer, 0) & tmpByte) > 0)
+                                        if ((BitConverter.ToInt32(tmpDataBuffer, 0) & tmpByte) != 0)
                                         {
                                             bitFieldValue += dataField.mBitFieldToBitFieldBriefName[bitIdx] + "|";
                                         }

@@ -279,10 +279,10 @@ namespace DataAnalysis
                     if (pls.Visible)
                     {
                         // The first visible series takes its max unconditionally; later ones only
-                        // replace maxXVal when GetXMinMax succeeds and their max is larger.
-                        // maxXVal carries across both charts, so the second chart is aligned to
-                        // the larger of the two ends.
-                        if (isFirst || (pls.GetXMinMax(out currMin, out currMax) && currMax > maxXVal))
+                        // replace maxXVal when their max is larger. Either way GetXMinMax must
+                        // succeed. maxXVal carries across both charts, so the second chart is
+                        // aligned to the larger of the two ends.
+                        if (pls.GetXMinMax(out currMin, out currMax) && (isFirst || currMax > maxXVal))
                         {
                             isFirst = false;
                             maxXVal = currMax;

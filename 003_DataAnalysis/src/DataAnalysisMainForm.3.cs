@@ -221,6 +221,33 @@ namespace DataAnalysis
             ExportAllChargeSummary();
         }
 
+        /// <summary>
+        /// Writes the charger summary table, as filtered and sorted, with its visible columns to a
+        /// CSV file that the user chooses. An empty table writes nothing.
+        /// </summary>
+        private void ExportAllChargeSummary()
+        {
+            DataTable chargerSummaryTable = ChargerSummaryDataGridView.DataSource as DataTable;
+            if (chargerSummaryTable == null || chargerSummaryTable.Rows.Count == 0)
+            {
+                return;
+            }
+            SaveFileDialog chargerFileDialog = new SaveFileDialog();
+            chargerFileDialog.Title = "Export Charger Summary";
+            chargerFileDialog.Filter = "CSV (*.csv)|*.csv|All files (*.*)|*.*";
+            if (chargerFileDialog.ShowDialog(this) == DialogResult.OK)
+            {
+                try
+                {
+                    InputConditioner.ExportChargerTable(chargerFileDialog.FileName, ChargerSummaryDataGridView.Columns, chargerSummaryTable.DefaultView.ToTable());
+                }
+                catch (Exception E)
+                {
+                    MessageBox.Show("Error: Could not write file from disk. Original error: " + E.Message);
+                }
+            }
+        }
+
         private void FleetListBox_MouseUp(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)

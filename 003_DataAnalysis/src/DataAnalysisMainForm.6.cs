@@ -442,190 +442,118 @@ namespace DataAnalysis
             Profiler.Profiler.EndCount("RefreshChargeCycleSummaryList");
         }
 
+        /// <summary>
+        /// Imports the files and folders through InteractionWrapper.ImportData with the given
+        /// mode ("USB", "CAN" or "All"), then reloads the charger list.
+        /// </summary>
         private BackgroundWorker GetImportAndRefreshBackgroundWorker(string importMode, string[] filePaths)
         {
-            BackgroundWorker importFilesAndRefreshBKWorker = new BackgroundWorker();
-            importFilesAndRefreshBKWorker.DoWork += delegate(object o, DoWorkEventArgs args)
-            {
-                // Returning early skips the import and the refresh. RunWorkerCompleted still runs
-                // and reports that the import completed.
-                if (filePaths.Length == 0)
-                {
-                    return;
-                }
+            BackgroundWorker bg = new BackgroundWorker();
 
-                // Which importMode? USBDirect, USBCOBS or Folder
-                // Returning a list of chargers to import
-                List<string> chargerFilesToImport = PrepareForImportChargerFiles(importMode, filePaths);
-                if (chargerFilesToImport.Count == 0)
+            bg.DoWork +=
+                delegate(object d, DoWorkEventArgs e)
                 {
-                    return;
-                }
+                    SetupForImport();
 
-                ShowStatusMessageDelegate showstatus = ShowStatusMessage;
-                if (InvokeRequired)
-                {
-                    Invoke(showstatus, new object[] { chargerFilesToImport.Count.ToString() + " charger files selected for import" });
-                }
-
-            // Do USBDctest import - Read from Database and write in the import directory
-                
-                if (importMode == "USBDirect")
-                {
-                    // The USB direct import reads from the current connection, and its output file
-                    // names replace the list of files selected for import.
-                    if (!sConnectionString.Equals(String.Empty))
+                    // Nothing to import: the refresh below still runs and pops the marker that
+                    // SetupForImport pushed.
+                    if (filePaths.Length == 0)
                     {
-                        SQLiteDatabaseWrapper usbDBwrapper = new SQLiteDatabaseWrapper(cnn);
-
-                        List<string> chargerFileNames = usbDBwrapper.ProcessUSBDirect(chargerFilesToImport);
-                        chargerFilesToImport.Clear();
-                        chargerFilesToImport.AddRange(chargerFileNames);
-                    }
-                    else
-                    {
-                        ShowStatusMessage("@Time: fail to connect to DB: " + sConnectionString);
                         return;
                     }
-                }
-                // Do Crypted File import
-                else if (importMode == "USBCOBS" || importMode == "OfflineUSBCOBS")
+
+                    int numChargersImported = 0;
+                    string importErrorMsgs = String.Empty;
+                    MessageBoxIcon messageBoxIcon = System.Windows.Forms.MessageBoxIcon.None;
+
+                    try
+                    {
+                        Dictionary<string, List<string>> newChargerVec = 
+                            ChargerDataHandler.InteractionWrapper.ImportData(cnn, SupportFolderPath, filePaths,
+                            SetProgressPercentage, importMode, out importErrorMsgs);
+    
+                        UpdateNewChargerVec(newChargerVec);
+    
+                        // The result is the total of all list lengths, not the
+                        // number of keys. For example, { "A": [x, y], "B": [z] }
+                        // gives 3.
+                        numChargersImported = newChargerVec.Aggregate(0, (count, nextPair) => count + nextPair.Value.Count);
+                    }
+                    catch (Exception exc)
+                    {
+                        // This adds to any messages the import collected before it
+                        // threw. numChargersImported stays 0 and
+                        // UpdateNewChargerVec is skipped.
+                        importErrorMsgs += Environment.NewLine + exc.Message;
+                        messageBoxIcon = MessageBoxIcon.Error;
+                    }
+
+                    // The file is named with eight digits (day, month, year), so
+                    // every import on the same day appends to one file.
+                    string loggingFilePath = Path.Combine(loggingFolderPath, DateTime.Today.ToString("ddMMyyyy") + ".txt");
+            
+                    // An empty message string means the import reported nothing,
+                    // and the icon stays None.
+                    if (importErrorMsgs != String.Empty)
+                    {
+                        // A timestamp header separates this run from earlier
+                        // entries in the same day's file.
+                        importErrorMsgs = DateTime.Now.ToString() + Environment.NewLine + importErrorMsgs + Environment.NewLine;
+
+                        File.AppendAllText(loggingFilePath, importErrorMsgs);
+
+                        // In WinForms, Stop and Error share one enum value. An
+                        // exception therefore keeps the error icon, and warnings
+                        // alone give Warning.
+                        messageBoxIcon = (messageBoxIcon != MessageBoxIcon.Error ?  MessageBoxIcon.Warning : MessageBoxIcon.Stop);
+                    }
+
+                    // This runs on the worker thread and marshals through Invoke.
+                    // Invoke blocks until the user closes the message box, so the
+                    // completion handler runs only after that.
+                    ShowImportCompleted(messageBoxIcon, numChargersImported, loggingFilePath);
+                };
+
+            bg.RunWorkerCompleted +=
+                delegate(object d, RunWorkerCompletedEventArgs e)
                 {
-                    List<string> outputFiles;
-                    // The choice of decryptor depends on the load check boxes. NVS and STS without
-                    // dctest uses only the NVS decryptor, any other mix that includes dctest uses
-                    // the general one, and every other case runs both and merges their outputs.
-                    if ((!loadNvsCheckBox.Checked || !loadStsCheckBox.Checked) && loadDctestCheckBox.Checked)
+                    // An exception in DoWork is reported as a failed import.
+                    if (e.Error != null)
                     {
-                        outputFiles = COBSDecryptor.DecryptCOBS(chargerFilesToImport);
+                        ShowImportCompleted(MessageBoxIcon.Hand, 0, String.Empty);
                     }
-                    else if ((loadNvsCheckBox.Checked && loadStsCheckBox.Checked) && !loadDctestCheckBox.Checked)
+                    // RunWorkerCompleted is raised on the UI thread because the
+                    // worker was started from it, so the controls below can be
+                    // touched directly.
+                    SetChargerMenuTooltip(true /*bVisible*/);
+                    ((DataTable)mChargerCycleSummaryListDataGridView.DataSource).Clear();
+                    ((DataTable)ChargerSummaryDataGridView.DataSource).Clear();
+                    sSerialNumToFaultsCycleId.Clear();
+                    sSerialNumToAlarmsCycleId.Clear();
+                    sLoadedChargers.Clear();
+                    InitializeChargerListBox();
+                    
+                    //Only check previously bolded charger items
+                    checkAllBoldChargers();
+
+                    // Pop throws on an empty stack, so an entry must have been
+                    // pushed before the worker ran. Layout resumes only when the
+                    // last entry is popped.
+                    refreshStack.Pop();
+
+                    if (refreshStack.Count == 0)
                     {
-                        outputFiles = COBSDecryptor.DecryptNvsCOBS(chargerFilesToImport);
-                    }
-                    else
-                    {
-                        outputFiles = COBSDecryptor.DecryptCOBS(chargerFilesToImport);
-
-                        List<string> outputFilesNVS = COBSDecryptor.DecryptNvsCOBS(chargerFilesToImport);
-
-                        foreach (string file in outputFilesNVS)
-                        {
-                            outputFiles.Add(file);
-                        }
+                        // Cursor and layout are restored only when no other
+                        // refresh is still pending.
+                        Cursor.Current = Cursors.Default;
+                        this.ResumeLayout();
                     }
 
-                    chargerFilesToImport.Clear();
-                    chargerFilesToImport.AddRange(outputFiles);
-                }
+                    //Gotta close it explicitly
+                    progressForm.Close();
+                };
 
-            // Delete database file to get a clean start for next
-            if (importMode == "USBDirect" || importMode == "USBCOBS" || importMode == "OfflineUSBCOBS")
-                {
-                    // Due to Linux file lock, file has to be deleted and re-created to get a clean database 
-                    if (sConnectionString != String.Empty)
-                    {                        
-                        // The connections must be closed and every pool cleared before
-                        // File.Delete, or the open handle to the database file stops the delete.
-                        // Connections and in-memory state are then rebuilt from the new file.
-                        cnn.Clear();
-                        cnn.Close();
-
-                       SQLiteConnection.ClearAllPools();
-                        SQLiteConnection.ClearPool(m_dbConnection);
-                        File.Delete(m_dbConnection.FileName);
-                        m_dbConnection.Close();
-                        m_dbConnection = null;
-                        m_dbConnection = SQLiteDatabaseWrapper.CreateConnection(m_dbFile);
-                        m_dbConnection.Open();
-                        cnn = new SQLiteConnection(m_dbConnection);
-                        cnn.Open();
-                        dbVector.Clear();
-                        InitializeChargerDataDB();
-                    }
-                }
-
-                // This runs after the database is rebuilt, so cnn here is the new connection.
-                List<string> errorDumps = ImportChargerDataFiles(cnn, initialDB, chargerFilesToImport, onlyMostRecentCheckbox.Checked);
-
-                // Build and display import completed message
-                RefreshSummaryTablesAfterImport(cnn);
-
-                if(newChargerUSBImportVec.Count > 0)
-                {
-                    string summaryMsg = string.Empty;
-
-                    foreach (string timestamp in newChargerUSBImportVec.Keys)
-                    {
-                        // Keys are Unix seconds in UTC, shown in local time. For example, "0" is 1
-                        // January 1970 UTC.
-                        DateTime importedTimestamp = new DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc).AddSeconds(Convert.ToDouble(timestamp)).ToLocalTime();
-                        List<string>  chargerVec = newChargerUSBImportVec[timestamp];
-
-                        summaryMsg += importedTimestamp + ": " +  chargerVec.Count.ToString() + (chargerVec.Count > 1 ? " chargers" : " charger") + " selected for import";
-
-                        // The HashSet removes duplicate serial numbers in the listing. The count
-                        // above still includes the duplicates.
-                        HashSet<string>  hSet = new HashSet<string>(chargerVec);
-
-                        foreach (string chargerSnum in hSet)
-                        {
-                            summaryMsg += "\n " + chargerSnum;
-                        }
-
-                        summaryMsg += "\n\n";
-                    }
-
-                    if (InvokeRequired)
-                    {
-                        Invoke(showstatus, new object[] { summaryMsg });
-                    }
-                }
-
-                if (!errorDumps.Count.Equals(0))
-                {                    
-                    string documentDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
-                    string errorFile = documentDir + "\\ICChargerAnalysisError.txt";
-                    // Errors are appended to a file in the user's documents folder, which grows
-                    // across imports.
-                    TextWriter writer = File.AppendText(errorFile); // Create new file or append if already exist
-                    foreach (string dumpmsg in errorDumps)
-                    {
-                        writer.WriteLine(dumpmsg);
-                    }
-                    writer.Close();
-                    ShowImportCompleted(MessageBoxIcon.Exclamation, sLoadedChargers.Count, errorFile);
-                }
-                else
-                {
-                    ShowImportCompleted(MessageBoxIcon.None, sLoadedChargers.Count, String.Empty);
-                }
-            };
-            importFilesAndRefreshBKWorker.RunWorkerCompleted += delegate(object s, RunWorkerCompletedEventArgs args)
-            {
-                UpdateImportStatus();
-
-                // An exception in DoWork shows a status message and then the error dialog.
-                // errorFile is empty here, so a Yes answer starts a process with an empty name.
-                if (args.Error != null)
-                {
-                    string errorMessage = string.Format("Import (mode:{0}) failed with error message: {1}", importMode, args.Error.Message);
-                    if (this.InvokeRequired)
-                    {
-                        this.BeginInvoke(new System.Windows.Forms.MethodInvoker(delegate
-                        {
-                            votMessageBox.ShowStatusMessage(errorMessage);
-                        }));
-                    }
-
-                    ShowImportCompleted(MessageBoxIcon.Hand, sLoadedChargers.Count, String.Empty);
-                }
-                else
-                {
-                    ShowStatusMessage("Import completed and window refreshed");
-                }
-            };
-            return importFilesAndRefreshBKWorker;
+            return bg;
         }
 
         private void ShowImportCompleted(MessageBoxIcon messageIcon, int numChargersImported, string errorFile)

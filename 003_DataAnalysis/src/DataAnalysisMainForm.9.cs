@@ -52,6 +52,62 @@ namespace DataAnalysis
                 Path.Combine(SupportFolderPath, @"DataRecords.xml"),
                 Path.Combine(SupportFolderPath, @"FieldValueMap.xml"));
             
+        private string loggingFolderPath;
+        private string reportFolderPath;
+        private string DBFilePath;
+        private string ViewFilePath;
+
+        /// <summary>
+        /// Column k of the charge cycle table shows column queryToDisplayColumnLookup[k] of the
+        /// summary query.
+        /// </summary>
+        private List<int> queryToDisplayColumnLookup = new List<int>();
+        private bool allowRangeChange = true;
+        private int chargerListBoxSelectedIdx;
+        private BackgroundWorker CheckForUSB;
+        private ProgressForm progressForm;
+        private BinParseFileSelectionForm binParseFileSelectionForm;
+        private NvsParseFileSelectionForm nvsParseFileSelectionForm;
+
+        /// <summary>
+        /// Fleet name to the serial numbers imported into it since the program started; these
+        /// chargers are shown in bold.
+        /// </summary>
+        private Dictionary<string, List<string>> newChargerUSBImportVec = new Dictionary<string, List<string>>();
+
+        /// <summary>
+        /// User settings are kept as "name=value" lines in the Support folder of the data folder.
+        /// </summary>
+        private const string sLOG_FOLDER_LOCATION = "LogFolderLocation";
+        private static string UserSettingsFilePath { get { return Path.Combine(Program.dataFolder, "Support", "UserSettings.txt"); } }
+        private string currLogFolderLocation = ReadUserSetting(sLOG_FOLDER_LOCATION);
+
+        private static string ReadUserSetting(string name)
+        {
+            if (!File.Exists(UserSettingsFilePath))
+            {
+                return "";
+            }
+            string line = File.ReadAllLines(UserSettingsFilePath).LastOrDefault(l => l.StartsWith(name + "="));
+            return line == null ? "" : line.Substring(name.Length + 1);
+        }
+
+        private static void SaveUserSetting(string name, string value)
+        {
+            List<string> lines = File.Exists(UserSettingsFilePath) ? File.ReadAllLines(UserSettingsFilePath).Where(l => !l.StartsWith(name + "=")).ToList() : new List<string>();
+            lines.Add(name + "=" + value);
+            File.WriteAllLines(UserSettingsFilePath, lines);
+        }
+
+        /// <summary>
+        /// Appends a timestamped line to the day's file in the logging folder, the file that the
+        /// import writes its errors to.
+        /// </summary>
+        private void LogMessage(string msg)
+        {
+            File.AppendAllText(Path.Combine(loggingFolderPath, DateTime.Today.ToString("ddMMyyyy") + ".txt"), DateTime.Now.ToString() + " " + msg + Environment.NewLine);
+        }
+
         private void ImportLogData_Click(object sender, EventArgs eventArgs)
         {
             OpenFileDialog logDataBrowserDialog = new OpenFileDialog();
@@ -77,7 +133,7 @@ namespace DataAnalysis
                         // folder, so its directory becomes the next starting folder.
                         currLogFolderLocation = System.IO.Path.GetDirectoryName(logDataBrowserDialog.FileName);
                         SaveUserSetting(sLOG_FOLDER_LOCATION, currLogFolderLocation);
-                        string importMode = ChargerDataHandler.InteractionWrapper.ImportMemoryAndNVSDataAnalysisConfigurationOptions.eCanOverwrite;
+                        string importMode = "CAN";
 
                         string confirmationString = "Are you sure you would like to import " + filePaths.Length +
                             " db file(s) into the data analysis tool?";
@@ -86,100 +142,7 @@ namespace DataAnalysis
 
                         if (result == DialogResult.OK)
                         {
-                            BackgroundWorker bg = new BackgroundWorker();
-
-                            bg.DoWork +=
-                                delegate(object d, DoWorkEventArgs e)
-                                {
-                                    SetupForImport();
-
-                                    int numChargersImported = 0;
-                                    string importErrorMsgs = String.Empty;
-                                    MessageBoxIcon messageBoxIcon = System.Windows.Forms.MessageBoxIcon.None;
-
-                                    try
-                                    {
-                                        Dictionary<string, List<string>> newChargerVec = 
-                                            ChargerDataHandler.InteractionWrapper.ImportData(cnn, SupportFolderPath, filePaths,
-                                            SetProgressPercentage, importMode, ref importErrorMsgs);
-                    
-                                        UpdateNewChargerVec(newChargerVec);
-                    
-                                        // The result is the total of all list lengths, not the
-                                        // number of keys. For example, { "A": [x, y], "B": [z] }
-                                        // gives 3.
-                                        numChargersImported = newChargerVec.Aggregate(0, (count, nextPair) => count + nextPair.Value.Count);
-                                    }
-                                    catch (Exception exc)
-                                    {
-                                        // This adds to any messages the import collected before it
-                                        // threw. numChargersImported stays 0 and
-                                        // UpdateNewChargerVec is skipped.
-                                        importErrorMsgs += Environment.NewLine + exc.Message;
-                                        messageBoxIcon = MessageBoxIcon.Error;
-                                    }
-
-                                    // The file is named with eight digits (day, month, year), so
-                                    // every import on the same day appends to one file.
-                                    string loggingFilePath = Path.Combine(loggingFolderPath, DateTime.Today.ToString("ddMMyyyy") + ".txt");
-                            
-                                    // An empty message string means the import reported nothing,
-                                    // and the icon stays None.
-                                    if (importErrorMsgs != String.Empty)
-                                    {
-                                        // A timestamp header separates this run from earlier
-                                        // entries in the same day's file.
-                                        importErrorMsgs = DateTime.Now.ToString() + Environment.NewLine + importErrorMsgs + Environment.NewLine;
-
-                                        File.AppendAllText(loggingFilePath, importErrorMsgs);
-
-                                        // In WinForms, Stop and Error share one enum value. An
-                                        // exception therefore keeps the error icon, and warnings
-                                        // alone give Warning.
-                                        messageBoxIcon = (messageBoxIcon != MessageBoxIcon.Error ?  MessageBoxIcon.Warning : MessageBoxIcon.Stop);
-                                    }
-
-                                    // This runs on the worker thread and marshals through Invoke.
-                                    // Invoke blocks until the user closes the message box, so the
-                                    // completion handler runs only after that.
-                                    ShowImportCompleted(messageBoxIcon, numChargersImported, loggingFilePath);
-                                };
-
-                            bg.RunWorkerCompleted +=
-                                delegate(object d, RunWorkerCompletedEventArgs e)
-                                {
-                                    // RunWorkerCompleted is raised on the UI thread because the
-                                    // worker was started from it, so the controls below can be
-                                    // touched directly.
-                                    SetChargerMenuTooltip(true /*bVisible*/);
-                                    ((DataTable)mChargerCycleSummaryListDataGridView.DataSource).Clear();
-                                    ((DataTable)ChargerSummaryDataGridView.DataSource).Clear();
-                                    sSerialNumToFaultsCycleId.Clear();
-                                    sSerialNumToAlarmsCycleId.Clear();
-                                    sLoadedChargers.Clear();
-                                    InitializeChargerListBox();
-                                    
-                                    //Only check previously bolded charger items
-                                    checkAllBoldChargers();
-
-                                    // Pop throws on an empty stack, so an entry must have been
-                                    // pushed before the worker ran. Layout resumes only when the
-                                    // last entry is popped.
-                                    refreshStack.Pop();
-
-                                    if (refreshStack.Count == 0)
-                                    {
-                                        // Cursor and layout are restored only when no other
-                                        // refresh is still pending.
-                                        Cursor.Current = Cursors.Default;
-                                        this.ResumeLayout();
-                                    }
-
-                                    //Gotta close it explicitly
-                                    progressForm.Close();
-                                }; 
-
-                            bg.RunWorkerAsync();                        
+                            GetImportAndRefreshBackgroundWorker(importMode, filePaths).RunWorkerAsync();                        
                         }
 
                         foreach (string currFilePath in filePaths)

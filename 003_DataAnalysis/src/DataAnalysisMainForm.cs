@@ -13,6 +13,7 @@ using Arction.LightningChartUltimate.Axes;
 using Arction.LightningChartUltimate.SeriesXY;
 using Arction.LightningChartUltimate.Titles;
 using System.Collections;
+using static ChargerDataHandler.InputConditioner;
 using NVSParser;
 using COBSRecordParser;
 using IDATUI;

@@ -177,7 +177,7 @@ namespace DataAnalysis
 					{
 						newColumn.DataType = typeof(Int64);
 					}
-					if (columnBriefName == "CId" || columnBriefName == "NumMaintenanceChargesInStorage" ||
+					else if (columnBriefName == "CId" || columnBriefName == "NumMaintenanceChargesInStorage" ||
 						columnBriefName == "AlgoID")
 						newColumn.DataType = typeof(Int32);
 					else if (columnBriefName == "SerialNum" || columnBriefName == "Software Version" ||
@@ -612,9 +612,9 @@ namespace DataAnalysis
 		/// </summary>
 		private void InitializeChargerListBox()
 		{
-			SQLiteDatabaseWrapper.GetAllChargerInfo(cnn, SupportFolderPath, ref serialNumToNVSData,
-				ref serialNumToIsCobs, ref serialNumToSyslog,
-				ref serialNumToChargerCId_Fleet);
+			SQLiteDatabaseWrapper.GetAllChargerInfo(cnn, SupportFolderPath, out serialNumToNVSData,
+				out serialNumToIsCobs, out serialNumToSyslog,
+				out serialNumToChargerCId_Fleet);
 			FleetToSerialNumList.Clear();
 			FleetListBox.Items.Clear();
 			FleetListBox.Controls.Clear();
@@ -818,6 +818,35 @@ namespace DataAnalysis
 				int index = int.Parse(column.Attribute("id").Value);
 				ChargerSummaryColumns.Add(index, cs);
 			}
+		}
+
+		/// <summary>
+		///     Saves the columns of the chargerSummaryDataGridView, in display order, to the view xml that
+		///     LoadChargerSummaryXML reads at the next start.
+		/// </summary>
+		private void generateViewXML()
+		{
+			DataTable chargerSummaryTable = ChargerSummaryDataGridView.DataSource as DataTable;
+			if (chargerSummaryTable == null)
+			{
+				return;
+			}
+			XElement view = new XElement("View");
+			int id = 0;
+			foreach (DataGridViewColumn column in ChargerSummaryDataGridView.Columns.Cast<DataGridViewColumn>().OrderBy(c => c.DisplayIndex))
+			{
+				if (!chargerSummaryTable.Columns.Contains(column.Name))
+				{
+					continue;
+				}
+				view.Add(new XElement("ChargerSummaryColumn", new XAttribute("id", id++),
+					new XElement("Name", column.Name),
+					new XElement("HeaderText", column.HeaderText),
+					new XElement("Type", chargerSummaryTable.Columns[column.Name].DataType.FullName),
+					new XElement("AutoSizeMode", column.AutoSizeMode.ToString()),
+					new XElement("Visibility", column.Visible.ToString())));
+			}
+			new XDocument(view).Save(ViewFilePath);
 		}
 	}
 }

@@ -82,7 +82,7 @@ namespace DataAnalysis
 
         public static SQLiteConnection Connection = null;
 
-        private string[] DevChargerSummaryVariables =
+        internal static string[] DevChargerSummaryVariables =
             new string[] {"SMPMODEL"
                         , "DQTMODELNUMBER"
                         , "CABLERESISTANCE"
@@ -105,7 +105,7 @@ namespace DataAnalysis
             , "DEFAULTALGOVER"
             , "STOREDALGOVERINFO"
             , "STOREDSWVERINFO"};
-        private string[] UserChargerSummaryVariables =
+        internal static string[] UserChargerSummaryVariables =
             new string[] {"DQTMODELNUMBER"
                         , "CUMCHARGECYCLECOUNT"
                         , "CUMNUMCOMPLETEDCHARGES"
@@ -1001,8 +1001,8 @@ namespace DataAnalysis
             var serialNumsWithFleet = SQLiteDatabaseWrapper.GetLastAddedChargersWithFleet(Connection);
             foreach (var sf in serialNumsWithFleet)
             {
-                // Item2 is the value compared against SerialNum in the row filter.
-                newlyAddedChargers.Add(sf.Item2);
+                // Item1, the serial number, is the value compared against SerialNum in the row filter.
+                newlyAddedChargers.Add(sf.Item1);
             }
         }
 

@@ -589,7 +589,7 @@ namespace DataAnalysis
 
                 if (LongTermChart.ViewXY.Bands[0].ValueEnd == 1)
                 {
-                    ShortTermChart.ViewXY.XAxes[0].SetRange(xmin.Item2, xmin.Item2 + (xmin.Item2 + xmax.Item2) / 10);
+                    ShortTermChart.ViewXY.XAxes[0].SetRange(xmin.Item2, xmin.Item2 + (xmax.Item2 - xmin.Item2) / 10);
                 }
             }
 
