@@ -68,6 +68,9 @@ namespace DataAnalysis
         private ProgressForm progressForm;
         private BinParseFileSelectionForm binParseFileSelectionForm;
         private NvsParseFileSelectionForm nvsParseFileSelectionForm;
+        private CurveExportSelectionForm curveExportSelectionForm;
+        private AddFleetForm addFleetForm;
+        private RenameFleetForm renameFleetForm;
 
         /// <summary>
         /// Fleet name to the serial numbers imported into it since the program started; these

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace DataAnalysis
 {
-    static class Program
+    public static class Program
     {
         /// <summary>
         /// Writable folder that holds Support (database, View.xml), Logging and Report: the folder

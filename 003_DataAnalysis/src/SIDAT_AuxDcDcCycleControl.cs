@@ -6,10 +6,8 @@ using System.IO;
 using System.Drawing;
 using System.Linq;
 
-using Arction.LightningChartUltimate;
 using System.Data.SQLite;
 using System.Data;
-using CHARGER_RECORD_FRAME = COBSRecordParser.CHARGER_RECORD_FRAME;
 
 namespace DataAnalysis
 {
