@@ -304,12 +304,12 @@ namespace Arction.LightningChartUltimate
         private void PaintLegend(Graphics g, Rectangle plot, Font font)
         {
             var entries = new List<Tuple<string, Color, Color>>();
-            foreach (PointLineSeriesBase s in LineSeries.Where(s => s.Visible && s.Title.Visible))
+            foreach (PointLineSeriesBase s in LineSeries.Where(s => s.Visible && s.Title.Visible && !string.IsNullOrEmpty(s.Title.Text)))
             {
                 Color c = s.LineVisible ? s.LineStyle.Color : s.PointStyle.Color1;
                 entries.Add(Tuple.Create(s.Title.Text, c, LegendBox.UseSeriesTitlesColors ? s.Title.Color : Color.White));
             }
-            foreach (BarSeries s in BarSeries.Where(s => s.Visible && s.Title.Visible))
+            foreach (BarSeries s in BarSeries.Where(s => s.Visible && s.Title.Visible && !string.IsNullOrEmpty(s.Title.Text)))
                 entries.Add(Tuple.Create(s.Title.Text, s.Fill.Color, LegendBox.UseSeriesTitlesColors ? s.Title.Color : Color.White));
             if (entries.Count == 0)
                 return;
@@ -373,11 +373,13 @@ namespace Arction.LightningChartUltimate
             }
             using (Pen frame = new Pen(Color.Gray))
                 g.DrawRectangle(frame, plot);
+            // X runs across, Z up, and Y is the cell colour.
             using (Brush text = new SolidBrush(textColor))
             {
                 g.DrawString(XAxisPrimary3D.Title.Text, XAxisPrimary3D.Title.Font ?? font, text, plot.Left, plot.Bottom + 4);
                 g.DrawString(ZAxisPrimary3D.Title.Text, ZAxisPrimary3D.Title.Font ?? font, text, 2, plot.Top);
-                g.DrawString("colour: " + YAxisPrimary3D.Title.Text, YAxisPrimary3D.Title.Font ?? font, text, plot.Left, plot.Bottom + 4 + font.Height);
+                if (!string.IsNullOrEmpty(YAxisPrimary3D.Title.Text))
+                    g.DrawString("Colour: " + YAxisPrimary3D.Title.Text, YAxisPrimary3D.Title.Font ?? font, text, plot.Left, plot.Bottom + 4 + font.Height);
             }
         }
     }

@@ -37,6 +37,9 @@ namespace Arction.LightningChartUltimate.Series3D
             Data = new SurfacePoint[Math.Max(0, columns), Math.Max(0, rows)];
             chart.Changed();
         }
+
+        /// <summary>Tells the chart the Data values changed, so it repaints.</summary>
+        public void InvalidateData() => chart.Changed();
     }
 
     public class ValueRangePalette
