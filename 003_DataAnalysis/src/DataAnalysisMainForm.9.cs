@@ -73,12 +73,6 @@ namespace DataAnalysis
         private RenameFleetForm renameFleetForm;
 
         /// <summary>
-        /// Fleet name to the serial numbers imported into it since the program started; these
-        /// chargers are shown in bold.
-        /// </summary>
-        private Dictionary<string, List<string>> newChargerUSBImportVec = new Dictionary<string, List<string>>();
-
-        /// <summary>
         /// User settings are kept as "name=value" lines in the Support folder of the data folder.
         /// </summary>
         private const string sLOG_FOLDER_LOCATION = "LogFolderLocation";
