@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 
 using NVSParser;
@@ -834,6 +836,69 @@ namespace DataAnalysis
             }
 
             return problemTable.DefaultView.ToTable();
+        }
+
+        /// <summary>
+        /// Writes an HTML report on the charge cycles of the checked chargers to the report
+        /// folder: chargers whose averages stand out (with histograms), chargers with unusually
+        /// many interrupted charges by stage, trends, and the software versions in use.
+        /// </summary>
+        private void generateChargerHTMLSummary()
+        {
+            DataTable cycleTable = mChargerCycleSummaryListDataGridView.DataSource as DataTable;
+            if (cycleTable == null || cycleTable.DefaultView.Count == 0)
+            {
+                MessageBox.Show("There are no charge cycles to analyze. Check the chargers to include first.", "Analyze Chargers");
+                return;
+            }
+            Directory.CreateDirectory(reportFolderPath);
+            string reportName = "ChargerAnalysis_" + DateTime.Now.ToString("yyyyMMdd_HHmmss");
+            StringBuilder html = new StringBuilder("<html><head><title>Charger Analysis</title></head><body><h1>Charger Analysis</h1>");
+
+            // The tally graphs' fields, each with the width of its histogram bins.
+            foreach (Tuple<string, int> field in new[] { Tuple.Create("AmpHrs", 5), Tuple.Create("ChDur", 1), Tuple.Create("battTmpMax", 5) })
+            {
+                DataTable oddTable = AnalyzeOddChargeCycleData(field.Item1, 2, true);
+                string imageName = reportName + "_" + field.Item1 + ".png";
+                html.Append("<h2>Average " + field.Item1 + "</h2>");
+                if (createHistogramImage(oddTable, field.Item1, field.Item2, Path.Combine(reportFolderPath, imageName)))
+                {
+                    html.Append("<img src=\"" + imageName + "\"/>");
+                }
+                html.Append(DataTableToHTML(oddTable));
+            }
+
+            // The stages are the bits of the cycle progress, named as the charge cycle table shows them.
+            string[] stages = sDataRecordMetaData.GetFieldDefWithBriefName("StatusCumulative").mBitFieldToBitFieldBriefName.Values
+                .Select(bit => bit.Replace("LT80", "Bulk").Replace("GT80", "Abs").Replace("FIN", "Fin").Replace("COMPL", "Compl")).ToArray();
+            html.Append("<h2>Interrupted Charges by Stage (%)</h2>").Append(DataTableToHTML(AnalyzeInterruptedCount(stages, 2)));
+            html.Append("<h2>Amp-Hours Returned Trend</h2>").Append(DataTableToHTML(AnalyzeChargerTrent("AmpHrs", "SerialNum", "AlgoID")));
+            html.Append("<h2>Software Versions</h2>").Append(DataTableToHTML(SoftwareCount("Chargers", "SerialNum", "Software Version")));
+            html.Append("</body></html>");
+
+            string reportPath = Path.Combine(reportFolderPath, reportName + ".html");
+            File.WriteAllText(reportPath, html.ToString());
+            MessageBox.Show("The report was written to " + reportPath, "Analyze Chargers");
+        }
+
+        private static string DataTableToHTML(DataTable table)
+        {
+            StringBuilder html = new StringBuilder("<table border=\"1\"><tr>");
+            foreach (DataColumn column in table.Columns)
+            {
+                html.Append("<th>" + System.Web.HttpUtility.HtmlEncode(column.ColumnName) + "</th>");
+            }
+            html.Append("</tr>");
+            foreach (DataRow row in table.Rows)
+            {
+                html.Append("<tr>");
+                foreach (object cell in row.ItemArray)
+                {
+                    html.Append("<td>" + System.Web.HttpUtility.HtmlEncode(cell.ToString()) + "</td>");
+                }
+                html.Append("</tr>");
+            }
+            return html.Append("</table>").ToString();
         }
         #endregion
     }
