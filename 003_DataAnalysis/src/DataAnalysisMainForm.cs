@@ -65,6 +65,10 @@ namespace DataAnalysis {
         public string accessLevel = "dev";
         public DataAnalysisMainForm(bool disableGraphLimitFilter, string accessLevel) {
             InitializeComponent();
+            foreach (DataGridView grid in new[] { ChargerSummaryDataGridView, mChargerCycleSummaryListDataGridView, AuxDcDcModeDataGridView })
+            {
+                GridColumnBinding.Attach(grid);
+            }
             string[] verParts = Application.ProductVersion.Split('.');
             string gitHash = "";
             if (File.Exists("./GitHash.txt"))
