@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using DataAnalysis;
 
@@ -17,6 +21,52 @@ namespace ChargerDataAnalysis.Tests
             form.Show();
             Application.DoEvents();
             return form;
+        }
+
+        /// <summary>
+        /// Imports through the window's own import worker, as its import buttons do, and waits
+        /// for the refresh that follows. Returns the messages the window showed meanwhile.
+        /// </summary>
+        public static List<string> Import(DataAnalysisMainForm form, string importMode, params string[] paths)
+        {
+            BackgroundWorker worker = (BackgroundWorker)Call(form, "GetImportAndRefreshBackgroundWorker", importMode, paths);
+            bool done = false;
+            worker.RunWorkerCompleted += (sender, e) => done = true;
+            worker.RunWorkerAsync();
+            return AnswerMessagesUntil(() => done);
+        }
+
+        /// <summary>
+        /// Runs the message loop until the condition holds, closing each message box that
+        /// appears and collecting its caption and text.
+        /// </summary>
+        public static List<string> AnswerMessagesUntil(Func<bool> condition)
+        {
+            List<string> messages = new List<string>();
+            DateTime deadline = DateTime.Now.AddSeconds(60);
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        FieldInfo text = box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                        messages.Add(box.Text + ": " + (text == null ? "" : text.GetValue(box)));
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                while (!condition())
+                {
+                    if (DateTime.Now > deadline)
+                    {
+                        throw new TimeoutException(string.Join(Environment.NewLine, messages));
+                    }
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+            }
+            return messages;
         }
 
         public static T Get<T>(object owner, string name)
