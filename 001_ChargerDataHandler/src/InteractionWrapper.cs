@@ -158,10 +158,9 @@ namespace ChargerDataHandler
                         datlogBASE = fileNameToInputFiles[fileName];
                 }
 
-                // If no file name contains "datlog" or "lifelog", the matching buffer stays null
-                // when it is joined here.
-                string datlogFile = String.Join(",", datlogBASE);
-                string lifelogFile = String.Join(",", lifeBASE);
+                // A charger without a datlog or a lifelog gives an empty text for it.
+                string datlogFile = datlogBASE == null ? "" : String.Join(",", datlogBASE);
+                string lifelogFile = lifeBASE == null ? "" : String.Join(",", lifeBASE);
 
                 int i = 0;
                 var temp = "";
@@ -172,7 +171,7 @@ namespace ChargerDataHandler
                     // zero byte between two values. Each pass takes the lifelog text from i up to
                     // the next zero byte. Searching from i + 3 skips the ",0," that starts every
                     // segment after the first.
-                    int index = lifelogFile.IndexOf(",0,", i + 3);
+                    int index = lifelogFile.IndexOf(",0,", Math.Min(i + 3, lifelogFile.Length));
                     // When no further zero byte is found, index becomes -1. The rest of the
                     // lifelog is taken, and setting i to -1 below ends the loop.
                     var output_file = index >= 0 ? lifelogFile.Substring(i, index - i) : lifelogFile.Substring(i);
@@ -195,10 +194,10 @@ namespace ChargerDataHandler
 
                 // The comma is inserted only when lifelog segments were gathered. Trim removes
                 // stray leading or trailing commas so that Split does not return an empty item at
-                // either end.
+                // either end; a charger with no log at all gives no item.
                 base_output_file = (temp + (temp == "" ? "" : ",") + datlogFile).Trim(',');
                 var base_output_int = new List<byte>();
-                foreach (var item in base_output_file.Split(','))
+                foreach (var item in base_output_file.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     // Every item must be a decimal value from 0 to 255. This conversion runs
                     // before the try block, so a FormatException or OverflowException here leaves
