@@ -12,7 +12,6 @@ namespace DataAnalysis
     public class ProgressForm : Form
     {
         private ProgressBar progressBar;
-        private Label percentageLabel;
 
         public ProgressForm()
         {
@@ -21,20 +20,17 @@ namespace DataAnalysis
         }
 
         /// <summary>
-        /// Shows the given percentage. Values outside 0 to 100 are clamped. Must be called on the
-        /// UI thread; the callers re-post their worker-thread calls through Invoke.
+        /// Shows the given percentage, 0 to 100. Must be called on the UI thread; the callers
+        /// re-post their worker-thread calls through Invoke.
         /// </summary>
         public void SetPercentage(int percentage)
         {
-            int value = Math.Max(progressBar.Minimum, Math.Min(progressBar.Maximum, percentage));
-            progressBar.Value = value;
-            percentageLabel.Text = value + " %";
+            progressBar.Value = percentage;
         }
 
         private void InitializeComponent()
         {
             this.progressBar = new System.Windows.Forms.ProgressBar();
-            this.percentageLabel = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
             // progressBar
@@ -48,23 +44,13 @@ namespace DataAnalysis
             this.progressBar.Style = System.Windows.Forms.ProgressBarStyle.Continuous;
             this.progressBar.TabIndex = 0;
             // 
-            // percentageLabel
-            // 
-            this.percentageLabel.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
-            this.percentageLabel.Location = new System.Drawing.Point(12, 40);
-            this.percentageLabel.Name = "percentageLabel";
-            this.percentageLabel.Size = new System.Drawing.Size(300, 18);
-            this.percentageLabel.TabIndex = 1;
-            this.percentageLabel.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-            // 
             // ProgressForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(324, 66);
+            this.ClientSize = new System.Drawing.Size(324, 47);
             this.ControlBox = false;
             this.Controls.Add(this.progressBar);
-            this.Controls.Add(this.percentageLabel);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
