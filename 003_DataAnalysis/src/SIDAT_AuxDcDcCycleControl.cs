@@ -45,6 +45,7 @@ namespace DataAnalysis
         public SIDAT_AuxDcDcCycleControl(SQLiteConnection connection, Boolean isDevMode)
         {
             InitializeComponent();
+            GridColumnBinding.Attach(mAuxDcDcCycleSummaryListDataGridView);
             sDataRecordMetaData = SIDAT_MainForm.sDataRecordMetaData;
             cnn = connection;
             dev = isDevMode;

@@ -31,6 +31,7 @@ namespace DataAnalysis
         {
             // Init graphical layout 
             InitializeComponent();
+            GridColumnBinding.Attach(this.mChargerCycleSummaryListDataGridView);
             
             // SIDAT_MainForm.sDataRecordMetaData must be populated before this control is built,
             // because initializeGridViewTables reads it.
@@ -192,11 +193,10 @@ namespace DataAnalysis
 
             this.Columns = (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).Columns;
 
-            // Name lookups in this collection ignore case, so "CycleID" finds the CycleId column.
-            // Freezing it also freezes CId, which sits to its left, and SizeChanged never changes
-            // the width mode of frozen columns.
-            this.mChargerCycleSummaryListDataGridView.Columns["CycleID"].Frozen = true;
-            this.mChargerCycleSummaryListDataGridView.Columns["CycleID"].Resizable = DataGridViewTriState.False;
+            // Freezing CycleId also freezes CId, which sits to its left, and SizeChanged never
+            // changes the width mode of frozen columns.
+            this.mChargerCycleSummaryListDataGridView.Columns["CycleId"].Frozen = true;
+            this.mChargerCycleSummaryListDataGridView.Columns["CycleId"].Resizable = DataGridViewTriState.False;
 
             this.CIdColIdx = this.mChargerCycleSummaryListDataGridView.Columns["CId"].Index;
             this.CycleBeginTimeColIdx = this.mChargerCycleSummaryListDataGridView.Columns["ChargeBeginTime"].Index;

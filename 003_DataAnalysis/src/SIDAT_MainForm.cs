@@ -137,6 +137,7 @@ namespace DataAnalysis
         public SIDAT_MainForm(string accessLevel)
         {
             InitializeComponent();
+            GridColumnBinding.Attach(ChargerSummaryDataGridView);
             
             progressForm = new ProgressForm();
             binParseFileSelectionForm = new BinParseFileSelectionForm(sDataRecordMetaData, SupportFolderPath, true);
