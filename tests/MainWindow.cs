@@ -27,7 +27,7 @@ namespace ChargerDataAnalysis.Tests
         /// Imports through the window's own import worker, as its import buttons do, and waits
         /// for the refresh that follows. Returns the messages the window showed meanwhile.
         /// </summary>
-        public static List<string> Import(DataAnalysisMainForm form, string importMode, params string[] paths)
+        public static List<string> Import(Form form, string importMode, params string[] paths)
         {
             BackgroundWorker worker = (BackgroundWorker)Call(form, "GetImportAndRefreshBackgroundWorker", importMode, paths);
             bool done = false;

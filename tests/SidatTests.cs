@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DataAnalysis;
+using Xunit;
+
+namespace ChargerDataAnalysis.Tests
+{
+    public class SidatTests
+    {
+        /// <summary>The Simple IDAT window as Program starts it, on a fresh data folder that is also the current directory.</summary>
+        static SIDAT_MainForm Open()
+        {
+            Program.dataFolder = TestFiles.NewFolder();
+            Environment.CurrentDirectory = Program.dataFolder;
+            SIDAT_MainForm form = new SIDAT_MainForm("dev");
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        static string[] Shown(DataGridView grid, string column)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[column].FormattedValue.ToString()).ToArray();
+        }
+
+        [Fact]
+        public void FolderAndCanImportsFillTheChargerTable()
+        {
+            using (SIDAT_MainForm form = Open())
+            {
+                Assert.True(File.Exists(Path.Combine(Program.dataFolder, "Support", "SMP_ChargeCycleDB.sqlite")));
+                List<string> messages = MainWindow.Import(form, "USB", TestFiles.SampleFolder);
+                messages.AddRange(MainWindow.Import(form, "CAN", TestFiles.CanFile));
+                Assert.Equal(2, messages.Count);
+                Assert.Contains("2 chargers were imported with no errors", messages[0]);
+                Assert.Contains("1 charger was imported with no errors", messages[1]);
+
+                DataGridView chargers = MainWindow.Get<DataGridView>(form, "ChargerSummaryDataGridView");
+                Assert.Equal(new[] { "SN10001", "SN10002", "SN10003" }, Shown(chargers, "SerialNum").OrderBy(s => s).ToArray());
+                DataRow first = ((DataTable)chargers.DataSource).Rows.Cast<DataRow>().Single(r => (string)r["SerialNum"] == "SN10001");
+                Assert.Equal("2.1.15.0", first["LASTAPPINFO"]);
+                Assert.Equal("Yes", first["FaultIdCurve"]);
+            }
+        }
+
+        [Fact]
+        public void NewDataOnlyShowsTheChargersOfTheLastImport()
+        {
+            using (SIDAT_MainForm form = Open())
+            {
+                MainWindow.Import(form, "USB", TestFiles.SampleFolder);
+                MainWindow.Import(form, "CAN", TestFiles.CanFile);
+                DataGridView chargers = MainWindow.Get<DataGridView>(form, "ChargerSummaryDataGridView");
+
+                CheckBox newDataOnly = MainWindow.Get<CheckBox>(form, "NewCheckBox");
+                newDataOnly.Checked = true;
+                Assert.Equal(new[] { "SN10003" }, Shown(chargers, "SerialNum"));
+                newDataOnly.Checked = false;
+                Assert.Equal(3, chargers.Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void ChargeCyclesShowTheChargersCyclesAndAuxSessionsUpToTheLimit()
+        {
+            using (SIDAT_MainForm form = Open())
+            {
+                MainWindow.Import(form, "USB", TestFiles.SampleFolder);
+                Application.DoEvents();
+                DataGridView chargers = MainWindow.Get<DataGridView>(form, "ChargerSummaryDataGridView");
+                chargers.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["SerialNum"].FormattedValue.ToString() == "SN10001").Selected = true;
+                MainWindow.Call(form, "ChargeCyclesButton_Click", form, EventArgs.Empty);
+
+                SplitContainer panels = MainWindow.Get<SplitContainer>(form, "ChargeCycleSuperSplitContainer");
+                Assert.True(panels.Panel1Collapsed);
+                DataGridView cycles = MainWindow.Get<DataGridView>(MainWindow.Get<SIDAT_ChargerCycleControl>(form, "chargerCycleControls"), "mChargerCycleSummaryListDataGridView");
+                Assert.Equal(new[] { "4", "3", "2", "1" }, Shown(cycles, "CycleId"));
+                Assert.Equal(new[] { "Complete", "Interrupted", "Interrupted", "Complete" }, Shown(cycles, "TermStatus"));
+                DataGridView aux = MainWindow.Get<DataGridView>(MainWindow.Get<SIDAT_AuxDcDcCycleControl>(form, "auxDcDcCycleControls"), "mAuxDcDcCycleSummaryListDataGridView");
+                Assert.Equal(new[] { "DCI" }, Shown(aux, "Mode"));
+
+                TextBox limitBox = MainWindow.Get<TextBox>(form, "cycleLimitTextBox");
+                limitBox.Text = "2";
+                MainWindow.Call(form, "textBox1_KeyDown", limitBox, new KeyEventArgs(Keys.Return));
+                Assert.Equal(new[] { "4", "3" }, Shown(cycles, "CycleId"));
+
+                MainWindow.Call(form, "BackButton_Click", form, EventArgs.Empty);
+                Assert.False(panels.Panel1Collapsed);
+            }
+        }
+    }
+}
