@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DataAnalysis;
 using Xunit;
@@ -48,6 +50,39 @@ namespace ChargerDataAnalysis.Tests
         }
 
         [Fact]
+        public void NvsFieldThatFailsItsCheckIsMarkedRed()
+        {
+            // A copy of SN10002 whose LASTAPPINFO (NVS id 21) reads all 0xFF, which the reader reports as invalid.
+            string folder = Path.Combine(TestFiles.NewFolder(), "Import");
+            string charger = Path.Combine(folder, "SN10009");
+            foreach (string file in Directory.GetFiles(Path.Combine(TestFiles.SampleFolder, "SN10002"), "*", SearchOption.AllDirectories))
+            {
+                string copy = charger + file.Substring(Path.Combine(TestFiles.SampleFolder, "SN10002").Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            string nvs = Path.Combine(charger, "nvs", "NvsCobs.bin");
+            string image = BitConverter.ToString(File.ReadAllBytes(nvs));
+            string lastAppInfo = BitConverter.ToString(TestFiles.CobsEncode(new byte[] { 21, 0, 2, 0, 1, 0, 0, 0, 16, 0 }).ToArray());
+            string blank = BitConverter.ToString(TestFiles.CobsEncode(new byte[] { 21, 0, 255, 255, 255, 255, 255, 255, 255, 255 }).ToArray());
+            Assert.Contains("00-" + lastAppInfo + "-00", image);
+            File.WriteAllBytes(nvs, image.Replace("00-" + lastAppInfo + "-00", "00-" + blank + "-00").Split('-').Select(h => Convert.ToByte(h, 16)).ToArray());
+
+            using (SIDAT_MainForm form = Open())
+            {
+                MainWindow.Import(form, "USB", TestFiles.SampleFolder);
+                MainWindow.Import(form, "All", folder);
+                DataGridView chargers = MainWindow.Get<DataGridView>(form, "ChargerSummaryDataGridView");
+                DataGridViewRow failed = chargers.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["SerialNum"].FormattedValue.ToString() == "SN10009");
+                DataGridViewRow good = chargers.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["SerialNum"].FormattedValue.ToString() == "SN10002");
+                Assert.Equal(Color.Red, failed.Cells["LASTAPPINFO"].Style.ForeColor);
+                Assert.Equal("", failed.Cells["LASTAPPINFO"].FormattedValue);
+                Assert.NotEqual(Color.Red, good.Cells["LASTAPPINFO"].Style.ForeColor);
+                Assert.NotEqual(Color.Red, failed.Cells["AlgoID"].Style.ForeColor);
+            }
+        }
+
+        [Fact]
         public void NewDataOnlyShowsTheChargersOfTheLastImport()
         {
             using (SIDAT_MainForm form = Open())
@@ -82,6 +117,11 @@ namespace ChargerDataAnalysis.Tests
                 Assert.Equal(new[] { "Complete", "Interrupted", "Interrupted", "Complete" }, Shown(cycles, "TermStatus"));
                 DataGridView aux = MainWindow.Get<DataGridView>(MainWindow.Get<SIDAT_AuxDcDcCycleControl>(form, "auxDcDcCycleControls"), "mAuxDcDcCycleSummaryListDataGridView");
                 Assert.Equal(new[] { "DCI" }, Shown(aux, "Mode"));
+                // Mono's grid raises no CellToolTipTextNeeded, so the handler is called as the grid would.
+                DataGridViewCellToolTipTextNeededEventArgs tip = (DataGridViewCellToolTipTextNeededEventArgs)Activator.CreateInstance(typeof(DataGridViewCellToolTipTextNeededEventArgs),
+                    BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { "", 1, cycles.Columns["Faults"].Index }, null);
+                MainWindow.Call(MainWindow.Get<SIDAT_ChargerCycleControl>(form, "chargerCycleControls"), "mChargerCycleSummaryListDataGridView_CellToolTipTextNeeded", cycles, tip);
+                Assert.Equal("PfcBoostFailed, Fault: PFC Boost Failed\n", tip.ToolTipText);
 
                 TextBox limitBox = MainWindow.Get<TextBox>(form, "cycleLimitTextBox");
                 limitBox.Text = "2";
