@@ -13,11 +13,15 @@ namespace ChargerDataAnalysis.Tests
 {
     public class SidatTests
     {
-        /// <summary>The Simple IDAT window as Program starts it, on a fresh data folder that is also the current directory.</summary>
+        /// <summary>
+        /// The Simple IDAT window as Program starts it, on a fresh data folder that is also the
+        /// current directory, with the static cycle limit of a fresh start.
+        /// </summary>
         static SIDAT_MainForm Open()
         {
             Program.dataFolder = TestFiles.NewFolder();
             Environment.CurrentDirectory = Program.dataFolder;
+            SIDAT_MainForm.limit = 50;
             SIDAT_MainForm form = new SIDAT_MainForm("dev");
             form.Show();
             Application.DoEvents();
