@@ -528,8 +528,10 @@ namespace DataAnalysis
                     SetChargerMenuTooltip(true /*bVisible*/);
                     ((DataTable)mChargerCycleSummaryListDataGridView.DataSource).Clear();
                     ((DataTable)ChargerSummaryDataGridView.DataSource).Clear();
+                    ((DataTable)AuxDcDcModeDataGridView.DataSource).Clear();
                     sSerialNumToFaultsCycleId.Clear();
                     sSerialNumToAlarmsCycleId.Clear();
+                    sSerialNumToTempDerateCycleId.Clear();
                     sLoadedChargers.Clear();
                     InitializeChargerListBox();
                     

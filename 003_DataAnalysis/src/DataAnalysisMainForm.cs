@@ -68,6 +68,7 @@ namespace DataAnalysis {
             foreach (DataGridView grid in new[] { ChargerSummaryDataGridView, mChargerCycleSummaryListDataGridView, AuxDcDcModeDataGridView })
             {
                 GridColumnBinding.Attach(grid);
+                GridCellToolTips.Attach(grid, toolTip);
             }
             string[] verParts = Application.ProductVersion.Split('.');
             string gitHash = "";

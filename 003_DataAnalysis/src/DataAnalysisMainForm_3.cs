@@ -693,7 +693,9 @@ namespace DataAnalysis
 							c.Width = 15;
 							c.CheckAlign = ContentAlignment.MiddleRight;
 							c.Location = new Point(0, ChargerListBox.ItemHeight*numOfItems);
-							c.CheckStateChanged += ChargerListBox_CheckStateChanged;
+							// CheckedChanged, as Mono raises CheckStateChanged only when the box itself
+							// is clicked, not when the list sets Checked.
+							c.CheckedChanged += ChargerListBox_CheckStateChanged;
 							ChargerListBox.Controls.Add(c);
 							ChargerListBox.Items.Add(serialNum);
 						}
