@@ -856,7 +856,7 @@ namespace DataAnalysis
             StringBuilder html = new StringBuilder("<html><head><title>Charger Analysis</title></head><body><h1>Charger Analysis</h1>");
 
             // The tally graphs' fields, each with the width of its histogram bins.
-            foreach (Tuple<string, int> field in new[] { Tuple.Create("AmpHrs", 5), Tuple.Create("ChDur", 1), Tuple.Create("battTmpMax", 5) })
+            foreach (Tuple<string, int> field in new[] { Tuple.Create("AmpHrs", 10), Tuple.Create("ChDur", 1), Tuple.Create("BattTmpMax", 5) })
             {
                 DataTable oddTable = AnalyzeOddChargeCycleData(field.Item1, 2, true);
                 string imageName = reportName + "_" + field.Item1 + ".png";
