@@ -91,6 +91,7 @@ namespace ChargerDataAnalysis.Tests
         {
             using (DataAnalysisMainForm form = OpenWithSample())
             {
+                MainWindow.Get<TabControl>(form, "MainDisplayTabControl").SelectedIndex = 1;
                 ToolStripDropDownButton cycleType = MainWindow.Get<ToolStripDropDownButton>(form, "cycleTypeDropDownButton");
                 cycleType.ShowDropDown();
                 cycleType.DropDownItems["Complete"].PerformClick();
@@ -102,8 +103,8 @@ namespace ChargerDataAnalysis.Tests
 
                 List<string[]> lines = ReadCsv(csv);
                 List<string> header = lines[0].ToList();
-                Assert.Equal(new[] { "CId", "SerialNum", "CycleId" }, header.Take(3));
-                Assert.DoesNotContain("BattTmpMax", header);
+                Assert.Equal(new[] { "SerialNum", "CycleId" }, header.Take(2));
+                Assert.DoesNotContain("CId", header);
                 Assert.Equal(new[] { "SN10001 43 Interrupted PfcBoostFailed| 1.17 60.8", "SN10001 42 Interrupted AcNotPresent 1.25 70.2", "SN10002 19 Interrupted ExtDisableChg 0.58 38.5" },
                     lines.Skip(1).Select(cells => string.Join(" ", new[] { "SerialNum", "ChargeCycleCount", "TermStatus", "Termination Reason", "ChDur", "AmpHrs" }.Select(name => cells[header.IndexOf(name)]))));
             }
@@ -225,6 +226,14 @@ namespace ChargerDataAnalysis.Tests
                 DataTable interrupted = (DataTable)MainWindow.Call(form, "AnalyzeInterruptedCount", stages, 0);
                 Assert.Equal(new[] { "SN10001 2/4 0 25 25 0 0 0 0", "SN10002 1/4 25 0 0 0 0 0 0", "SN10003 1/4 0 25 0 0 0 0 0" },
                     interrupted.Rows.Cast<DataRow>().Select(row => string.Join(" ", row.ItemArray)).OrderBy(row => row));
+
+                // One checked charger has no standard deviation; the report is written all the same.
+                foreach (CheckBox charger in MainWindow.Get<ListBox>(form, "ChargerListBox").Controls)
+                {
+                    charger.CheckState = charger.Text == "SN10001" ? CheckState.Checked : CheckState.Unchecked;
+                }
+                report = Run(() => MainWindow.Call(form, "OnAnalyzeChargersClick", null, EventArgs.Empty)).Single().Substring("Analyze Chargers: The report was written to ".Length);
+                Assert.Contains("<tr><td>SN10001</td><td>7</td><td></td><td>77.125</td></tr></table>", File.ReadAllText(report));
             }
         }
 

@@ -657,8 +657,11 @@ namespace DataAnalysis
                 }
             }
 
-            double standardDeviation = Convert.ToDouble(distinctInterruptedPercentageTable.Compute("StDev(Percentage)", ""));
-            double averageNum = Convert.ToDouble(distinctInterruptedPercentageTable.Compute("Avg(Percentage)", ""));
+            // Compute gives no number for fewer than two chargers (StDev) or none (Avg); as in
+            // AnalyzeOddChargeCycleData, TryParse then leaves 0 and no charger is flagged.
+            double standardDeviation, averageNum;
+            double.TryParse(distinctInterruptedPercentageTable.Compute("StDev(Percentage)", "").ToString(), out standardDeviation);
+            double.TryParse(distinctInterruptedPercentageTable.Compute("Avg(Percentage)", "").ToString(), out averageNum);
 
             DataTable problemTable = new DataTable();
             problemTable.Columns.Add("Serial Number", typeof(string));
