@@ -657,8 +657,11 @@ namespace DataAnalysis
                 }
             }
 
-            double standardDeviation = Convert.ToDouble(distinctInterruptedPercentageTable.Compute("StDev(Percentage)", ""));
-            double averageNum = Convert.ToDouble(distinctInterruptedPercentageTable.Compute("Avg(Percentage)", ""));
+            // Compute gives no number for fewer than two chargers (StDev) or none (Avg); as in
+            // AnalyzeOddChargeCycleData, TryParse then leaves 0 and no charger is flagged.
+            double standardDeviation, averageNum;
+            double.TryParse(distinctInterruptedPercentageTable.Compute("StDev(Percentage)", "").ToString(), out standardDeviation);
+            double.TryParse(distinctInterruptedPercentageTable.Compute("Avg(Percentage)", "").ToString(), out averageNum);
 
             DataTable problemTable = new DataTable();
             problemTable.Columns.Add("Serial Number", typeof(string));
@@ -856,7 +859,7 @@ namespace DataAnalysis
             StringBuilder html = new StringBuilder("<html><head><title>Charger Analysis</title></head><body><h1>Charger Analysis</h1>");
 
             // The tally graphs' fields, each with the width of its histogram bins.
-            foreach (Tuple<string, int> field in new[] { Tuple.Create("AmpHrs", 5), Tuple.Create("ChDur", 1), Tuple.Create("battTmpMax", 5) })
+            foreach (Tuple<string, int> field in new[] { Tuple.Create("AmpHrs", 10), Tuple.Create("ChDur", 1), Tuple.Create("BattTmpMax", 5) })
             {
                 DataTable oddTable = AnalyzeOddChargeCycleData(field.Item1, 2, true);
                 string imageName = reportName + "_" + field.Item1 + ".png";
