@@ -46,6 +46,7 @@ namespace DataAnalysis
         {
             InitializeComponent();
             GridColumnBinding.Attach(mAuxDcDcCycleSummaryListDataGridView);
+            GridCellToolTips.Attach(mAuxDcDcCycleSummaryListDataGridView, new ToolTip());
             sDataRecordMetaData = SIDAT_MainForm.sDataRecordMetaData;
             cnn = connection;
             dev = isDevMode;

@@ -32,6 +32,7 @@ namespace DataAnalysis
             // Init graphical layout 
             InitializeComponent();
             GridColumnBinding.Attach(this.mChargerCycleSummaryListDataGridView);
+            GridCellToolTips.Attach(this.mChargerCycleSummaryListDataGridView, new ToolTip());
             
             // SIDAT_MainForm.sDataRecordMetaData must be populated before this control is built,
             // because initializeGridViewTables reads it.
