@@ -1032,13 +1032,14 @@ namespace DataAnalysis
                 menu.MenuItems.Add(new MenuItem("Hide Graph"));
                 menu.MenuItems[1].Click += new EventHandler(OnPointSeriesHide);
 
+                // The menu handlers act on this series; the next right-click replaces it. It is set
+                // before Show, which under Mono runs the chosen item's handler before it returns.
+                mActivePointLineSeries = pls;
+
                 Point p = this.PointToClient(Cursor.Position);
                 p.X += 15;
                 p.Y += 35;
                 menu.Show(this, p);
-
-                // The menu handlers act on this series; the next right-click replaces it.
-                mActivePointLineSeries = pls;
             }
         }
 
