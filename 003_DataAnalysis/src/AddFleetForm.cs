@@ -37,16 +37,10 @@ namespace DataAnalysis
         {
             string fleetName = nameTextBox.Text.Trim();
 
-            // Charger.FleetName holds a comma-separated list of fleets, so a comma cannot be part
-            // of a name.
             string error = "";
             if (fleetName == "")
             {
                 error = "Enter a fleet name.";
-            }
-            else if (fleetName.Contains(","))
-            {
-                error = "A fleet name cannot contain a comma.";
             }
             else if (ChargerDataHandler.SQLiteDatabaseWrapper.GetFleets(DataAnalysisMainForm.cnn).Any(f => f.Item1 == fleetName))
             {

@@ -643,7 +643,7 @@ namespace DataAnalysis
 				// Each check box sits on top of its list row. Controls and Items are added in the
 				// same order, so index i refers to the same fleet in both.
 				tempCheckBox.Location = new Point(0, FleetListBox.ItemHeight*FleetListBox.Items.Count);
-				tempCheckBox.CheckStateChanged += FleetListBox_ItemCheck;
+				tempCheckBox.CheckedChanged += FleetListBox_ItemCheck;
 				FleetListBox.Controls.Add(tempCheckBox);
 				FleetListBox.Items.Add(fleetName);
 			}
@@ -693,7 +693,7 @@ namespace DataAnalysis
 							c.Width = 15;
 							c.CheckAlign = ContentAlignment.MiddleRight;
 							c.Location = new Point(0, ChargerListBox.ItemHeight*numOfItems);
-							c.CheckStateChanged += ChargerListBox_CheckStateChanged;
+							c.CheckedChanged += ChargerListBox_CheckStateChanged;
 							ChargerListBox.Controls.Add(c);
 							ChargerListBox.Items.Add(serialNum);
 						}

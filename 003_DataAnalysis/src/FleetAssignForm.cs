@@ -47,27 +47,15 @@ namespace DataAnalysis
         {
             string fleetName = fleetComboBox.Text.Trim();
 
-            // Charger.FleetName holds a comma-separated list of fleets, so a comma cannot be part
-            // of a name.
-            string error = "";
             if (fleetName == "")
             {
-                error = "Select or enter a fleet.";
-            }
-            else if (fleetName.Contains(","))
-            {
-                error = "A fleet name cannot contain a comma.";
-            }
-            if (error != "")
-            {
-                MessageBox.Show(this, error, "Assign to Fleet", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(this, "Select or enter a fleet.", "Assign to Fleet", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 fleetComboBox.Focus();
                 return;
             }
 
             // A typed name that is not a fleet yet is created first.
-            if (!fleets.Contains(fleetName) &&
-                !ChargerDataHandler.SQLiteDatabaseWrapper.GetFleets(DataAnalysisMainForm.cnn).Any(f => f.Item1 == fleetName))
+            if (!fleets.Contains(fleetName))
             {
                 mainForm.AddFleet(fleetName);
             }

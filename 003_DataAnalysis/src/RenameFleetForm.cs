@@ -44,20 +44,9 @@ namespace DataAnalysis
         {
             string newFleetName = nameTextBox.Text.Trim();
 
-            // Charger.FleetName holds a comma-separated list of fleets, so a comma cannot be part
-            // of a name.
-            string error = "";
             if (newFleetName == "")
             {
-                error = "Enter a fleet name.";
-            }
-            else if (newFleetName.Contains(","))
-            {
-                error = "A fleet name cannot contain a comma.";
-            }
-            if (error != "")
-            {
-                MessageBox.Show(this, error, "Rename Fleet", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(this, "Enter a fleet name.", "Rename Fleet", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 nameTextBox.Focus();
                 return;
             }
