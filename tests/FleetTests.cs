@@ -280,6 +280,11 @@ namespace ChargerDataAnalysis.Tests
                 timer.Start();
                 action();
             }
+            // Disposed here, so that no finalizer later takes them from their owners.
+            foreach (Form dialog in answered)
+            {
+                dialog.Dispose();
+            }
             return messages;
         }
     }
