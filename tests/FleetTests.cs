@@ -126,15 +126,18 @@ namespace ChargerDataAnalysis.Tests
                 MainWindow.Call(form, "OnCheckAllBoldChargerClick", null, EventArgs.Empty);
                 Assert.Equal(8, ShownCycles(form));
 
+                // A fleet's name may hold spaces.
+                form.AddFleet("North Yard");
+                DropOnFleet(form, "SN10001", "North Yard");
                 MainWindow.Call(form, "OnHideAllChargerClick", null, EventArgs.Empty);
-                MainWindow.Call(form, "OnCheckAllChargersInThisFleetClick", new MenuItem("Check All Chargers in Unsorted"), EventArgs.Empty);
-                Assert.Equal(8, ShownCycles(form));
+                MainWindow.Call(form, "OnCheckAllChargersInThisFleetClick", new MenuItem("Check All Chargers in North Yard"), EventArgs.Empty);
+                Assert.Equal(new[] { "SN10001" }, CheckedChargers(form));
 
                 // A click on a fleet's row hides its chargers and stores the choice.
-                ClickRow(form, Fleet(form), "FleetListBox_MouseUp", "Unsorted");
-                Assert.Equal(0, Charger(form).Items.Count);
+                ClickRow(form, Fleet(form), "FleetListBox_MouseUp", "North Yard");
+                Assert.Equal(new[] { "SN10002" }, Charger(form).Items.Cast<string>().ToArray());
                 Assert.Equal(0, ShownCycles(form));
-                Assert.Equal("False", TestFiles.Scalar(DataAnalysisMainForm.cnn, "SELECT Checked FROM Fleet WHERE Name = 'Unsorted'"));
+                Assert.Equal("False", TestFiles.Scalar(DataAnalysisMainForm.cnn, "SELECT Checked FROM Fleet WHERE Name = 'North Yard'"));
             }
         }
 

@@ -627,7 +627,7 @@ namespace DataAnalysis
 
         private void OnCheckAllChargersInThisFleetClick(object sender, EventArgs e)
         {
-            var name = (sender as System.Windows.Forms.MenuItem).Text.Split(' ').Last();
+            var name = (sender as System.Windows.Forms.MenuItem).Text.Substring("Check All Chargers in ".Length);
 
             if (FleetToSerialNumList.ContainsKey(name))
             {
