@@ -180,18 +180,7 @@ namespace ChargerDataAnalysis.Tests
         /// </summary>
         private static void ChooseMenuItem(ChargeCycleSummaryForm cycle, string text)
         {
-            using (Timer timer = new Timer { Interval = 50 })
-            {
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    {
-                        dialog.DialogResult = DialogResult.OK;
-                    }
-                };
-                timer.Start();
-                MainWindow.Call(cycle, "OnGraphMenuItemClick", new MenuItem(text), EventArgs.Empty);
-            }
+            MainWindow.Answering(() => MainWindow.Call(cycle, "OnGraphMenuItemClick", new MenuItem(text), EventArgs.Empty));
         }
     }
 }

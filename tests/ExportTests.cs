@@ -24,32 +24,16 @@ namespace ChargerDataAnalysis.Tests
         /// </summary>
         static List<string> Run(Action job, string fileName = null)
         {
-            List<string> seen = new List<string>();
+            List<string> dialogs = new List<string>();
             BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-            using (Timer timer = new Timer { Interval = 50 })
+            List<string> messages = MainWindow.Answering(job, box =>
             {
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().ToList())
-                    {
-                        if (box.GetType().Name == "MessageBoxForm")
-                        {
-                            seen.Add(box.Text + ": " + box.GetType().GetField("msgbox_text", flags).GetValue(box));
-                            box.Close();
-                        }
-                        else if (box.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm" && box.Visible)
-                        {
-                            seen.Add("Dialog: " + box.Text);
-                            object dialog = box.GetType().GetField("owner", flags).GetValue(box);
-                            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", flags).GetValue(dialog)).Text = fileName;
-                            ((Button)typeof(FileDialog).GetField(fileName == null ? "cancelButton" : "openSaveButton", flags).GetValue(dialog)).PerformClick();
-                        }
-                    }
-                };
-                timer.Start();
-                job();
-            }
-            return seen;
+                dialogs.Add("Dialog: " + box.Text);
+                object dialog = box.GetType().GetField("owner", flags).GetValue(box);
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", flags).GetValue(dialog)).Text = fileName;
+                ((Button)typeof(FileDialog).GetField(fileName == null ? "cancelButton" : "openSaveButton", flags).GetValue(dialog)).PerformClick();
+            });
+            return dialogs.Concat(messages).ToList();
         }
 
         static DataAnalysisMainForm OpenWithSample()

@@ -30,13 +30,13 @@ namespace ChargerDataAnalysis.Tests
 
                 // The default fleets are refused, and the list is left as it was.
                 Fleet(form).SelectedIndex = 0;
-                List<string> messages = Answering(() => MainWindow.Call(form, "OnRenameSelectedFleetClick", null, EventArgs.Empty));
-                messages.AddRange(Answering(() => MainWindow.Call(form, "OnDeleteSelectedFleetClick", null, EventArgs.Empty)));
+                List<string> messages = MainWindow.Answering(() => MainWindow.Call(form, "OnRenameSelectedFleetClick", null, EventArgs.Empty));
+                messages.AddRange(MainWindow.Answering(() => MainWindow.Call(form, "OnDeleteSelectedFleetClick", null, EventArgs.Empty)));
                 Assert.Equal(2, messages.Count);
                 Assert.All(messages, m => Assert.Contains("cannot be renamed", m));
 
                 Fleet(form).SelectedIndex = 2;
-                messages = Answering(() => MainWindow.Call(form, "OnDeleteSelectedFleetClick", null, EventArgs.Empty));
+                messages = MainWindow.Answering(() => MainWindow.Call(form, "OnDeleteSelectedFleetClick", null, EventArgs.Empty));
                 Assert.Contains("Fleet Yard is about to be deleted", messages.Single());
                 Assert.Equal(new[] { "Unsorted", "Archived" }, Fleets(form));
                 Assert.Equal("Unsorted", FleetOf("SN10001"));
@@ -54,12 +54,12 @@ namespace ChargerDataAnalysis.Tests
                 foreach (string name in new[] { " ", "Archived" })
                 {
                     MainWindow.Get<TextBox>(add, "nameTextBox").Text = name;
-                    messages.AddRange(Answering(() => MainWindow.Call(add, "okButton_Click", null, EventArgs.Empty)));
+                    messages.AddRange(MainWindow.Answering(() => MainWindow.Call(add, "okButton_Click", null, EventArgs.Empty)));
                 }
                 RenameFleetForm rename = MainWindow.Get<RenameFleetForm>(form, "renameFleetForm");
                 rename.oldFleetName = "Archived";
                 MainWindow.Get<TextBox>(rename, "nameTextBox").Text = "";
-                messages.AddRange(Answering(() => MainWindow.Call(rename, "okButton_Click", null, EventArgs.Empty)));
+                messages.AddRange(MainWindow.Answering(() => MainWindow.Call(rename, "okButton_Click", null, EventArgs.Empty)));
 
                 Assert.Equal(3, messages.Count);
                 Assert.Contains("Enter a fleet name", messages[0]);
@@ -81,10 +81,10 @@ namespace ChargerDataAnalysis.Tests
 
             // Both chargers are bold and checked after the import. Checked ones go to Archived,
             // then the bolded ones to a new fleet typed into the dialog.
-            Answering(() => MainWindow.Call(form, "OnAssignCheckedChargersToFleetClick", null, EventArgs.Empty), dialog => Assign(dialog, "Archived"));
+            MainWindow.Answering(() => MainWindow.Call(form, "OnAssignCheckedChargersToFleetClick", null, EventArgs.Empty), dialog => Assign(dialog, "Archived"));
             Assert.Equal("Archived", FleetOf("SN10001"));
             Assert.Equal("Archived", FleetOf("SN10002"));
-            Answering(() => MainWindow.Call(form, "OnAssignBoldedChargersToFleetClick", null, EventArgs.Empty), dialog => Assign(dialog, "Yard"));
+            MainWindow.Answering(() => MainWindow.Call(form, "OnAssignBoldedChargersToFleetClick", null, EventArgs.Empty), dialog => Assign(dialog, "Yard"));
             form.Close();
 
             using (DataAnalysisMainForm second = new DataAnalysisMainForm(false, "dev"))
@@ -167,12 +167,12 @@ namespace ChargerDataAnalysis.Tests
             {
                 MainWindow.Import(form, "USB", TestFiles.SampleFolder);
                 MainWindow.Call(form, "OnHideAllChargerClick", null, EventArgs.Empty);
-                List<string> messages = Answering(() => MainWindow.Call(form, "OnDeleteSelectedChargerClick", null, EventArgs.Empty));
+                List<string> messages = MainWindow.Answering(() => MainWindow.Call(form, "OnDeleteSelectedChargerClick", null, EventArgs.Empty));
                 Assert.Contains("Check at least one charger to delete", messages.Single());
                 Assert.Equal(2L, TestFiles.Scalar(DataAnalysisMainForm.cnn, "SELECT COUNT(*) FROM Charger"));
 
                 MainWindow.Call(form, "OnCheckOnlyThisChargerClick", new MenuItem("Check Only SN10001"), EventArgs.Empty);
-                messages = Answering(() => MainWindow.Call(form, "OnDeleteSelectedChargerClick", null, EventArgs.Empty));
+                messages = MainWindow.Answering(() => MainWindow.Call(form, "OnDeleteSelectedChargerClick", null, EventArgs.Empty));
                 Assert.Contains("SN10001", messages.Single());
                 Assert.Equal("SN10002", TestFiles.Scalar(DataAnalysisMainForm.cnn, "SELECT group_concat(SerialNum) FROM Charger"));
                 Assert.Equal(4L, TestFiles.Scalar(DataAnalysisMainForm.cnn, "SELECT COUNT(*) FROM ChargeCycleSummary"));
@@ -253,42 +253,6 @@ namespace ChargerDataAnalysis.Tests
         {
             MainWindow.Get<ComboBox>(dialog, "fleetComboBox").Text = fleet;
             MainWindow.Call(dialog, "okButton_Click", null, EventArgs.Empty);
-        }
-
-        /// <summary>
-        /// Runs the action while each modal form it opens is answered once: message boxes with
-        /// OK (their texts are returned), any other dialog by answer.
-        /// </summary>
-        static List<string> Answering(Action action, Action<Form> answer = null)
-        {
-            List<string> messages = new List<string>();
-            HashSet<Form> answered = new HashSet<Form>();
-            using (Timer timer = new Timer { Interval = 50 })
-            {
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && answered.Add(f)).ToList())
-                    {
-                        if (dialog.GetType().Name == "MessageBoxForm")
-                        {
-                            messages.Add(dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog).ToString());
-                            dialog.DialogResult = DialogResult.OK;
-                        }
-                        else
-                        {
-                            answer(dialog);
-                        }
-                    }
-                };
-                timer.Start();
-                action();
-            }
-            // Disposed here, so that no finalizer later takes them from their owners.
-            foreach (Form dialog in answered)
-            {
-                dialog.Dispose();
-            }
-            return messages;
         }
     }
 }

@@ -37,34 +37,63 @@ namespace ChargerDataAnalysis.Tests
         }
 
         /// <summary>
-        /// Runs the message loop until the condition holds, closing each message box that
-        /// appears and collecting its caption and text.
+        /// Runs the message loop until the condition holds, answering the message boxes that
+        /// appear meanwhile.
         /// </summary>
         public static List<string> AnswerMessagesUntil(Func<bool> condition)
         {
-            List<string> messages = new List<string>();
             DateTime deadline = DateTime.Now.AddSeconds(60);
-            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+            return Answering(() =>
             {
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                    {
-                        FieldInfo text = box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                        messages.Add(box.Text + ": " + (text == null ? "" : text.GetValue(box)));
-                        box.Close();
-                    }
-                };
-                timer.Start();
                 while (!condition())
                 {
                     if (DateTime.Now > deadline)
                     {
-                        throw new TimeoutException(string.Join(Environment.NewLine, messages));
+                        throw new TimeoutException();
                     }
                     Application.DoEvents();
                     Thread.Sleep(10);
                 }
+            });
+        }
+
+        /// <summary>
+        /// Runs the action while each modal form it opens is answered once: message boxes with
+        /// OK (their captions and texts are returned), any other dialog by answer, or with OK.
+        /// The answered forms are disposed after, so that no finalizer takes them from their
+        /// owners later.
+        /// </summary>
+        public static List<string> Answering(Action action, Action<Form> answer = null)
+        {
+            List<string> messages = new List<string>();
+            HashSet<Form> answered = new HashSet<Form>();
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && answered.Add(f)).ToList())
+                    {
+                        if (dialog.GetType().Name == "MessageBoxForm")
+                        {
+                            messages.Add(dialog.Text + ": " + dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog));
+                            dialog.DialogResult = DialogResult.OK;
+                        }
+                        else if (answer != null)
+                        {
+                            answer(dialog);
+                        }
+                        else
+                        {
+                            dialog.DialogResult = DialogResult.OK;
+                        }
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            foreach (Form dialog in answered)
+            {
+                dialog.Dispose();
             }
             return messages;
         }
