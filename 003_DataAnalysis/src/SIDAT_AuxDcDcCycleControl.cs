@@ -46,7 +46,6 @@ namespace DataAnalysis
         {
             InitializeComponent();
             GridColumnBinding.Attach(mAuxDcDcCycleSummaryListDataGridView);
-            GridCellToolTips.Attach(mAuxDcDcCycleSummaryListDataGridView, new ToolTip());
             sDataRecordMetaData = SIDAT_MainForm.sDataRecordMetaData;
             cnn = connection;
             dev = isDevMode;
