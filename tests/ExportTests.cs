@@ -24,6 +24,8 @@ namespace ChargerDataAnalysis.Tests
         /// </summary>
         static List<string> Run(Action job, string fileName = null)
         {
+            // Mono's file dialog opens on the desktop folder and stops on a message box of its own where there is none.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             List<string> dialogs = new List<string>();
             BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
             List<string> messages = MainWindow.Answering(job, box =>
