@@ -9,7 +9,7 @@ out=tests/bin/Release/net48
 cp "$packages"/xunit.runner.console/2.9.3/tools/net48/* "$out"/
 result=$(mktemp)
 status=0
-MONO_IOMAP=all xvfb-run -a mono "$out/xunit.console.exe" "$out/ChargerDataAnalysis.Tests.dll" \
+MONO_IOMAP=all timeout 1200 xvfb-run -a mono "$out/xunit.console.exe" "$out/ChargerDataAnalysis.Tests.dll" \
   -noshadow -noappdomain -parallel none -xml "$result" || status=$?
 python3 - "$result" <<'PY'
 import sys, xml.etree.ElementTree as ET
