@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using DataAnalysis;
+using Microsoft.VisualBasic.FileIO;
 using Xunit;
 
 namespace ChargerDataAnalysis.Tests
@@ -22,7 +23,7 @@ namespace ChargerDataAnalysis.Tests
         /// Cancel when it is null) as a user types it, and closing its message boxes. Returns the
         /// dialog titles and message texts seen.
         /// </summary>
-        static List<string> Run(Action job, string fileName = null)
+        internal static List<string> Run(Action job, string fileName = null)
         {
             // Mono's file dialog opens on the desktop folder and stops on a message box of its own where there is none.
             Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
@@ -48,7 +49,15 @@ namespace ChargerDataAnalysis.Tests
         /// <summary>The cells of a CSV file, one list a line.</summary>
         static List<string[]> ReadCsv(string file)
         {
-            return File.ReadAllLines(file).Select(line => line.Split(',')).ToList();
+            List<string[]> lines = new List<string[]>();
+            using (TextFieldParser parser = new TextFieldParser(file) { Delimiters = new[] { "," }, HasFieldsEnclosedInQuotes = true, TrimWhiteSpace = false })
+            {
+                while (!parser.EndOfData)
+                {
+                    lines.Add(parser.ReadFields());
+                }
+            }
+            return lines;
         }
 
         [Fact]
@@ -91,6 +100,8 @@ namespace ChargerDataAnalysis.Tests
                 List<string> header = lines[0].ToList();
                 Assert.Equal(new[] { "SerialNum", "CycleId" }, header.Take(2));
                 Assert.DoesNotContain("CId", header);
+                Assert.All(lines, cells => Assert.Equal(header.Count, cells.Length));
+                Assert.Equal("1700060000, 1700060600, 1700064860", lines[1][header.IndexOf("Actual Time Reference  (Begin|Charging|End)")]);
                 Assert.Equal(new[] { "SN10001 43 Interrupted PfcBoostFailed| 1.17 60.8", "SN10001 42 Interrupted AcNotPresent 1.25 70.2", "SN10002 19 Interrupted ExtDisableChg 0.58 38.5" },
                     lines.Skip(1).Select(cells => string.Join(" ", new[] { "SerialNum", "ChargeCycleCount", "TermStatus", "Termination Reason", "ChDur", "AmpHrs" }.Select(name => cells[header.IndexOf(name)]))));
             }
@@ -156,8 +167,8 @@ namespace ChargerDataAnalysis.Tests
                     string.Join(" ", new[] { "TermReason", "StatusCumulative", "ChDur", "AmpHrs", "EnergyReturned", "BattTmpMin", "BattTmpMax" }.Select(name => cycle7[header.IndexOf(name)])));
                 Assert.Contains("1700504320", File.ReadAllText(can.Replace(".bin", "_lifelog.csv")));
                 List<string[]> nvs = ReadCsv(can.Replace(".bin", "_NvsCobs.csv"));
-                Assert.Equal("\"2430\"", nvs[1][nvs[0].ToList().IndexOf("SMPMODEL")]);
-                Assert.Equal("\"644\"", nvs[1][nvs[0].ToList().IndexOf("CUMCHARGERAHRETURNED")]);
+                Assert.Equal("2430", nvs[1][nvs[0].ToList().IndexOf("SMPMODEL")]);
+                Assert.Equal("644", nvs[1][nvs[0].ToList().IndexOf("CUMCHARGERAHRETURNED")]);
             }
         }
 
@@ -199,7 +210,7 @@ namespace ChargerDataAnalysis.Tests
                 {
                     "<tr><td>SN10001</td><td>7</td><td></td><td>77.13</td></tr>", "<tr><td>SN10002</td><td>12</td><td></td><td>98.25</td></tr>", "<tr><td>SN10003</td><td>7</td><td></td><td>39.05</td></tr>",
                     "<h2>Interrupted Charges by Stage (%)</h2><table border=\"1\"><tr><th>Serial Number</th><th>Interrupted Charges / Total Charges</th><th>Bulk</th><th>Abs</th><th>Fin</th><th>Compl</th><th>BIT4</th><th>BIT5</th><th>BIT6</th></tr></table>",
-                    "<tr><td>SN10001</td><td>7</td><td>-0.79</td></tr>",
+                    "<tr><td>SN10001</td><td>7</td><td>-45.29</td></tr>",
                     "<tr><th>Software Version</th><th>Chargers</th></tr><tr><td>2.2.3.1</td><td>1</td></tr><tr><td>2.1.16.0</td><td>1</td></tr><tr><td>2.1.15.0</td><td>1</td></tr>",
                 })
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SQLite;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -218,7 +219,11 @@ namespace ChargerDataAnalysis.Tests
 
         static object FleetOf(string serialNum)
         {
-            return TestFiles.Scalar(DataAnalysisMainForm.cnn, "SELECT FleetName FROM Charger WHERE SerialNum = '" + serialNum + "'");
+            using (SQLiteCommand command = new SQLiteCommand("SELECT FleetName FROM Charger WHERE SerialNum = @serialNum", DataAnalysisMainForm.cnn))
+            {
+                command.Parameters.AddWithValue("@serialNum", serialNum);
+                return command.ExecuteScalar();
+            }
         }
 
         static string[] CheckedChargers(DataAnalysisMainForm form)

@@ -72,8 +72,11 @@ namespace ChargerDataAnalysis.Tests
 
             using (DataAnalysisMainForm form = MainWindow.Open())
             {
-                string message = Assert.Single(MainWindow.Import(form, "USB", folder));
+                // Yes asks to view the log, which Mono cannot open; the window is refreshed all the same.
+                string message = Assert.Single(MainWindow.Import(form, "USB", folder, DialogResult.Yes));
                 Assert.Contains("2 chargers were imported, but error(s) occurred", message);
+                Assert.True(MainWindow.Get<ToolStrip>(form, "chargerMenuToolStrip").Enabled);
+                Assert.False(MainWindow.Get<ProgressForm>(form, "progressForm").Visible);
                 string log = Assert.Single(Directory.GetFiles(Path.Combine(Program.dataFolder, "Logging")));
                 Assert.Contains(log, message);
                 Assert.Contains("The directory " + Path.Combine(folder, "SN10001") + " does not contain a sub-directory for nvs", File.ReadAllText(log));

@@ -25,22 +25,23 @@ namespace ChargerDataAnalysis.Tests
 
         /// <summary>
         /// Imports through the window's own import worker, as its import buttons do, and waits
-        /// for the refresh that follows. Returns the messages the window showed meanwhile.
+        /// for the refresh that follows. Returns the messages the window showed meanwhile, which
+        /// are answered with reply.
         /// </summary>
-        public static List<string> Import(Form form, string importMode, params string[] paths)
+        public static List<string> Import(Form form, string importMode, string path, DialogResult reply = DialogResult.OK)
         {
-            BackgroundWorker worker = (BackgroundWorker)Call(form, "GetImportAndRefreshBackgroundWorker", importMode, paths);
+            BackgroundWorker worker = (BackgroundWorker)Call(form, "GetImportAndRefreshBackgroundWorker", importMode, new[] { path });
             bool done = false;
             worker.RunWorkerCompleted += (sender, e) => done = true;
             worker.RunWorkerAsync();
-            return AnswerMessagesUntil(() => done);
+            return AnswerMessagesUntil(() => done, reply);
         }
 
         /// <summary>
         /// Runs the message loop until the condition holds, answering the message boxes that
         /// appear meanwhile.
         /// </summary>
-        public static List<string> AnswerMessagesUntil(Func<bool> condition)
+        public static List<string> AnswerMessagesUntil(Func<bool> condition, DialogResult reply = DialogResult.OK)
         {
             DateTime deadline = DateTime.Now.AddSeconds(60);
             return Answering(() =>
@@ -54,16 +55,16 @@ namespace ChargerDataAnalysis.Tests
                     Application.DoEvents();
                     Thread.Sleep(10);
                 }
-            });
+            }, null, reply);
         }
 
         /// <summary>
         /// Runs the action while each modal form it opens is answered once: message boxes with
-        /// OK (their captions and texts are returned), any other dialog by answer, or with OK.
+        /// reply (their captions and texts are returned), any other dialog by answer, or with OK.
         /// The answered forms are disposed after, so that no finalizer takes them from their
         /// owners later.
         /// </summary>
-        public static List<string> Answering(Action action, Action<Form> answer = null)
+        public static List<string> Answering(Action action, Action<Form> answer = null, DialogResult reply = DialogResult.OK)
         {
             List<string> messages = new List<string>();
             HashSet<Form> answered = new HashSet<Form>();
@@ -76,7 +77,7 @@ namespace ChargerDataAnalysis.Tests
                         if (dialog.GetType().Name == "MessageBoxForm")
                         {
                             messages.Add(dialog.Text + ": " + dialog.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog));
-                            dialog.DialogResult = DialogResult.OK;
+                            dialog.DialogResult = reply;
                         }
                         else if (answer != null)
                         {

@@ -87,7 +87,7 @@ namespace ChargerDataAnalysis.Tests
         }
 
         [Fact]
-        public void NewDataOnlyShowsTheChargersOfTheLastImport()
+        public void NewDataOnlyShowsTheChargersOfTheLastImportAndDeletedOnesLeaveTheTable()
         {
             using (SIDAT_MainForm form = Open())
             {
@@ -100,6 +100,17 @@ namespace ChargerDataAnalysis.Tests
                 Assert.Equal(new[] { "SN10003" }, Shown(chargers, "SerialNum"));
                 newDataOnly.Checked = false;
                 Assert.Equal(3, chargers.Rows.Count);
+
+                chargers.ClearSelection();
+                chargers.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["SerialNum"].FormattedValue.ToString() == "SN10002").Selected = true;
+                Assert.Contains("SN10002", MainWindow.Answering(() => MainWindow.Call(form, "OnDeleteSelectedChargerClick", form, EventArgs.Empty)).Single());
+                newDataOnly.Checked = true;
+                newDataOnly.Checked = false;
+                Assert.Equal(new[] { "SN10001", "SN10003" }, Shown(chargers, "SerialNum").OrderBy(s => s).ToArray());
+                Assert.All(chargers.Rows.Cast<DataGridViewRow>(), r => Assert.Equal(((DataRowView)r.DataBoundItem)["SerialNum"], r.Cells["SerialNum"].Value));
+                string csv = Path.Combine(TestFiles.NewFolder(), "chargers.csv");
+                ExportTests.Run(() => MainWindow.Call(form, "OnExportAllChargerSummaryMenuItemClick", form, EventArgs.Empty), csv);
+                Assert.Equal(new[] { "SN10001", "SN10003" }, File.ReadAllLines(csv).Skip(1).Select(line => line.Split(',')[0]).OrderBy(s => s).ToArray());
             }
         }
 

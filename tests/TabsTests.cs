@@ -109,7 +109,7 @@ namespace ChargerDataAnalysis.Tests
         }
 
         [Fact]
-        public void TrendChartsPlotAFieldAlignRightAndFollowTheBand()
+        public void TrendChartsPlotAFieldAlignLeftAndRightAndFollowTheBand()
         {
             using (DataAnalysisMainForm form = MainWindow.Open())
             {
@@ -117,9 +117,20 @@ namespace ChargerDataAnalysis.Tests
                 ContextMenu fields = MainWindow.Get<ContextMenu>(form, "chargeCycleGraphMenu");
                 MainWindow.Call(form, "OnChargeCycleGraphMenuItemClick", fields.MenuItems.Cast<MenuItem>().Single(m => m.Name == "AmpHrs"), EventArgs.Empty);
                 LightningChartUltimate shortTerm = MainWindow.Get<LightningChartUltimate>(form, "mChargeCycleShortTermChart");
-                Band band = MainWindow.Get<LightningChartUltimate>(form, "mChargeCycleLongTermChart").ViewXY.Bands[0];
+                LightningChartUltimate longTerm = MainWindow.Get<LightningChartUltimate>(form, "mChargeCycleLongTermChart");
+                Band band = longTerm.ViewXY.Bands[0];
                 Assert.Equal(new[] { "Amp-Hours Returned for SN10001", "Amp-Hours Returned for SN10002" },
                     shortTerm.ViewXY.PointLineSeries.Select(s => s.Title.Text).OrderBy(s => s).ToArray());
+
+                // Both charts show the series starting together at 0.
+                MainWindow.Call(form, "OnAlignGraphLeftClick", null, EventArgs.Empty);
+                double width = shortTerm.ViewXY.PointLineSeries.Max(s => s.GetXValues().Last());
+                foreach (LightningChartUltimate chart in new[] { shortTerm, longTerm })
+                {
+                    Assert.All(chart.ViewXY.PointLineSeries, s => Assert.Equal(0, s.GetXValues().First()));
+                    Assert.Equal(new[] { 0, width }, new[] { chart.ViewXY.XAxes[0].Minimum, chart.ViewXY.XAxes[0].Maximum });
+                }
+                MainWindow.Call(form, "OnRestoreChargeCycleGraphClick", null, EventArgs.Empty);
 
                 // Series are aligned on the latest end of all, SN10002's.
                 double end = shortTerm.ViewXY.PointLineSeries.Max(s => s.GetXValues().Last());

@@ -558,6 +558,9 @@ namespace ChargerDataHandler
                     foreach (string columnHeader in columnHeaders)
                     {
                         string cell = rowobj[columnHeader].ToString();
+                        // A cell holding a comma is quoted, so it stays one field.
+                        if (cell.Contains(","))
+                            cell = "\"" + cell.Replace("\"", "\"\"") + "\"";
                         row += cell;
                         row += ",";
                     }

@@ -240,13 +240,13 @@ namespace DataAnalysis
                     double[] xValues = pls.GetXValues();
                     if (pls.Visible && xValues.Length > 0)
                     {
-                        double lastVal = xValues.Last();
+                        double firstVal = xValues.First();
                         for (int i = 0; i < xValues.Length; i++)
                         {
-                            // Each visible series is shifted so its last point sits at x = 0, e.g.
-                            // points 100, 250, 400 become -300, -150, 0. Every shifted value is
-                            // zero or less, so maxXVal stays at 0 unless a series is out of order.
-                            double xVal = xValues[i] - lastVal;
+                            // Each visible series is shifted so its first point sits at x = 0, e.g.
+                            // points 100, 250, 400 become 0, 150, 300, and maxXVal ends at the
+                            // largest shifted value of all.
+                            double xVal = xValues[i] - firstVal;
                             if (xVal > maxXVal)
                                 maxXVal = xVal;
                             pls.SetXValue(i, xVal);
@@ -254,8 +254,15 @@ namespace DataAnalysis
                     }
                 }
 
-                // With all values at or below zero, maxXVal stays 0 here, giving a zero-width
-                // range.
+                // As a redraw does, the long-term band's limits and values span the new range,
+                // so that its range handler keeps it.
+                if (chart == mChargeCycleLongTermChart)
+                {
+                    chart.ViewXY.Bands[0].MinLimit = 0;
+                    chart.ViewXY.Bands[0].MaxLimit = maxXVal;
+                    chart.ViewXY.Bands[0].ValueBegin = 0;
+                    chart.ViewXY.Bands[0].ValueEnd = maxXVal;
+                }
                 chart.ViewXY.XAxes[0].SetRange(0, maxXVal);
                 chart.EndUpdate();
                 chart.Refresh();

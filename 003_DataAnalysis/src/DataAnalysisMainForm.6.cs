@@ -517,11 +517,6 @@ namespace DataAnalysis
             bg.RunWorkerCompleted +=
                 delegate(object d, RunWorkerCompletedEventArgs e)
                 {
-                    // An exception in DoWork is reported as a failed import.
-                    if (e.Error != null)
-                    {
-                        ShowImportCompleted(MessageBoxIcon.Hand, 0, String.Empty);
-                    }
                     // RunWorkerCompleted is raised on the UI thread because the
                     // worker was started from it, so the controls below can be
                     // touched directly.

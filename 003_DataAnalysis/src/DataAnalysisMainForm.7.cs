@@ -772,7 +772,7 @@ namespace DataAnalysis
                                 ++x;
                             }
                         }
-                        double degree = Math.Atan(topSummation / bottomSummation);
+                        double degree = Math.Atan(topSummation / bottomSummation) * 180 / Math.PI;
                         newRow.Add(degree.ToString("0.##"));
 
                         problemTable.Rows.Add(newRow.ToArray());

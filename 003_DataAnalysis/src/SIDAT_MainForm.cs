@@ -753,7 +753,7 @@ namespace DataAnalysis
 
                     foreach (var row in rows)
                     {
-                        ChargerSummaryDataGridView.Rows.Remove(row);
+                        ((DataRowView)row.DataBoundItem).Delete();
                     }
 
                     if (serialNumbers.Contains(this.chargerCycleControls.serialNum))
