@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using COBSRecordParser;
 using NVSParser;
 using Xunit;
@@ -30,6 +31,15 @@ namespace ChargerDataAnalysis.Tests
             Assert.True(goodCrc);
             Assert.Equal("237600", Field(image, "CUMCHARGEELAPSEDTIME", out goodCrc));
             Assert.Equal("1_2_3_4", CNVSBinFileMgt.GetSchemaVersion(File.ReadAllBytes(Path.Combine(TestFiles.SampleFolder, "SN10001", "nvs", "NvsCobs.bin"))));
+
+            // A shared record whose own element names another one still loads, and its fields are kept.
+            string schema = Path.Combine(TestFiles.NewFolder(), "dscfg_default.xml");
+            File.WriteAllText(schema, File.ReadAllText(Path.Combine(TestFiles.Support, "dscfg_default.xml")).Replace("<Record id=\"AlgoVer\">", "<Record id=\"AlgoVer\" refID=\"SwVer\">"));
+            Task<CIDManageNVS> load = Task.Run(() => new CIDManageNVS(schema, TestFiles.Support));
+            Assert.True(load.Wait(10000));
+            image = new CNVSBinFileMgt(load.Result);
+            image.ReadFile(Path.Combine(TestFiles.SampleFolder, "SN10001", "nvs", "NvsCobs.bin"));
+            Assert.Equal("2448", Field(image, "SMPMODEL", out goodCrc));
         }
 
         [Fact]
@@ -39,6 +49,7 @@ namespace ChargerDataAnalysis.Tests
             File.WriteAllText(schema, "<Model>\n <Data id=\"NVSCFG\">\n" +
                 "  <Param id=\"SMPMODEL\">\n   <Format id=\"u16\">\n    <Size>2</Size>\n    <Type>integer</Type>\n    <Signed>false</Signed>\n   </Format>\n   <Address>8</Address>\n  </Param>\n" +
                 "  <Param id=\"CUMNUMCOMPLETEDCHARGES\">\n   <Format id=\"u32\">\n    <Size>4</Size>\n    <Type>integer</Type>\n    <Signed>false</Signed>\n   </Format>\n   <Address>12</Address>\n  </Param>\n" +
+                "  <Param id=\"CUMCHARGECYCLECOUNT\">\n   <Format id=\"u16\">\n    <Size>2</Size>\n    <Type>integer</Type>\n    <Signed>false</Signed>\n   </Format>\n   <Address>18</Address>\n  </Param>\n" +
                 " </Data>\n</Model>\n");
             byte[] data = new byte[20];
             data[4] = 1;
@@ -52,6 +63,8 @@ namespace ChargerDataAnalysis.Tests
             // CUMNUMCOMPLETEDCHARGES keeps a wrong CRC.
             data[16] = 0x12;
             data[17] = 0x34;
+            // CUMCHARGECYCLECOUNT ends the image, with no room for its CRC.
+            data[18] = 8;
 
             CNVSBinFileMgt image = new CNVSBinFileMgt(new CIDManageNVS(schema, TestFiles.Support));
             image.ReadContent(data, false);
@@ -59,6 +72,8 @@ namespace ChargerDataAnalysis.Tests
             Assert.Equal("2448", Field(image, "SMPMODEL", out goodCrc));
             Assert.True(goodCrc);
             Assert.Equal("41", Field(image, "CUMNUMCOMPLETEDCHARGES", out goodCrc));
+            Assert.False(goodCrc);
+            Assert.Equal("", Field(image, "CUMCHARGECYCLECOUNT", out goodCrc));
             Assert.False(goodCrc);
         }
     }

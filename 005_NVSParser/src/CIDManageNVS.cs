@@ -149,6 +149,7 @@ namespace NVSParser
                         ParseXMLMapModel(ref newReader);
                 }
             }
+            xmlReader.Close();
         }
         /// <summary>
         /// Copies out the four schema and revision strings, which stay "0.0.0" unless set
@@ -248,11 +249,10 @@ namespace NVSParser
             // null content, so the caller's Param simply lacks that child.
             XElement xFormat = common.Descendants(type).FirstOrDefault(element => element.Attribute("id") != null && element.Attribute("id").Value == refId);
 
-            // Repeats until no refID text remains anywhere in the resolved element, so nested
+            // Repeats until no element below the resolved one carries a refID, so nested
             // references several levels deep are inlined. A refID whose target is missing resolves
-            // to null, and ReplaceWith(null) removes the element; the match is on the text
-            // "refID", so that text appearing in any value also keeps the loop running.
-            while(xFormat != null && xFormat.ToString().Contains("refID"))
+            // to null, and ReplaceWith(null) removes the element.
+            while(xFormat != null && xFormat.Descendants().Any(el => el.Attribute("refID") != null))
             {
                 // ToList snapshots the descendants first, because ReplaceWith changes the tree
                 // being enumerated.

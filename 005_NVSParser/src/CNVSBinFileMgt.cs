@@ -129,8 +129,9 @@ namespace NVSParser
         /// <summary>
         /// Decodes one parameter from the plain image. The parameter's bytes start at its schema
         /// address and are followed by a 2-byte CRC. It returns an error text, or "" when the
-        /// parameter was decoded or skipped. A parameter that runs past the end of the buffer is
-        /// skipped silently and keeps the values set on entry: usCRC 0xFFFF and a bad CRC.
+        /// parameter was decoded or skipped. A parameter whose data or CRC runs past the end of
+        /// the buffer is skipped silently and keeps the values set on entry: usCRC 0xFFFF and a
+        /// bad CRC.
         /// </summary>
         public string GetField(CIDManageNVS.NewNVSParam_t paramInfo, ref string strValue, ref UInt16 usCRC, ref bool bGoodCRC)
         {
@@ -153,9 +154,8 @@ namespace NVSParser
             if (nDataSize <= 0)
                 return paramInfo.id + " has no Data Size!!!";
 
-            // Only the data bytes are bounds-checked here. The two CRC bytes read below at
-            // nAddress + nDataSize must also be inside the buffer, or Array.Copy throws.
-            if (nAddress + nDataSize <= dataBuffer.GetLength(0))
+            // The data bytes and the two CRC bytes after them must lie inside the buffer.
+            if (nAddress + nDataSize + 2 <= dataBuffer.GetLength(0))
             {
                 byte[] tmpBuf = new byte[nDataSize];
                 Array.Clear(tmpBuf, 0, nDataSize);
