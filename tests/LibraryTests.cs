@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -80,7 +81,10 @@ namespace ChargerDataAnalysis.Tests
 
     public class EventLogTests
     {
-        /// <summary>Definitions of one record, 1: a time stamp and a 2-byte bit field with bits 0 and 15.</summary>
+        /// <summary>
+        /// Definitions of two records. 1: a time stamp and a 2-byte bit field with bits 0 and 15,
+        /// whose values FFFF and FFFE are invalid. 2: a charge cycle record with a time stamp alone.
+        /// </summary>
         static DataRecordMetaData FlagsRecordDefinitions()
         {
             string folder = TestFiles.NewFolder();
@@ -91,9 +95,11 @@ namespace ChargerDataAnalysis.Tests
                 " <DataField id=\"Tmsp\">\n  <BriefName>Tmsp</BriefName>\n  <FullName>Time Stamp</FullName>\n  <Format refID=\"U32\" />\n </DataField>\n" +
                 " <DataField id=\"Flags\">\n  <BriefName>Flags</BriefName>\n  <FullName>Flags</FullName>\n  <Format refID=\"U16\" />\n" +
                 "  <BitField>\n   <Bit>0</Bit>\n   <BriefName>Low</BriefName>\n   <FullName>Low</FullName>\n  </BitField>\n" +
-                "  <BitField>\n   <Bit>15</Bit>\n   <BriefName>High</BriefName>\n   <FullName>High</FullName>\n  </BitField>\n </DataField>\n</DataFields>\n");
+                "  <BitField>\n   <Bit>15</Bit>\n   <BriefName>High</BriefName>\n   <FullName>High</FullName>\n  </BitField>\n" +
+                "  <Invalid>\n   <Value>0xFFFF</Value>\n   <Value>0xFEFF</Value>\n  </Invalid>\n </DataField>\n</DataFields>\n");
             File.WriteAllText(Path.Combine(folder, "DataRecords.xml"), "<DataRecords>\n" +
-                " <DataRecord id=\"Status\">\n  <TypeID>1</TypeID>\n  <Values>\n   <Field refID=\"Tmsp\" />\n   <Field refID=\"Flags\" />\n  </Values>\n </DataRecord>\n</DataRecords>\n");
+                " <DataRecord id=\"Status\">\n  <TypeID>1</TypeID>\n  <Values>\n   <Field refID=\"Tmsp\" />\n   <Field refID=\"Flags\" />\n  </Values>\n </DataRecord>\n" +
+                " <DataRecord id=\"Cycle\" chargeCycleRecord=\"True\">\n  <TypeID>2</TypeID>\n  <Values>\n   <Field refID=\"Tmsp\" />\n  </Values>\n </DataRecord>\n</DataRecords>\n");
             File.WriteAllText(Path.Combine(folder, "FieldValueMap.xml"), "<FieldValueMap>\n</FieldValueMap>\n");
             return new DataRecordMetaData(Path.Combine(folder, "DataFormats.xml"), Path.Combine(folder, "DataFields.xml"),
                 Path.Combine(folder, "DataRecords.xml"), Path.Combine(folder, "FieldValueMap.xml"));
@@ -102,6 +108,11 @@ namespace ChargerDataAnalysis.Tests
         static List<byte> StatusRecord(uint time, ushort flags)
         {
             return TestFiles.EventRecord(new byte[] { 1 }.Concat(BitConverter.GetBytes(time)).Concat(BitConverter.GetBytes(flags)).ToArray());
+        }
+
+        static List<byte> CycleRecord(uint time)
+        {
+            return TestFiles.EventRecord(new byte[] { 2 }.Concat(BitConverter.GetBytes(time)).ToArray());
         }
 
         [Fact]
@@ -127,6 +138,58 @@ namespace ChargerDataAnalysis.Tests
             EventLoggerParser parser = new EventLoggerParser(FlagsRecordDefinitions());
             Assert.Equal("", parser.ConvertSMPBinaryToTimeValueGraphVector(StatusRecord(1700000000, 0x8001).ToArray(), false));
             Assert.Equal("Low|High|", parser.mTimeValueGraphVector["Flags"].GetValueAtIdx(0));
+        }
+
+        [Fact]
+        public void EachInvalidValueIsMarkedAndARecordWithoutADefinitionIsReportedByItsId()
+        {
+            List<byte> log = StatusRecord(1700000000, 0xFFFE);
+            log.AddRange(TestFiles.EventRecord(9, 0, 0, 0, 0));
+            log.AddRange(StatusRecord(1700000120, 0x0001));
+
+            EventLoggerParser parser = new EventLoggerParser(FlagsRecordDefinitions());
+            string errors = parser.ConvertSMPBinaryToTimeValueGraphVector(log.ToArray(), false);
+
+            Assert.Equal("DataRecord.xml does not contain information with record ID: 9, " + Environment.NewLine, errors);
+            Assert.Equal("InvalidVal", parser.mTimeValueGraphVector["Flags"].GetValueAtIdx(0));
+            Assert.Equal("Low|", parser.mTimeValueGraphVector["Flags"].GetValueAtIdx(1));
+        }
+
+        [Fact]
+        public void CyclesWithoutACountAreKeyedByTheirTimeAndTheLastIsInProgress()
+        {
+            List<byte> log = CycleRecord(1700000000);
+            log.AddRange(StatusRecord(1700000100, 0x0001));
+            log.AddRange(CycleRecord(1700000200));
+            log.AddRange(StatusRecord(1700000300, 0x0001));
+            using (SQLiteConnection cnn = TestFiles.NewDatabase())
+            {
+                TestFiles.Scalar(cnn, "INSERT INTO Charger(SerialNum, FleetName) VALUES ('SN10001', 'Unsorted')");
+                var summaries = new EventLogInterface("SN10001", FlagsRecordDefinitions(), cnn).ParseBinBufferToCycleSummary(log.ToArray(), null);
+                Assert.Equal(new[] { 1700000000000000L, 1700000200000000L, long.MaxValue }, summaries.Item2.Keys.ToArray());
+            }
+        }
+    }
+
+    public class CycleSummaryTests
+    {
+        [Fact]
+        public void TheSummariesOfALogAreStoredWithTheirReasonCurves()
+        {
+            string sn10001 = Path.Combine(TestFiles.SampleFolder, "SN10001");
+            using (SQLiteConnection cnn = TestFiles.NewDatabase())
+            {
+                TestFiles.Scalar(cnn, "INSERT INTO Charger(SerialNum, FleetName) VALUES ('SN10001', 'Unsorted')");
+                EventLogInterface log = new EventLogInterface("SN10001", new DataRecordMetaData(Path.Combine(TestFiles.Support, "DataFormats.xml"),
+                    Path.Combine(TestFiles.Support, "DataFields.xml"), Path.Combine(TestFiles.Support, "DataRecords.xml"), Path.Combine(TestFiles.Support, "FieldValueMap.xml")), cnn);
+                var summaries = log.ParseBinBufferToCycleSummary(File.ReadAllBytes(Path.Combine(sn10001, "datlog", "datlog.bin")), null);
+                Assert.Equal("", summaries.Item1);
+                log.InsertCycleSummaryIntoDB(summaries.Item2);
+
+                Assert.Equal("1,2,3", TestFiles.Scalar(cnn, "SELECT group_concat(CycleId) FROM ChargeCycleSummary"));
+                string startReasons = (string)summaries.Item2.Values.Last()["AuxDcDcStReasonCurve"];
+                Assert.Equal(startReasons.Select(c => (byte)c).ToArray(), TestFiles.Scalar(cnn, "SELECT AuxDcDcStReasonCurve FROM ChargeCycleSummary WHERE CycleId = 3"));
+            }
         }
     }
 }

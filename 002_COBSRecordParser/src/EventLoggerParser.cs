@@ -103,8 +103,9 @@ namespace COBSRecordParser
                                     int expectedRecordSize = GetValidRecordSize(recordID);
 
                                     // A record with a valid CRC is decoded only when its length
-                                    // matches exactly the size that its definition predicts.
-                                    if (expectedRecordSize == (int)outBufferSize)
+                                    // matches exactly the size that its definition predicts. A
+                                    // record with no definition goes on to be reported by its ID.
+                                    if (expectedRecordSize == (int)outBufferSize || expectedRecordSize == -1)
                                     {
                                         // An unknown record ID does not advance recordIdx and adds
                                         // no padding row, so it never shows up in the CSV.
@@ -128,6 +129,12 @@ namespace COBSRecordParser
                                         crcFailed += "Undecoded Record: " + dataBufferStr + " " + Environment.NewLine +
                                                 "\tExpected Size: " + expectedRecordSize + " " + Environment.NewLine +
                                                 "\tActual Size: " + outBufferSize + " " + Environment.NewLine;
+
+                                        if (padWithErrorRecord)
+                                        {
+                                            mTimeValueGraphVector["RecordID"].AddTimeValue(recordIdx, -1, true, "-1", false);
+                                            recordIdx++;
+                                        }
                                     }
                                 }
                                 else
@@ -209,14 +216,19 @@ namespace COBSRecordParser
         }
 
         /// <summary>
-        /// Expected decoded length: 3 header bytes plus the sum of the record's field sizes.
+        /// Expected decoded length: 3 header bytes plus the sum of the record's field sizes, or -1
+        /// for a record ID with no definition.
         /// </summary>
         private int GetValidRecordSize(int recordID)
         {
             DataRecordDef dataRecordDef = mDataRecordMetaData.GetDataRecordDef(recordID);
+            if (dataRecordDef == null)
+            {
+                return -1;
+            }
 
             int recordSize = 3; /// record ID, tmspHigh, tmspLow
-            foreach (DataField dataField in mDataRecordMetaData.GetDataRecordDef(recordID).mDataFieldMap)
+            foreach (DataField dataField in dataRecordDef.mDataFieldMap)
             {
                 recordSize += dataField.GetFieldSize();
             }

@@ -35,10 +35,11 @@ namespace COBSRecordParser
             sqliteCommand.CommandText = "SELECT CId FROM Charger WHERE SerialNum=@SerialNum";
             // A null serial number is sent as an empty string so the parameter is never null.
             sqliteCommand.Parameters.AddWithValue("@SerialNum", serialNum ?? "");
-            SQLiteDataReader cIdReader = sqliteCommand.ExecuteReader();
-            cIdReader.Read();
-            this.chargerCId = cIdReader.GetInt32(0);
-            cIdReader.Close();
+            using (SQLiteDataReader cIdReader = sqliteCommand.ExecuteReader())
+            {
+                cIdReader.Read();
+                this.chargerCId = cIdReader.GetInt32(0);
+            }
         }
 
         /// <summary>
@@ -92,6 +93,7 @@ namespace COBSRecordParser
             foreach (ManualResetEvent evt in threadEvtList)
             {
                 evt.WaitOne();
+                evt.Close();
             }
             SortedDictionary<Int64, Hashtable> chargeCycleCountTocycleSummary = ConvertSMPParsedTimeValueGraphVectorListToCycleSummaryList(mTimeValueGraphVectorList, lifeLogCycleRecordList);
             return new Tuple<String, SortedDictionary<Int64, Hashtable>>(exceptionStr, chargeCycleCountTocycleSummary);
@@ -252,8 +254,11 @@ namespace COBSRecordParser
                 }
                 else
                 {
-                    // Current algorithm depends on the time always increasing
-                    Int64 timeTick = (Convert.ToInt64(GetFieldValueFromRecords(LifeLogRecords, "Time")) * 1000000 + Convert.ToInt64(GetFieldValueFromRecords(LifeLogRecords, "ChargeCycleCount")));                    
+                    // Current algorithm depends on the time always increasing. A fraction of a
+                    // second is dropped, and a group without a count takes 0.
+                    Int64 cycleCount;
+                    Int64.TryParse(GetFieldValueFromRecords(LifeLogRecords, "ChargeCycleCount"), out cycleCount);
+                    Int64 timeTick = ((Int64)Convert.ToDouble(GetFieldValueFromRecords(LifeLogRecords, "Time")) * 1000000 + cycleCount);
                     latestRecords[timeTick] = LifeLogRecords;
                 }
             }
@@ -309,7 +314,7 @@ namespace COBSRecordParser
                     + " SET LastAdded = 'True' "
                     + " WHERE ChargerId = " + chargerCId
                     + " AND ChargeCycleCount IN (" + oldCycleCounts.Substring(0, oldCycleCounts.Length - 1) + ")";
-                existCycleReader = command.ExecuteReader();
+                command.ExecuteNonQuery();
             }
             String pointIndication = "";
             foreach (Int64 Key in latestRecords.Keys)
@@ -1116,7 +1121,8 @@ namespace COBSRecordParser
             int blobSize;
             if (blob != null && blob.ToString() != "")
             {
-                Byte[] blobBytes = ToByteArray((Double[])blob);
+                // A non-numerical curve arrives as text and is stored one byte per character.
+                Byte[] blobBytes = blob is String ? ((String)blob).Select(c => Convert.ToByte(c)).ToArray() : ToByteArray((Double[])blob);
                 blobValue = blobBytes;
                 blobSize = blobBytes.Length;
             }
@@ -1309,10 +1315,10 @@ namespace COBSRecordParser
                     {
                         BuildSQLCommandParameterFromCycleSummary(sqliteCommand, cycleSummaryList.GetRange(cycleSummaryList.Count - cycleSummaryList.Count % i, cycleSummaryList.Count % i));
                     }
-                    // The command object is reused across batches while parameters are added again
-                    // for each batch. Every later batch therefore runs with the earlier batches'
-                    // parameters still attached under the same names.
+                    // The command object is reused across batches, so each batch runs with only
+                    // its own parameters.
                     sqliteCommand.ExecuteNonQuery();
+                    sqliteCommand.Parameters.Clear();
                 }
             }
         }        

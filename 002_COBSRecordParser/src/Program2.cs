@@ -424,9 +424,8 @@ namespace COBSRecordParser
                             mInvalidHexValueVec.Add(pDataFieldNode.Value);
                             pDataFieldNode.Read();
                         }
-                        // The loop stops at the first </Value>, so only the first Value inside
-                        // Invalid is collected. The Read that follows moves on past it.
-                        if (pDataFieldNode.NodeType == XmlNodeType.EndElement && pDataFieldNode.Name == "Value")
+                        // Every Value inside Invalid is collected; the loop stops at </Invalid>.
+                        if (pDataFieldNode.NodeType == XmlNodeType.EndElement && pDataFieldNode.Name == "Invalid")
                         {
                             doneReadingValueFields = true;
                         }
