@@ -97,7 +97,11 @@ namespace ChargerDataAnalysis.Tests
                 string errors;
                 Dictionary<string, List<string>> folder = InteractionWrapper.ImportData(cnn, TestFiles.Support, new[] { TestFiles.SampleFolder }, "USB", out errors);
                 Assert.Equal("", errors);
-                Dictionary<string, List<string>> can = InteractionWrapper.ImportData(cnn, TestFiles.Support, new[] { TestFiles.CanFile }, "CAN", out errors);
+                // The CAN file is given by its folder, which is read-only.
+                string canFolder = TestFiles.NewFolder();
+                File.Copy(TestFiles.CanFile, Path.Combine(canFolder, "ChargerC.bin"));
+                new DirectoryInfo(canFolder).Attributes |= FileAttributes.ReadOnly;
+                Dictionary<string, List<string>> can = InteractionWrapper.ImportData(cnn, TestFiles.Support, new[] { canFolder }, "CAN", out errors);
                 Assert.Equal("", errors);
                 Assert.Equal(new[] { "SN10001", "SN10002" }, folder["Unsorted"].OrderBy(s => s).ToArray());
                 Assert.Equal(new[] { "SN10003" }, can["Unsorted"].ToArray());

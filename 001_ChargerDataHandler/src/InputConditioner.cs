@@ -99,7 +99,7 @@ namespace ChargerDataHandler
             for (int i = 0; i < selectedFilesAndFolders.Count; i++)
             {
                 FileInfo fi = new FileInfo(selectedFilesAndFolders[i]);
-                if (fi.Attributes == FileAttributes.Directory)
+                if (fi.Attributes.HasFlag(FileAttributes.Directory))
                 {
                     selectedFilesAndFolders.AddRange(Directory.GetFiles(fi.FullName));
                     selectedFilesAndFolders.AddRange(Directory.GetDirectories(fi.FullName));
@@ -197,10 +197,17 @@ namespace ChargerDataHandler
             {
                 foreach (DriveInfo drive in DriveInfo.GetDrives())
                 {
-                    if (drive.IsReady && (drive.DriveType == DriveType.Removable))
+                    // A drive that cannot be read is left out; the other drives are still listed.
+                    try
                     {
-                        DirectoryInfo dir = new DirectoryInfo(drive.Name);
-                        currentRemovableDrives[drive.Name] = new Tuple<string, int>(drive.VolumeLabel, findNumCharger(dir));
+                        if (drive.IsReady && (drive.DriveType == DriveType.Removable))
+                        {
+                            DirectoryInfo dir = new DirectoryInfo(drive.Name);
+                            currentRemovableDrives[drive.Name] = new Tuple<string, int>(drive.VolumeLabel, findNumCharger(dir));
+                        }
+                    }
+                    catch (Exception ex)
+                    {
                     }
                 }
             }
@@ -328,7 +335,7 @@ namespace ChargerDataHandler
                         if (!errorSerialNumber.Contains(serialNumOrg))
                             errorSerialNumber.Add(serialNumOrg);
                     }
-                    if(errorSerialNumber.Count > 1)
+                    if(errorSerialNumber.Count > 0)
                     {
                         strError = strError + "The following directories contain corrupted data likely due to erroneous USB writes. Please return to the chargers with serial numbers indicated in the () to collect data again.\n(";
                         foreach (string subDir in errorSerialNumber)
@@ -547,29 +554,31 @@ namespace ChargerDataHandler
             //Write filtered table to CSV
             try
             {
-                System.IO.StreamWriter CSVFileWriter = new System.IO.StreamWriter(csvFileNameStr);
-                //Write the column names as first line
-                string columnheaderline = columnHeaders.Aggregate((string curr, string next) => curr + "," + next);
-                CSVFileWriter.WriteLine(columnheaderline);
-                //Write the rows
-                foreach (System.Data.DataRow rowobj in filteredTable.Rows)
+                using (System.IO.StreamWriter CSVFileWriter = new System.IO.StreamWriter(csvFileNameStr))
                 {
-                    string row = "";
-                    foreach (string columnHeader in columnHeaders)
+                    //Write the column names as first line
+                    string columnheaderline = columnHeaders.Aggregate((string curr, string next) => curr + "," + next);
+                    CSVFileWriter.WriteLine(columnheaderline);
+                    //Write the rows
+                    foreach (System.Data.DataRow rowobj in filteredTable.Rows)
                     {
-                        string cell = rowobj[columnHeader].ToString();
-                        // A cell holding a comma is quoted, so it stays one field.
-                        if (cell.Contains(","))
-                            cell = "\"" + cell.Replace("\"", "\"\"") + "\"";
-                        row += cell;
-                        row += ",";
+                        string row = "";
+                        foreach (string columnHeader in columnHeaders)
+                        {
+                            string cell = rowobj[columnHeader].ToString();
+                            // A cell holding a comma is quoted, so it stays one field.
+                            if (cell.Contains(","))
+                                cell = "\"" + cell.Replace("\"", "\"\"") + "\"";
+                            row += cell;
+                            row += ",";
+                        }
+                        row = row.Substring(0, row.LastIndexOf(","));
+
+                        CSVFileWriter.WriteLine(row);
+
                     }
-                    row = row.Substring(0, row.LastIndexOf(","));
-
-                    CSVFileWriter.WriteLine(row);
-
+                    CSVFileWriter.Close();
                 }
-                CSVFileWriter.Close();
             }
             catch (Exception ex)
             {
@@ -665,7 +674,7 @@ namespace ChargerDataHandler
                 if (dataBufferInputName.ContainsKey("lifelog.bin"))
                 {
                     string csvInputFile = fileName.Replace(".bin", "_lifelog.csv");
-                    string csvErrorFile = fileName.Replace(".bin", "Error.txt");
+                    string csvErrorFile = fileName.Replace(".bin", "_lifelogError.txt");
                     EventLoggerParser parser = new EventLoggerParser(sDataRecordMetaData);
                     try
                     {

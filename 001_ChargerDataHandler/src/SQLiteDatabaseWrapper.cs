@@ -127,6 +127,7 @@ namespace ChargerDataHandler
                 // updated with its NVS data may fail here.
                 serialNumToIsCobs[serialNum] = reader.GetBoolean(4);
             }
+            reader.Close();
         }
 
         /// <summary>            
@@ -389,10 +390,11 @@ namespace ChargerDataHandler
         {
 
             SQLiteCommand InputCommand = new SQLiteCommand(cnn);
-            //Move all chargers from OldFleet to the new Fleet
+            //Move all chargers from OldFleet to the new Fleet; in a comma-separated list of fleets
+            //only that entry changes
             InputCommand.CommandText = "Update Charger " +
-                          "  SET FleetName = @NewFleetName " +
-                          "  WHERE FleetName = @OldFleetName  ";
+                          "  SET FleetName = trim(replace(',' || FleetName || ',', ',' || @OldFleetName || ',', ',' || @NewFleetName || ','), ',') " +
+                          "  WHERE instr(',' || FleetName || ',', ',' || @OldFleetName || ',') > 0  ";
             InputCommand.Parameters.Add("@NewFleetName", DbType.String).Value = newFleetName;
             InputCommand.Parameters.Add("@OldFleetName", DbType.String).Value = oldFleetName;
 
@@ -520,6 +522,7 @@ namespace ChargerDataHandler
                 returnedList.Add(new Tuple<int,float, string>(reader.GetInt32(0),cycleSummaryTimeValue,reader.GetString(2)));
                 
             }
+            reader.Close();
             return returnedList;
         }
 
