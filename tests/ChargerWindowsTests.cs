@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SQLite;
 using System.Linq;
 using System.Windows.Forms;
 using Arction.LightningChartUltimate;
@@ -64,6 +65,10 @@ namespace ChargerDataAnalysis.Tests
             {
                 MainWindow.Import(form, "USB", TestFiles.SampleFolder);
                 string cid = CycleCId(form, "SN10001", 3);
+                // The cycle logged no current, and has no battery temperature and no charging status curve.
+                SetColumn(cid, "CurrentCurve", new byte[0]);
+                SetColumn(cid, "BatTempCurve", DBNull.Value);
+                SetColumn(cid, "IndicationStateCurve", DBNull.Value);
                 form.DisplayChargeCycleSummaryForm(cid);
                 Dictionary<int, ChargeCycleSummaryForm> open = MainWindow.Get<Dictionary<int, ChargeCycleSummaryForm>>(form, "CIDToSummaryForm");
                 ChargeCycleSummaryForm cycle = open[int.Parse(cid)];
@@ -86,6 +91,17 @@ namespace ChargerDataAnalysis.Tests
                     .ToDictionary(r => r.Cells["Graphs"].Value.ToString(), r => r.DefaultCellStyle.ForeColor);
                 Assert.Equal(System.Drawing.Color.Black, colours["Power Derate Status"]);
                 Assert.Equal(System.Drawing.Color.Gray, colours["Aux DCDC Mode"]);
+                Assert.Equal(System.Drawing.Color.Gray, colours["DC Current"]);
+                Assert.Equal(System.Drawing.Color.Gray, colours["Battery Temperature"]);
+                Assert.Equal(System.Drawing.Color.Gray, colours["Charging Status"]);
+                Assert.Equal(System.Drawing.Color.Gray, colours["Output Power"]);
+
+                // Without current there is no output power, though there is voltage.
+                List<string> before = DataAnalysisMainForm.sGraphFormIdToGraphFormLookup.Keys.ToList();
+                ChooseMenuItem(cycle, "Plot [Output Power] in new Graph");
+                CycleSpecificGraphForm graph = DataAnalysisMainForm.sGraphFormIdToGraphFormLookup[DataAnalysisMainForm.sGraphFormIdToGraphFormLookup.Keys.Except(before).Single()];
+                Assert.Empty(MainWindow.Get<LightningChartUltimate>(graph, "chart").ViewXY.PointLineSeries.Single().Points);
+                graph.Close();
 
                 cycle.Close();
                 Assert.False(open.ContainsKey(int.Parse(cid)));
@@ -99,6 +115,8 @@ namespace ChargerDataAnalysis.Tests
             {
                 MainWindow.Import(form, "USB", TestFiles.SampleFolder);
                 string cid = CycleCId(form, "SN10001", 3);
+                // The cycle logged no voltage.
+                SetColumn(cid, "VcorrCurve", new byte[0]);
                 form.DisplayChargeCycleSummaryForm(cid);
                 using (ChargeCycleSummaryForm cycle = MainWindow.Get<Dictionary<int, ChargeCycleSummaryForm>>(form, "CIDToSummaryForm")[int.Parse(cid)])
                 {
@@ -106,17 +124,40 @@ namespace ChargerDataAnalysis.Tests
                     ChooseMenuItem(cycle, "Plot [DC Current] in new Graph");
                     string graphId = DataAnalysisMainForm.sGraphFormIdToGraphFormLookup.Keys.Except(before).Single();
                     ChooseMenuItem(cycle, "Add [Power Derate Status] to " + graphId);
+                    ChooseMenuItem(cycle, "Add [Output Power] to " + graphId);
 
                     CycleSpecificGraphForm graph = DataAnalysisMainForm.sGraphFormIdToGraphFormLookup[graphId];
                     List<Arction.LightningChartUltimate.SeriesXY.PointLineSeries> series =
                         MainWindow.Get<LightningChartUltimate>(graph, "chart").ViewXY.PointLineSeries;
-                    Assert.Equal(2, series.Count);
+                    Assert.Equal(3, series.Count);
                     // The cycle's stored current, idle part included (the box is checked).
                     Assert.Equal(new[] { 0, 50, 25, 5, 0.5 }, series[0].Points.Select(p => p.Y).ToArray());
                     // The temperature derate of 1500 s: one step up and one back down.
                     Assert.Equal(1500, series[1].Points.Last(p => p.Y == 1).X - series[1].Points.First(p => p.Y == 1).X);
+                    // Current times no voltage is no power.
+                    Assert.Empty(series[2].Points);
                     graph.Close();
                     Assert.False(DataAnalysisMainForm.sGraphFormIdToGraphFormLookup.ContainsKey(graphId));
+                }
+            }
+        }
+
+        [Fact]
+        public void AuxDcDcModeShowsEachSpanOfAModeThatStartsAgain()
+        {
+            using (DataAnalysisMainForm form = MainWindow.Open())
+            {
+                MainWindow.Import(form, "USB", TestFiles.SampleFolder);
+                string cid = CycleCId(form, "SN10001", 4);
+                // The DC-DC converter runs as imported, stops, and later runs again in the same mode.
+                SetColumn(cid, "RecordIDCurve", Curve(1700093810, 109, 1700094410, 110, 1700094600, 109, 1700094900, 110));
+                form.DisplayChargeCycleSummaryForm(cid);
+                using (ChargeCycleSummaryForm cycle = MainWindow.Get<Dictionary<int, ChargeCycleSummaryForm>>(form, "CIDToSummaryForm")[int.Parse(cid)])
+                {
+                    List<Tuple<double, string, string, string, string, string>> modes =
+                        MainWindow.Get<List<Tuple<double, string, string, string, string, string>>>(cycle, "chargerAuxDcDcData");
+                    Assert.Equal(new[] { "1700093810 DCI", "1700094410 ", "1700094600 DCI", "1700094900 " },
+                                 modes.Select(m => m.Item1 + " " + m.Item2).ToArray());
                 }
             }
         }
@@ -166,6 +207,23 @@ namespace ChargerDataAnalysis.Tests
         private static string Value(Form owner, string labelName)
         {
             return MainWindow.Get<Label>(owner, labelName).Text;
+        }
+
+        /// <summary>Stores a value in one column of a cycle's row, as an import that found it so would.</summary>
+        private static void SetColumn(string cid, string column, object value)
+        {
+            using (SQLiteCommand command = new SQLiteCommand("UPDATE ChargeCycleSummary SET " + column + " = @value WHERE CId = @cid", DataAnalysisMainForm.cnn))
+            {
+                command.Parameters.AddWithValue("@value", value);
+                command.Parameters.AddWithValue("@cid", int.Parse(cid));
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>A curve as the import stores it: (time, value) pairs of doubles.</summary>
+        private static byte[] Curve(params double[] timesAndValues)
+        {
+            return timesAndValues.SelectMany(BitConverter.GetBytes).ToArray();
         }
 
         private static string CycleCId(DataAnalysisMainForm form, string serialNum, int cycleId)

@@ -174,6 +174,7 @@ namespace DataAnalysis
 							}
 						}
 						rdr2.Close();
+						cmd2.Dispose();
 
 						PopulateAuxDcDcData(cnn, serialNum, chargerCycleStartTime, chargerCycleEndTime, chargerAuxDcDcData);
 
@@ -217,6 +218,8 @@ namespace DataAnalysis
                              columnName == "PowerElectronicsStateCurve" || columnName == "PowerDerateStatusCurve" ||
                              columnName == "InternalTemperatureSourceCurve" || columnName == "IndicationStateCurve")
                     {
+                        // A NULL column has no data.
+                        this.columnNull[columnName] = true;
                         if (rdr[columnName] != DBNull.Value)
                         {
                             bool allNull = true;
@@ -244,8 +247,8 @@ namespace DataAnalysis
 					else
 					{
 						// Curve columns are normally BLOBs. A column stored as text fails the
-						// byte[] cast and is measured as a string instead. Zero length means no
-						// data.
+						// byte[] cast and is measured as a string instead, and a NULL column, a
+						// curve the cycle lacks, as an empty one. Zero length means no data.
 						try
 						{
 							byte[] blob = (byte[])rdr[columnName];
@@ -253,13 +256,14 @@ namespace DataAnalysis
 						}
 						catch (Exception)
 						{
-							string blob = (string)rdr[columnName];
+							string blob = (rdr[columnName] == DBNull.Value) ? "" : (string)rdr[columnName];
 							this.columnNull[columnName] = (blob.Length == 0);
 						}
 					}
 				}
 			}
 			rdr.Close();
+			cmd.Dispose();
 
 			if (accessLevel == "dev")
 			{
@@ -893,19 +897,17 @@ namespace DataAnalysis
                                 curveIOffset.Add(aPoint);
                             }
 
-                            // The first variable seeds the result as it is. An empty first curve
-                            // leaves defCurve empty, so the next variable seeds it instead.
-                            if (defCurve.Count == 0)
+                            // The first variable seeds the result as it is. An empty curve, first
+                            // or later, leaves the product empty.
+                            if (i_var_i == 0)
                             {
                                 defCurve.AddRange(curveIOffset);
                             }
                             else
                             {
                                 List<PointDoubleXY> defCurve2 = new List<PointDoubleXY>();
-                                for (int idx = 0; idx < defCurve.Count; idx++)
+                                for (int idx = 0; idx < defCurve.Count && curveIOffset.Count > 0; idx++)
                                 {
-                                    // curveIOffset must not be empty, because
-                                    // InterpolateValueAtTime reads at least one point.
                                     double interpolatedValue = InterpolateValueAtTime(curveIOffset, defCurve[idx].X, 0, curveIOffset.Count - 1);
                                     double newValue = defCurve[idx].Y * interpolatedValue;
                                     PointDoubleXY aPoint = new PointDoubleXY(defCurve[idx].X, newValue);
@@ -1143,9 +1145,10 @@ namespace DataAnalysis
             // An end time of -1 means the cycle has no known end. In that case every cycle of the
             // charger is scanned. Otherwise only cycles that started at or before this cycle's end
             // are scanned, so a span that began in an earlier cycle can still reach into this one.
-            cmd0.CommandText = chargerCycleEndTime == -1 ? @"SELECT ChargeCycleSummary.Cid FROM ChargeCycleSummary INNER JOIN Charger ON Charger.CId = ChargeCycleSummary.ChargerId Where Charger.SerialNum = @serialNum" : @"SELECT ChargeCycleSummary.Cid FROM ChargeCycleSummary INNER JOIN Charger ON Charger.CId = ChargeCycleSummary.ChargerId Where Charger.SerialNum = @serialNum AND    ChargeCycleSummary.ActualStartTimeStamp <= " + chargerCycleEndTime.ToString();
+            cmd0.CommandText = chargerCycleEndTime == -1 ? @"SELECT ChargeCycleSummary.Cid FROM ChargeCycleSummary INNER JOIN Charger ON Charger.CId = ChargeCycleSummary.ChargerId Where Charger.SerialNum = @serialNum" : @"SELECT ChargeCycleSummary.Cid FROM ChargeCycleSummary INNER JOIN Charger ON Charger.CId = ChargeCycleSummary.ChargerId Where Charger.SerialNum = @serialNum AND    ChargeCycleSummary.ActualStartTimeStamp <= @endTime";
 			// A null serial number is sent as an empty string so the parameter always has a value.
 			cmd0.Parameters.AddWithValue("@serialNum", serialNum ?? "");
+			cmd0.Parameters.AddWithValue("@endTime", chargerCycleEndTime);
 			System.Data.SQLite.SQLiteDataReader rdr0 = cmd0.ExecuteReader();
 			while (rdr0.Read())
 			{
@@ -1401,14 +1404,14 @@ namespace DataAnalysis
                 double startTime = (recordIdCurveTimeVals[i] / 100);
 
 				double currentRecordId = recordIdCurveNoRepeat[recordIdCurveTimeVals[i]];
-				// A start record that repeats the mode of the last span is skipped. A start with a
-				// new mode opens a span with an end of -1.
+				// A start record that repeats the mode of the last span while that span is still
+				// open is skipped. Any other start opens a span with an end of -1.
 				if ((currentRecordId == 109) || (currentRecordId == 111))
 				{
 					if (recordIdTimeSpan.Count != 0)
 					{
-						// a start that repeats the previous mode does not open a new span
-						if (recordIdTimeSpan[recordIdTimeSpan.Count - 1].Item2 == currentRecordId)
+						// a start that repeats the previous mode does not open a new span until it stopped
+						if (recordIdTimeSpan[recordIdTimeSpan.Count - 1].Item2 == currentRecordId && recordIdTimeSpan[recordIdTimeSpan.Count - 1].Item3 == -1)
 						{
 							continue;
 						}
