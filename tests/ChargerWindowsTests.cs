@@ -5,6 +5,7 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Windows.Forms;
 using Arction.LightningChartUltimate;
+using Arction.LightningChartUltimate.SeriesXY;
 using DataAnalysis;
 using IDATUI;
 using Xunit;
@@ -186,6 +187,8 @@ namespace ChargerDataAnalysis.Tests
                 LightningChartUltimate detail = MainWindow.Get<LightningChartUltimate>(timeline, "ShortTermChart");
                 Assert.Equal(120, detail.ViewXY.XAxes[0].Minimum);
                 Assert.Equal(120 + (95180 - 120) / 10.0, detail.ViewXY.XAxes[0].Maximum, 6);
+                // The Y axis labels are amperes, not times.
+                Assert.Equal("60", MainWindow.Call(detail.ViewXY.YAxes[0], "FormatLabel", 60.0));
 
                 // A zoom on the overview moves its band, and the detail chart follows.
                 LightningChartUltimate overview = MainWindow.Get<LightningChartUltimate>(timeline, "LongTermChart");
@@ -198,6 +201,25 @@ namespace ChargerDataAnalysis.Tests
                 graphs = MainWindow.Get<List<List<List<PointDoubleXY>>>>(timeline, "mReturnedGraphGroups").Single();
                 Assert.Equal(new[] { 0.0, 120 }, graphs[3].Take(2).Select(p => p.X).ToArray());
                 Assert.Equal(0, graphs[3][0].Y);
+
+                // Readings on the current of cycle 2, which has alarms, and of cycle 1, which has none.
+                MenuItem alarms = MainWindow.Get<ContextMenu>(timeline, "continuousDataGraphMenu").MenuItems.Cast<MenuItem>().Single(m => m.Name == "AlarmId");
+                MainWindow.Call(timeline, "OnContinuousDataGraphMenuItemClick", alarms, EventArgs.Empty);
+                PointLineSeries[] currents = detail.ViewXY.PointLineSeries.Where(s => s.AssignYAxisIndex == 0).ToArray();
+                MainWindow.Call(timeline, "OnContinuousDataGraphPointSeriesSingleClick", currents[2], new MouseEventArgs(MouseButtons.Left, 1, 300, 100, 0));
+                MainWindow.Call(timeline, "OnContinuousDataGraphPointSeriesSingleClick", currents[3], new MouseEventArgs(MouseButtons.Left, 1, 400, 100, 0));
+                MainWindow.Get<CheckedListBox>(timeline, "ReadingListBox1").SetItemChecked(0, true);
+                MainWindow.Get<CheckedListBox>(timeline, "ReadingListBox2").SetItemChecked(1, true);
+                RichTextBox comparison = MainWindow.Get<RichTextBox>(timeline, "ComparatorTextBox");
+                Assert.StartsWith("TimeStamp Diff = ", comparison.Text);
+                Assert.DoesNotContain("Alarm Id", comparison.Text);
+
+                // Clear all leaves the cursors, with no graphs to read.
+                MainWindow.Call(timeline, "OnClearAllContinuousGraphMenuItemClick", null, EventArgs.Empty);
+                Assert.Equal(new[] { "TimeStamp Diff = " }, comparison.Lines.Where(l => l != "").Select(l => l.Substring(0, 17)).ToArray());
+                LineSeriesCursor cursor = detail.ViewXY.LineSeriesCursors[0];
+                cursor.ValueAtXAxis += 60;
+                Assert.DoesNotContain("DC Current", MainWindow.Get<Dictionary<LineSeriesCursor, string>>(timeline, "sCursorToText")[cursor]);
 
                 timeline.Close();
                 Assert.False(open.ContainsKey("SN10001"));

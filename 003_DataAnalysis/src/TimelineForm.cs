@@ -429,7 +429,7 @@ namespace DataAnalysis
                 yAxis.Units.Visible = lightningChart.Title.Visible;
                 yAxis.ScaleNibs.Color = lightningChart.Title.Visible ? Color.Red : Color.DarkOrange;
                 yAxis.Alignment = AlignmentHorizontal.Left;
-                yAxis.ValueType = AxisValueType.Time;      // show values as time
+                yAxis.ValueType = AxisValueType.Number;    // show values as numbers
                 lightningChart.ViewXY.YAxes.Add(yAxis);
 
                 List<List<PointDoubleXY>> pts = mReturnedGraphGroups[i];
@@ -742,7 +742,7 @@ namespace DataAnalysis
                             fieldOffset += bytesRead;
                         }
 
-                        byte[] bytestream = stream.GetBuffer();
+                        byte[] bytestream = stream.ToArray();
                         // Each point is 16 bytes: an X double followed by a Y double, decoded in
                         // the machine's byte order.
                         for (int i = 0; i < bytestream.Length; i += 16)
@@ -761,7 +761,7 @@ namespace DataAnalysis
                             if (!graphFilter || DataAnalysisMainForm.valueWithinLimitRange(df, value))
                             {
                                 // Ignore duplicate point
-                                if (ptList.Count == 0 || ptList[ptList.Count - 1].X <= posX)
+                                if (ptList.Count == 0 || ptList[ptList.Count - 1].X <= posX - firstCycleTimeInSecond)
                                 {
                                     // Hide data points in the "Idle Period"
                                     if (chargeBeginTime <= posX)
@@ -791,6 +791,7 @@ namespace DataAnalysis
                 }
             }
             reader.Close();
+            sqlCommand.Dispose();
         }
 
         /// <summary>
@@ -938,20 +939,24 @@ namespace DataAnalysis
 
                 ComparatorTextBox.Text = "TimeStamp Diff = " + timeDiff.ToString("0.##") + "\n";
 
+                // A cycle with no series left, after Clear all or a graph's removal, has no graphs
+                // to compare.
                 int c1_CycleId = this.sCursorToCId[c1];
-                var c1_namePointSeries_lookup = this.sCycleCIDToGraphNamePointSeriesLookup[c1_CycleId];
+                var c1_namePointSeries_lookup = this.sCycleCIDToGraphNamePointSeriesLookup.ContainsKey(c1_CycleId) ? this.sCycleCIDToGraphNamePointSeriesLookup[c1_CycleId] : new Dictionary<string, PointLineSeries>();
 
                 int c2_CycleId = this.sCursorToCId[c2];
-                var c2_namePointSeries_lookup = this.sCycleCIDToGraphNamePointSeriesLookup[c2_CycleId];
+                var c2_namePointSeries_lookup = this.sCycleCIDToGraphNamePointSeriesLookup.ContainsKey(c2_CycleId) ? this.sCycleCIDToGraphNamePointSeriesLookup[c2_CycleId] : new Dictionary<string, PointLineSeries>();
 
                 // Iterate over every graph name in one of the lookup dictionaries.
                 foreach (string graphName in c1_namePointSeries_lookup.Keys)
                 {
                     PointLineSeries c1_PLS = c1_namePointSeries_lookup[graphName];
-                    PointLineSeries c2_PLS = c2_namePointSeries_lookup[graphName];
+                    PointLineSeries c2_PLS;
 
-                    // Keep this check so we don't show non-visible series in the comparison.
-                    if (ShortTermChart.ViewXY.PointLineSeries.Contains(c1_PLS) && ShortTermChart.ViewXY.PointLineSeries.Contains(c2_PLS))
+                    // A graph with no series for the second cycle, e.g. alarms, is skipped. Keep the
+                    // Contains check so we don't show non-visible series in the comparison.
+                    if (c2_namePointSeries_lookup.TryGetValue(graphName, out c2_PLS) &&
+                        ShortTermChart.ViewXY.PointLineSeries.Contains(c1_PLS) && ShortTermChart.ViewXY.PointLineSeries.Contains(c2_PLS))
                     {
                         // As in UpdateCursorResult, values are solved at the cursor's pixel, so
                         // each difference is only as precise as one pixel.
@@ -1087,9 +1092,9 @@ namespace DataAnalysis
         {
             // get series from lookup dictionary using cursor datapoints cycleid
             int cycleId = sCursorToCId[cursor];
-            // Requires sCursorToCId and sCursorIDToCursorLookup to already hold this cursor, and
-            // its cycle to still be plotted.
-            var pls_dict = this.sCycleCIDToGraphNamePointSeriesLookup[cycleId];
+            // Requires sCursorToCId and sCursorIDToCursorLookup to already hold this cursor. A
+            // cycle with no series left, after Clear all or a graph's removal, lists no readings.
+            var pls_dict = this.sCycleCIDToGraphNamePointSeriesLookup.ContainsKey(cycleId) ? this.sCycleCIDToGraphNamePointSeriesLookup[cycleId] : new Dictionary<string, PointLineSeries>();
 
             // Time:
             string newText = "";
