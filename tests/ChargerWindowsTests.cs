@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SQLite;
 using System.Linq;
 using System.Windows.Forms;
 using Arction.LightningChartUltimate;
+using Arction.LightningChartUltimate.SeriesXY;
 using DataAnalysis;
 using IDATUI;
 using Xunit;
@@ -64,6 +66,10 @@ namespace ChargerDataAnalysis.Tests
             {
                 MainWindow.Import(form, "USB", TestFiles.SampleFolder);
                 string cid = CycleCId(form, "SN10001", 3);
+                // The cycle logged no current, and has no battery temperature and no charging status curve.
+                SetColumn(cid, "CurrentCurve", new byte[0]);
+                SetColumn(cid, "BatTempCurve", DBNull.Value);
+                SetColumn(cid, "IndicationStateCurve", DBNull.Value);
                 form.DisplayChargeCycleSummaryForm(cid);
                 Dictionary<int, ChargeCycleSummaryForm> open = MainWindow.Get<Dictionary<int, ChargeCycleSummaryForm>>(form, "CIDToSummaryForm");
                 ChargeCycleSummaryForm cycle = open[int.Parse(cid)];
@@ -86,6 +92,17 @@ namespace ChargerDataAnalysis.Tests
                     .ToDictionary(r => r.Cells["Graphs"].Value.ToString(), r => r.DefaultCellStyle.ForeColor);
                 Assert.Equal(System.Drawing.Color.Black, colours["Power Derate Status"]);
                 Assert.Equal(System.Drawing.Color.Gray, colours["Aux DCDC Mode"]);
+                Assert.Equal(System.Drawing.Color.Gray, colours["DC Current"]);
+                Assert.Equal(System.Drawing.Color.Gray, colours["Battery Temperature"]);
+                Assert.Equal(System.Drawing.Color.Gray, colours["Charging Status"]);
+                Assert.Equal(System.Drawing.Color.Gray, colours["Output Power"]);
+
+                // Without current there is no output power, though there is voltage.
+                List<string> before = DataAnalysisMainForm.sGraphFormIdToGraphFormLookup.Keys.ToList();
+                ChooseMenuItem(cycle, "Plot [Output Power] in new Graph");
+                CycleSpecificGraphForm graph = DataAnalysisMainForm.sGraphFormIdToGraphFormLookup[DataAnalysisMainForm.sGraphFormIdToGraphFormLookup.Keys.Except(before).Single()];
+                Assert.Empty(MainWindow.Get<LightningChartUltimate>(graph, "chart").ViewXY.PointLineSeries.Single().Points);
+                graph.Close();
 
                 cycle.Close();
                 Assert.False(open.ContainsKey(int.Parse(cid)));
@@ -99,6 +116,8 @@ namespace ChargerDataAnalysis.Tests
             {
                 MainWindow.Import(form, "USB", TestFiles.SampleFolder);
                 string cid = CycleCId(form, "SN10001", 3);
+                // The cycle logged no voltage.
+                SetColumn(cid, "VcorrCurve", new byte[0]);
                 form.DisplayChargeCycleSummaryForm(cid);
                 using (ChargeCycleSummaryForm cycle = MainWindow.Get<Dictionary<int, ChargeCycleSummaryForm>>(form, "CIDToSummaryForm")[int.Parse(cid)])
                 {
@@ -106,17 +125,40 @@ namespace ChargerDataAnalysis.Tests
                     ChooseMenuItem(cycle, "Plot [DC Current] in new Graph");
                     string graphId = DataAnalysisMainForm.sGraphFormIdToGraphFormLookup.Keys.Except(before).Single();
                     ChooseMenuItem(cycle, "Add [Power Derate Status] to " + graphId);
+                    ChooseMenuItem(cycle, "Add [Output Power] to " + graphId);
 
                     CycleSpecificGraphForm graph = DataAnalysisMainForm.sGraphFormIdToGraphFormLookup[graphId];
                     List<Arction.LightningChartUltimate.SeriesXY.PointLineSeries> series =
                         MainWindow.Get<LightningChartUltimate>(graph, "chart").ViewXY.PointLineSeries;
-                    Assert.Equal(2, series.Count);
+                    Assert.Equal(3, series.Count);
                     // The cycle's stored current, idle part included (the box is checked).
                     Assert.Equal(new[] { 0, 50, 25, 5, 0.5 }, series[0].Points.Select(p => p.Y).ToArray());
                     // The temperature derate of 1500 s: one step up and one back down.
                     Assert.Equal(1500, series[1].Points.Last(p => p.Y == 1).X - series[1].Points.First(p => p.Y == 1).X);
+                    // Current times no voltage is no power.
+                    Assert.Empty(series[2].Points);
                     graph.Close();
                     Assert.False(DataAnalysisMainForm.sGraphFormIdToGraphFormLookup.ContainsKey(graphId));
+                }
+            }
+        }
+
+        [Fact]
+        public void AuxDcDcModeShowsEachSpanOfAModeThatStartsAgain()
+        {
+            using (DataAnalysisMainForm form = MainWindow.Open())
+            {
+                MainWindow.Import(form, "USB", TestFiles.SampleFolder);
+                string cid = CycleCId(form, "SN10001", 4);
+                // The DC-DC converter runs as imported, stops, and later runs again in the same mode.
+                SetColumn(cid, "RecordIDCurve", Curve(1700093810, 109, 1700094410, 110, 1700094600, 109, 1700094900, 110));
+                form.DisplayChargeCycleSummaryForm(cid);
+                using (ChargeCycleSummaryForm cycle = MainWindow.Get<Dictionary<int, ChargeCycleSummaryForm>>(form, "CIDToSummaryForm")[int.Parse(cid)])
+                {
+                    List<Tuple<double, string, string, string, string, string>> modes =
+                        MainWindow.Get<List<Tuple<double, string, string, string, string, string>>>(cycle, "chargerAuxDcDcData");
+                    Assert.Equal(new[] { "1700093810 DCI", "1700094410 ", "1700094600 DCI", "1700094900 " },
+                                 modes.Select(m => m.Item1 + " " + m.Item2).ToArray());
                 }
             }
         }
@@ -145,6 +187,8 @@ namespace ChargerDataAnalysis.Tests
                 LightningChartUltimate detail = MainWindow.Get<LightningChartUltimate>(timeline, "ShortTermChart");
                 Assert.Equal(120, detail.ViewXY.XAxes[0].Minimum);
                 Assert.Equal(120 + (95180 - 120) / 10.0, detail.ViewXY.XAxes[0].Maximum, 6);
+                // The Y axis labels are amperes, not times.
+                Assert.Equal("60", MainWindow.Call(detail.ViewXY.YAxes[0], "FormatLabel", 60.0));
 
                 // A zoom on the overview moves its band, and the detail chart follows.
                 LightningChartUltimate overview = MainWindow.Get<LightningChartUltimate>(timeline, "LongTermChart");
@@ -158,6 +202,25 @@ namespace ChargerDataAnalysis.Tests
                 Assert.Equal(new[] { 0.0, 120 }, graphs[3].Take(2).Select(p => p.X).ToArray());
                 Assert.Equal(0, graphs[3][0].Y);
 
+                // Readings on the current of cycle 2, which has alarms, and of cycle 1, which has none.
+                MenuItem alarms = MainWindow.Get<ContextMenu>(timeline, "continuousDataGraphMenu").MenuItems.Cast<MenuItem>().Single(m => m.Name == "AlarmId");
+                MainWindow.Call(timeline, "OnContinuousDataGraphMenuItemClick", alarms, EventArgs.Empty);
+                PointLineSeries[] currents = detail.ViewXY.PointLineSeries.Where(s => s.AssignYAxisIndex == 0).ToArray();
+                MainWindow.Call(timeline, "OnContinuousDataGraphPointSeriesSingleClick", currents[2], new MouseEventArgs(MouseButtons.Left, 1, 300, 100, 0));
+                MainWindow.Call(timeline, "OnContinuousDataGraphPointSeriesSingleClick", currents[3], new MouseEventArgs(MouseButtons.Left, 1, 400, 100, 0));
+                MainWindow.Get<CheckedListBox>(timeline, "ReadingListBox1").SetItemChecked(0, true);
+                MainWindow.Get<CheckedListBox>(timeline, "ReadingListBox2").SetItemChecked(1, true);
+                RichTextBox comparison = MainWindow.Get<RichTextBox>(timeline, "ComparatorTextBox");
+                Assert.StartsWith("TimeStamp Diff = ", comparison.Text);
+                Assert.DoesNotContain("Alarm Id", comparison.Text);
+
+                // Clear all leaves the cursors, with no graphs to read.
+                MainWindow.Call(timeline, "OnClearAllContinuousGraphMenuItemClick", null, EventArgs.Empty);
+                Assert.Equal(new[] { "TimeStamp Diff = " }, comparison.Lines.Where(l => l != "").Select(l => l.Substring(0, 17)).ToArray());
+                LineSeriesCursor cursor = detail.ViewXY.LineSeriesCursors[0];
+                cursor.ValueAtXAxis += 60;
+                Assert.DoesNotContain("DC Current", MainWindow.Get<Dictionary<LineSeriesCursor, string>>(timeline, "sCursorToText")[cursor]);
+
                 timeline.Close();
                 Assert.False(open.ContainsKey("SN10001"));
             }
@@ -166,6 +229,23 @@ namespace ChargerDataAnalysis.Tests
         private static string Value(Form owner, string labelName)
         {
             return MainWindow.Get<Label>(owner, labelName).Text;
+        }
+
+        /// <summary>Stores a value in one column of a cycle's row, as an import that found it so would.</summary>
+        private static void SetColumn(string cid, string column, object value)
+        {
+            using (SQLiteCommand command = new SQLiteCommand("UPDATE ChargeCycleSummary SET " + column + " = @value WHERE CId = @cid", DataAnalysisMainForm.cnn))
+            {
+                command.Parameters.AddWithValue("@value", value);
+                command.Parameters.AddWithValue("@cid", int.Parse(cid));
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>A curve as the import stores it: (time, value) pairs of doubles.</summary>
+        private static byte[] Curve(params double[] timesAndValues)
+        {
+            return timesAndValues.SelectMany(BitConverter.GetBytes).ToArray();
         }
 
         private static string CycleCId(DataAnalysisMainForm form, string serialNum, int cycleId)
