@@ -102,6 +102,9 @@ namespace ChargerDataAnalysis.Tests
                 ChooseMenuItem(cycle, "Plot [Output Power] in new Graph");
                 CycleSpecificGraphForm graph = DataAnalysisMainForm.sGraphFormIdToGraphFormLookup[DataAnalysisMainForm.sGraphFormIdToGraphFormLookup.Keys.Except(before).Single()];
                 Assert.Empty(MainWindow.Get<LightningChartUltimate>(graph, "chart").ViewXY.PointLineSeries.Single().Points);
+                // Nor any battery temperature.
+                ChooseMenuItem(cycle, "Add [Battery Temperature] to " + graph.Text);
+                Assert.Empty(MainWindow.Get<LightningChartUltimate>(graph, "chart").ViewXY.PointLineSeries.Last().Points);
                 graph.Close();
 
                 cycle.Close();

@@ -894,7 +894,8 @@ namespace ChargerDataHandler
                 long retval;
                 using (var memStream = new MemoryStream())
                 {
-                    while ((retval = reader.GetBytes(0, startIndex, buffer, 0,
+                    // A NULL column, a curve the cycle lacks, gives an empty buffer.
+                    while (!reader.IsDBNull(0) && (retval = reader.GetBytes(0, startIndex, buffer, 0,
                                                           buffer.Length)) > 0)
                     {
                         memStream.Write(buffer, 0, (int)retval);
