@@ -25,9 +25,16 @@ namespace ChargerDataAnalysis.Tests
                 MainWindow.Import(form, "USB", TestFiles.SampleFolder);
                 form.AddFleet("Depot");
                 DropOnFleet(form, "SN10001", "Depot");
+                // SN10002 is in two fleets: a charger's fleet text may list several.
+                using (SQLiteCommand command = new SQLiteCommand("UPDATE Charger SET FleetName = @fleets WHERE SerialNum = 'SN10002'", DataAnalysisMainForm.cnn))
+                {
+                    command.Parameters.AddWithValue("@fleets", "Unsorted,Depot");
+                    command.ExecuteNonQuery();
+                }
                 form.RenameFleet("Depot", "Yard");
                 Assert.Equal(new[] { "Unsorted", "Archived", "Yard" }, Fleets(form));
                 Assert.Equal("Yard", FleetOf("SN10001"));
+                Assert.Equal("Unsorted,Yard", FleetOf("SN10002"));
 
                 // The default fleets are refused, and the list is left as it was.
                 Fleet(form).SelectedIndex = 0;
@@ -41,6 +48,7 @@ namespace ChargerDataAnalysis.Tests
                 Assert.Contains("Fleet Yard is about to be deleted", messages.Single());
                 Assert.Equal(new[] { "Unsorted", "Archived" }, Fleets(form));
                 Assert.Equal("Unsorted", FleetOf("SN10001"));
+                Assert.Equal("Unsorted", FleetOf("SN10002"));
                 Assert.Equal(0L, TestFiles.Scalar(DataAnalysisMainForm.cnn, "SELECT COUNT(*) FROM Fleet WHERE Name = 'Yard'"));
             }
         }

@@ -391,9 +391,10 @@ namespace ChargerDataHandler
 
             SQLiteCommand InputCommand = new SQLiteCommand(cnn);
             //Move all chargers from OldFleet to the new Fleet; in a comma-separated list of fleets
-            //only that entry changes
+            //only that entry changes; a charger already in a different new Fleet just leaves OldFleet
             InputCommand.CommandText = "Update Charger " +
-                          "  SET FleetName = trim(replace(',' || FleetName || ',', ',' || @OldFleetName || ',', ',' || @NewFleetName || ','), ',') " +
+                          "  SET FleetName = trim(replace(',' || FleetName || ',', ',' || @OldFleetName || ',', " +
+                          "    CASE WHEN @NewFleetName <> @OldFleetName AND instr(',' || FleetName || ',', ',' || @NewFleetName || ',') > 0 THEN ',' ELSE ',' || @NewFleetName || ',' END), ',') " +
                           "  WHERE instr(',' || FleetName || ',', ',' || @OldFleetName || ',') > 0  ";
             InputCommand.Parameters.Add("@NewFleetName", DbType.String).Value = newFleetName;
             InputCommand.Parameters.Add("@OldFleetName", DbType.String).Value = oldFleetName;
