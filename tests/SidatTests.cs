@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.IO;
@@ -92,10 +93,29 @@ namespace ChargerDataAnalysis.Tests
             using (SIDAT_MainForm form = Open())
             {
                 MainWindow.Import(form, "USB", TestFiles.SampleFolder);
-                MainWindow.Import(form, "CAN", TestFiles.CanFile);
                 DataGridView chargers = MainWindow.Get<DataGridView>(form, "ChargerSummaryDataGridView");
 
+                // The filter, the cycle limit and the cycles query the connection the import
+                // uses, so they cannot be used while it runs.
                 CheckBox newDataOnly = MainWindow.Get<CheckBox>(form, "NewCheckBox");
+                TextBox limitBox = MainWindow.Get<TextBox>(form, "cycleLimitTextBox");
+                BackgroundWorker worker = (BackgroundWorker)MainWindow.Call(form, "GetImportAndRefreshBackgroundWorker", "CAN", new[] { TestFiles.CanFile });
+                List<bool> enabled = new List<bool>();
+                worker.RunWorkerAsync();
+                MainWindow.AnswerMessagesUntil(() =>
+                {
+                    if (MainWindow.Get<Form>(form, "progressForm").Visible)
+                    {
+                        enabled.Add(newDataOnly.Enabled || limitBox.Enabled);
+                        MainWindow.Call(form, "ChargerSummaryDataGridView_CellMouseDoubleClick", chargers, new DataGridViewCellMouseEventArgs(0, 0, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
+                    }
+                    return !worker.IsBusy;
+                });
+                Assert.NotEmpty(enabled);
+                Assert.DoesNotContain(true, enabled);
+                Assert.True(newDataOnly.Enabled && limitBox.Enabled);
+                Assert.Null(MainWindow.Get<SIDAT_ChargerCycleControl>(form, "chargerCycleControls").serialNum);
+
                 newDataOnly.Checked = true;
                 Assert.Equal(new[] { "SN10003" }, Shown(chargers, "SerialNum"));
                 newDataOnly.Checked = false;
@@ -121,6 +141,8 @@ namespace ChargerDataAnalysis.Tests
             {
                 MainWindow.Import(form, "USB", TestFiles.SampleFolder);
                 Application.DoEvents();
+                // A cycle without a begin time is listed with the others.
+                TestFiles.Scalar(SIDAT_MainForm.Connection, "UPDATE ChargeCycleSummary SET ChargeBeginTime = NULL WHERE CycleId = 2 AND ChargerId = (SELECT CId FROM Charger WHERE SerialNum = 'SN10001')");
                 DataGridView chargers = MainWindow.Get<DataGridView>(form, "ChargerSummaryDataGridView");
                 chargers.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["SerialNum"].FormattedValue.ToString() == "SN10001").Selected = true;
                 MainWindow.Call(form, "ChargeCyclesButton_Click", form, EventArgs.Empty);
@@ -142,6 +164,8 @@ namespace ChargerDataAnalysis.Tests
                 limitBox.Text = "2";
                 MainWindow.Call(form, "textBox1_KeyDown", limitBox, new KeyEventArgs(Keys.Return));
                 Assert.Equal(new[] { "4", "3" }, Shown(cycles, "CycleId"));
+                // No statement of the cycle query stays open on the shared connection after a load.
+                Assert.Equal(0L, TestFiles.Scalar(SIDAT_MainForm.Connection, "SELECT COUNT(*) FROM sqlite_stmt WHERE sql LIKE 'SELECT chargecyclesummary.cid,%'"));
 
                 MainWindow.Call(form, "BackButton_Click", form, EventArgs.Empty);
                 Assert.False(panels.Panel1Collapsed);

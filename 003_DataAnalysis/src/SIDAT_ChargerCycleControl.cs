@@ -311,10 +311,13 @@ namespace DataAnalysis
 
                 elems[this.CIdColIdx] = reader.GetValue(this.queryToDisplayColumnLookup[0]).ToString();
                 elems[this.CycleBeginTimeColIdx] = reader.GetValue(this.queryToDisplayColumnLookup[this.CycleBeginTimeColIdx]).ToString();
-                // long.Parse throws when the begin time is NULL, empty or has a non-zero fraction
-                // ("1.0" passes), and that aborts the whole load. The loop below rewrites every
-                // slot, these two included.
-                elems[this.CycleBeginTimeColIdx] = long.Parse(elems[this.CycleBeginTimeColIdx], System.Globalization.NumberStyles.Float).ToString();
+                // A begin time that is NULL, empty or has a non-zero fraction ("1.0" passes) is
+                // kept as read. The loop below rewrites every slot, these two included.
+                long beginTime;
+                if (long.TryParse(elems[this.CycleBeginTimeColIdx], System.Globalization.NumberStyles.Float, null, out beginTime))
+                {
+                    elems[this.CycleBeginTimeColIdx] = beginTime.ToString();
+                }
                 for (int qColIdx = 0; qColIdx < this.queryToDisplayColumnLookup.Count; qColIdx++)
                 {
                     String val = reader.GetValue(this.queryToDisplayColumnLookup[qColIdx]).ToString();
@@ -472,6 +475,8 @@ namespace DataAnalysis
                 }
                 (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).Rows.Add(elems);
             }
+            reader.Close();
+            command.Dispose();
             this.mChargerCycleSummaryListDataGridView.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.ColumnHeader);
         }
 

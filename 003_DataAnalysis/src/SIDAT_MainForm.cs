@@ -665,8 +665,9 @@ namespace DataAnalysis
 
         private void ChargerSummaryDataGridView_CellMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
         {
-            // Row index -1 is the header row, which is ignored.
-            if (e.Button == MouseButtons.Left && e.RowIndex >= 0)
+            // Row index -1 is the header row, which is ignored. While an import runs the menu is
+            // disabled, and so are the cycles, which query the connection the import is using.
+            if (e.Button == MouseButtons.Left && e.RowIndex >= 0 && this.chargerMenuToolStrip.Enabled)
             {
                 string serialNum = (sender as DataGridView).Rows[e.RowIndex].Cells["SerialNum"].FormattedValue.ToString();
                 //This is where the Double click functionality is implemented
@@ -1030,6 +1031,9 @@ namespace DataAnalysis
             else
             {
                 this.chargerMenuToolStrip.Enabled = bVal;
+                // The filter and the cycle limit query the connection that the import is using.
+                this.NewCheckBox.Enabled = bVal;
+                this.cycleLimitTextBox.Enabled = bVal;
             }
         }
 
