@@ -241,40 +241,40 @@ namespace DataAnalysis
                 {
                     try
                     {
-                        StreamWriter outFile = new StreamWriter(saveFile.FileName);
-                        string header = "";
-                        for (int i = 0; i < ((DataTable)mAuxDcDcCycleSummaryListDataGridView.DataSource).Columns.Count; i++)
+                        using (StreamWriter outFile = new StreamWriter(saveFile.FileName))
                         {
-                            string columnName = ((DataTable)mAuxDcDcCycleSummaryListDataGridView.DataSource).Columns[i].ColumnName;
-                            // Only visible columns are exported, and they are taken in DataTable
-                            // order, not in any order the user dragged them into.
-                            if (mAuxDcDcCycleSummaryListDataGridView.Columns[columnName].Visible)
+                            string header = "";
+                            for (int i = 0; i < ((DataTable)mAuxDcDcCycleSummaryListDataGridView.DataSource).Columns.Count; i++)
                             {
-                                columnOrder.Add(columnName);
-                                header += columnName + ",";
+                                string columnName = ((DataTable)mAuxDcDcCycleSummaryListDataGridView.DataSource).Columns[i].ColumnName;
+                                // Only visible columns are exported, and they are taken in DataTable
+                                // order, not in any order the user dragged them into.
+                                if (mAuxDcDcCycleSummaryListDataGridView.Columns[columnName].Visible)
+                                {
+                                    columnOrder.Add(columnName);
+                                    header += columnName + ",";
+                                }
+                            }
+                            // This drops the trailing comma. With no visible column the index is -1
+                            // and Substring throws, which ends up in the catch below.
+                            header = header.Substring(0, header.LastIndexOf(","));
+                            outFile.WriteLine(header);
+
+                            // DefaultView carries the grid's current sort, so the file rows follow the
+                            // on-screen order.
+                            foreach (DataRow row in ((DataTable)mAuxDcDcCycleSummaryListDataGridView.DataSource).DefaultView.ToTable().Rows)
+                            {
+                                string wRow = "";
+                                foreach (string cName in columnOrder)
+                                {
+                                    string cValue = row[cName].ToString();
+                                    wRow += cValue;
+                                    wRow += ",";
+                                }
+                                wRow = wRow.Substring(0, wRow.LastIndexOf(","));
+                                outFile.WriteLine(wRow);
                             }
                         }
-                        // This drops the trailing comma. With no visible column the index is -1
-                        // and Substring throws, which ends up in the catch below.
-                        header = header.Substring(0, header.LastIndexOf(","));
-                        outFile.WriteLine(header);
-
-                        // DefaultView carries the grid's current sort, so the file rows follow the
-                        // on-screen order.
-                        foreach (DataRow row in ((DataTable)mAuxDcDcCycleSummaryListDataGridView.DataSource).DefaultView.ToTable().Rows)
-                        {
-                            string wRow = "";
-                            foreach (string cName in columnOrder)
-                            {
-                                string cValue = row[cName].ToString();
-                                wRow += cValue;
-                                wRow += ",";
-                            }
-                            wRow = wRow.Substring(0, wRow.LastIndexOf(","));
-                            outFile.WriteLine(wRow);
-                        }
-
-                        outFile.Close();
                     }
                     catch (Exception er)
                     {

@@ -738,35 +738,36 @@ namespace DataAnalysis
                 {
                     try
                     {
-                        StreamWriter file = new StreamWriter(saveFileDialog.FileName);
-                        string headerLine = "";
-                        // Only visible columns are written, in DataTable order rather than any
-                        // order the user has dragged. CId is hidden at Load, so it is left out.
-                        for (int i = 0; i < (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).Columns.Count; i++) {
-                            string name = (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).Columns[i].ColumnName;
-                            if (this.mChargerCycleSummaryListDataGridView.Columns[name].Visible) { 
-                                exportedColumns.Add(name);
-                                headerLine = headerLine + name + ",";
-                            }
-                        }
-                        // With no visible columns LastIndexOf returns -1 and Substring throws, and
-                        // the catch below reports it.
-                        headerLine = headerLine.Substring(0, headerLine.LastIndexOf(","));
-                        file.WriteLine(headerLine);
-                        // DefaultView.ToTable writes rows in the grid's current sort order.
-                        foreach (DataRow row in (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).DefaultView.ToTable().Rows)
+                        using (StreamWriter file = new StreamWriter(saveFileDialog.FileName))
                         {
-                            string outputLine = "";
-                            foreach (string name in exportedColumns)
-                            {
-                                string fieldVal = (row[name].ToString());
-                                outputLine = outputLine + fieldVal;
-                                outputLine = outputLine + ",";
+                            string headerLine = "";
+                            // Only visible columns are written, in DataTable order rather than any
+                            // order the user has dragged. CId is hidden at Load, so it is left out.
+                            for (int i = 0; i < (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).Columns.Count; i++) {
+                                string name = (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).Columns[i].ColumnName;
+                                if (this.mChargerCycleSummaryListDataGridView.Columns[name].Visible) { 
+                                    exportedColumns.Add(name);
+                                    headerLine = headerLine + name + ",";
+                                }
                             }
-                            outputLine = outputLine.Substring(0, outputLine.LastIndexOf(","));
-                            file.WriteLine(outputLine);
+                            // With no visible columns LastIndexOf returns -1 and Substring throws, and
+                            // the catch below reports it.
+                            headerLine = headerLine.Substring(0, headerLine.LastIndexOf(","));
+                            file.WriteLine(headerLine);
+                            // DefaultView.ToTable writes rows in the grid's current sort order.
+                            foreach (DataRow row in (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).DefaultView.ToTable().Rows)
+                            {
+                                string outputLine = "";
+                                foreach (string name in exportedColumns)
+                                {
+                                    string fieldVal = (row[name].ToString());
+                                    outputLine = outputLine + fieldVal;
+                                    outputLine = outputLine + ",";
+                                }
+                                outputLine = outputLine.Substring(0, outputLine.LastIndexOf(","));
+                                file.WriteLine(outputLine);
+                            }
                         }
-                        file.Close();
                     }
                     catch (Exception ex)
                     {

@@ -276,9 +276,10 @@ namespace DataAnalysis
                     }
                 }
 
-                // The loop starts at 1 so that item 0, "Browse Folder", is never removed. An item
-                // stays listed as long as its drive letter is still reported.
-                for (int i = 1; i < importChargerDropDownButton.DropDownItems.Count; i++)
+                // The loop runs backwards, so a removal skips no item, and stops at 1 so that item
+                // 0, "Browse Folder", is never removed. An item stays listed as long as its drive
+                // letter is still reported.
+                for (int i = importChargerDropDownButton.DropDownItems.Count - 1; i >= 1; i--)
                 {
                     string driveName = importChargerDropDownButton.DropDownItems[i].Name;
 
@@ -355,6 +356,7 @@ namespace DataAnalysis
         private void RefreshChargerTable()
         {
             ((DataTable)ChargerSummaryDataGridView.DataSource).Clear();
+            this.RowCellIdxCRCFailed.Clear();
             foreach (var serialNum in serialNumToCId.Keys)
             {
                 if (serialNumToNVSData.ContainsKey(serialNum))
@@ -1011,8 +1013,8 @@ namespace DataAnalysis
         private delegate void SetChargerMenuToolStripCallback(bool bVal);
         private void SetChargerMenuToolStrip(bool bVal)
         {
-            // Called from import workers. Invoke waits for the UI thread, and the exception only
-            // arises while the form is closing.
+            // Invoke waits for the UI thread, and the exception only arises while the form is
+            // closing.
             if (this.chargerMenuToolStrip.InvokeRequired)
             {
                 SetChargerMenuToolStripCallback d = new SetChargerMenuToolStripCallback(SetChargerMenuToolStrip);
@@ -1072,6 +1074,14 @@ namespace DataAnalysis
 
         private void SetupForImport()
         {
+            // DoWork calls this on a pool thread, while refreshStack and the layout belong to the
+            // UI thread, which pops the stack.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(SetupForImport));
+                return;
+            }
+
             // refreshStack counts imports that are in flight. Layout is suspended by the first
             // import and resumed only when the last one completes.
             if (refreshStack.Count == 0)
@@ -1219,11 +1229,13 @@ namespace DataAnalysis
 
                 // The message box gets a temporary topmost owner placed at the main form's
                 // location, so it appears above other windows.
-                var messageBoxOwner = new Form() { StartPosition = FormStartPosition.Manual, Location = this.Location, TopMost = true };
-                if (MessageBox.Show(messageBoxOwner, msg, title, icon, messageIcon) == DialogResult.Yes)
+                using (var messageBoxOwner = new Form() { StartPosition = FormStartPosition.Manual, Location = this.Location, TopMost = true })
                 {
-                    // The log file opens in the program associated with .txt files.
-                    System.Diagnostics.Process.Start(errorFile);
+                    if (MessageBox.Show(messageBoxOwner, msg, title, icon, messageIcon) == DialogResult.Yes)
+                    {
+                        // The log file opens in the program associated with .txt files.
+                        System.Diagnostics.Process.Start(errorFile);
+                    }
                 }
 
                 this.BringToFront();
