@@ -311,10 +311,13 @@ namespace DataAnalysis
 
                 elems[this.CIdColIdx] = reader.GetValue(this.queryToDisplayColumnLookup[0]).ToString();
                 elems[this.CycleBeginTimeColIdx] = reader.GetValue(this.queryToDisplayColumnLookup[this.CycleBeginTimeColIdx]).ToString();
-                // long.Parse throws when the begin time is NULL, empty or has a non-zero fraction
-                // ("1.0" passes), and that aborts the whole load. The loop below rewrites every
-                // slot, these two included.
-                elems[this.CycleBeginTimeColIdx] = long.Parse(elems[this.CycleBeginTimeColIdx], System.Globalization.NumberStyles.Float).ToString();
+                // A begin time that is NULL, empty or has a non-zero fraction ("1.0" passes) is
+                // kept as read. The loop below rewrites every slot, these two included.
+                long beginTime;
+                if (long.TryParse(elems[this.CycleBeginTimeColIdx], System.Globalization.NumberStyles.Float, null, out beginTime))
+                {
+                    elems[this.CycleBeginTimeColIdx] = beginTime.ToString();
+                }
                 for (int qColIdx = 0; qColIdx < this.queryToDisplayColumnLookup.Count; qColIdx++)
                 {
                     String val = reader.GetValue(this.queryToDisplayColumnLookup[qColIdx]).ToString();
@@ -472,6 +475,8 @@ namespace DataAnalysis
                 }
                 (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).Rows.Add(elems);
             }
+            reader.Close();
+            command.Dispose();
             this.mChargerCycleSummaryListDataGridView.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.ColumnHeader);
         }
 
@@ -733,35 +738,36 @@ namespace DataAnalysis
                 {
                     try
                     {
-                        StreamWriter file = new StreamWriter(saveFileDialog.FileName);
-                        string headerLine = "";
-                        // Only visible columns are written, in DataTable order rather than any
-                        // order the user has dragged. CId is hidden at Load, so it is left out.
-                        for (int i = 0; i < (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).Columns.Count; i++) {
-                            string name = (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).Columns[i].ColumnName;
-                            if (this.mChargerCycleSummaryListDataGridView.Columns[name].Visible) { 
-                                exportedColumns.Add(name);
-                                headerLine = headerLine + name + ",";
-                            }
-                        }
-                        // With no visible columns LastIndexOf returns -1 and Substring throws, and
-                        // the catch below reports it.
-                        headerLine = headerLine.Substring(0, headerLine.LastIndexOf(","));
-                        file.WriteLine(headerLine);
-                        // DefaultView.ToTable writes rows in the grid's current sort order.
-                        foreach (DataRow row in (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).DefaultView.ToTable().Rows)
+                        using (StreamWriter file = new StreamWriter(saveFileDialog.FileName))
                         {
-                            string outputLine = "";
-                            foreach (string name in exportedColumns)
-                            {
-                                string fieldVal = (row[name].ToString());
-                                outputLine = outputLine + fieldVal;
-                                outputLine = outputLine + ",";
+                            string headerLine = "";
+                            // Only visible columns are written, in DataTable order rather than any
+                            // order the user has dragged. CId is hidden at Load, so it is left out.
+                            for (int i = 0; i < (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).Columns.Count; i++) {
+                                string name = (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).Columns[i].ColumnName;
+                                if (this.mChargerCycleSummaryListDataGridView.Columns[name].Visible) { 
+                                    exportedColumns.Add(name);
+                                    headerLine = headerLine + name + ",";
+                                }
                             }
-                            outputLine = outputLine.Substring(0, outputLine.LastIndexOf(","));
-                            file.WriteLine(outputLine);
+                            // With no visible columns LastIndexOf returns -1 and Substring throws, and
+                            // the catch below reports it.
+                            headerLine = headerLine.Substring(0, headerLine.LastIndexOf(","));
+                            file.WriteLine(headerLine);
+                            // DefaultView.ToTable writes rows in the grid's current sort order.
+                            foreach (DataRow row in (this.mChargerCycleSummaryListDataGridView.DataSource as DataTable).DefaultView.ToTable().Rows)
+                            {
+                                string outputLine = "";
+                                foreach (string name in exportedColumns)
+                                {
+                                    string fieldVal = (row[name].ToString());
+                                    outputLine = outputLine + fieldVal;
+                                    outputLine = outputLine + ",";
+                                }
+                                outputLine = outputLine.Substring(0, outputLine.LastIndexOf(","));
+                                file.WriteLine(outputLine);
+                            }
                         }
-                        file.Close();
                     }
                     catch (Exception ex)
                     {
