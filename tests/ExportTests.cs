@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -120,8 +121,15 @@ namespace ChargerDataAnalysis.Tests
                 Assert.True(curves.Visible);
                 Assert.Contains("Export Curves: Tick at least one curve.", Run(() => curves.ExportButton.PerformClick()));
 
+                // The cycle's AC voltage curve holds a single sample.
+                using (SQLiteCommand command = new SQLiteCommand("UPDATE ChargeCycleSummary SET ACVCurve = @curve WHERE CId = @cId", DataAnalysisMainForm.cnn))
+                {
+                    command.Parameters.AddWithValue("@curve", BitConverter.GetBytes(1700034800.0).Concat(BitConverter.GetBytes(231.0)).ToArray());
+                    command.Parameters.AddWithValue("@cId", curves.ExportButton.Name);
+                    command.ExecuteNonQuery();
+                }
                 CheckedListBox curveList = MainWindow.Get<CheckedListBox>(curves, "curveListBox");
-                foreach (string curve in new[] { "Amp-Hours Returned", "Alarms" })
+                foreach (string curve in new[] { "Amp-Hours Returned", "AC Voltage", "Alarms" })
                 {
                     curveList.SetItemChecked(curveList.Items.Cast<object>().Select(item => item.ToString()).ToList().IndexOf(curve), true);
                 }
@@ -130,12 +138,12 @@ namespace ChargerDataAnalysis.Tests
 
                 Assert.Equal(new[]
                 {
-                    "Amp-Hours Returned Time,Amp-Hours Returned,Alarms: ALMFLT_eAlarmIdChgTooHot Time,Alarms: ALMFLT_eAlarmIdChgTooHot",
-                    "1700030000,0,1700030360,Start",
-                    "1700030300,0,1700032640,Stop",
-                    "1700032700,38.6375,,",
-                    "1700033900,63.225,,",
-                    "1700034800,70.25,,",
+                    "Amp-Hours Returned Time,Amp-Hours Returned,AC Voltage Time,AC Voltage,Alarms: ALMFLT_eAlarmIdChgTooHot Time,Alarms: ALMFLT_eAlarmIdChgTooHot",
+                    "1700030000,0,1700034800,231,1700030360,Start",
+                    "1700030300,0,,,1700032640,Stop",
+                    "1700032700,38.6375,,,,",
+                    "1700033900,63.225,,,,",
+                    "1700034800,70.25,,,,",
                 }, File.ReadAllLines(csv));
                 Assert.False(curves.Visible);
             }

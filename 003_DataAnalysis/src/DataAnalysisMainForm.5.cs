@@ -220,12 +220,12 @@ namespace DataAnalysis
         {
             List<PointDoubleXY> returnStepGraph = new List<PointDoubleXY>();
 
-            // A single point is returned as the same list instance and an empty list yields an
-            // empty result. Otherwise each segment emits prev, then (cur.X, prev.Y), then cur, so
+            // A single point is returned alone in a new list and an empty list yields an empty
+            // result. Otherwise each segment emits prev, then (cur.X, prev.Y), then cur, so
             // shared points appear twice: 3 points give 6.
             if (orgGraph.Count == 1)
             {
-                return orgGraph;
+                return new List<PointDoubleXY>(orgGraph);
             }
            
             for (int i = 1; i < orgGraph.Count; i++)
@@ -568,7 +568,7 @@ namespace DataAnalysis
                                         dictionaryToUse = sSerialNumToTempDerateCycleId;
                                     }
 
-                                    if (dictionaryToUse.ContainsKey(sn))
+                                    if (dictionaryToUse.ContainsKey(sn) && dictionaryToUse[sn].Count > 0)
                                     {
                                         // Add the chargeCycleId into the column
                                         // The code below only display the first 100 chargeCycleId, just to save space.
