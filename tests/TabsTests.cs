@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Arction.LightningChartUltimate;
+using Arction.LightningChartUltimate.Series3D;
 using Arction.LightningChartUltimate.SeriesXY;
 using DataAnalysis;
 using Xunit;
@@ -87,6 +88,16 @@ namespace ChargerDataAnalysis.Tests
                 Assert.Equal(tens, Bins(tally));
                 MainWindow.Call(form, "OnChargerSummaryGraph_DoubleClick", tally, EventArgs.Empty);
                 Assert.Same(MainWindow.Get<Control>(form, "tableLayoutPanel5"), tally.Parent);
+
+                // The use case graph counts all 8 cycles, also with the greatest amp-hours on a bin
+                // edge and with every time between charges 0.
+                SurfaceMeshSeries3D useCase = MainWindow.Get<LightningChartUltimate>(form, "ChargerUseCaseGraph").View3D.SurfaceMeshSeries3D[0];
+                foreach (string change in new[] { "AmpHrs = 120 WHERE AmpHrs = 120.25", "TimeBetweenCharges = 0" })
+                {
+                    TestFiles.Scalar(DataAnalysisMainForm.cnn, "UPDATE ChargeCycleSummary SET " + change);
+                    MainWindow.Call(form, "UpdateChargerSummaryGraphes");
+                    Assert.Equal(8, useCase.Data.Cast<SurfacePoint>().Sum(p => p.Y));
+                }
             }
         }
 

@@ -101,8 +101,8 @@ namespace DataAnalysis
             }
             double values1Max = 0;
             double values2Max = 0;
-            // With no rows both maxima stay 0, so both bin counts become 0. That leaves the mesh
-            // empty and sends it to the 1x1 fallback below.
+            // With no rows there are no bins. That leaves the mesh empty and sends it to the 1x1
+            // fallback below.
             if (values1.Count > 0 && values2.Count > 0)
             {
                 values1Max = timeValues.Max(x => x.Item1);
@@ -110,10 +110,11 @@ namespace DataAnalysis
             }
             int maxNumOfBinValue = 0;
 
-            // Number of bins is the maximum over the bin width, rounded up. For example, a maximum
-            // of 35 with a bin size of 10 gives 4 bins: 0-10, 10-20, 20-30 and 30-40.
-            int numOfBinsForV1 = (int)Math.Ceiling(values1Max / binSize1);
-            int numOfBinsForV2 = (int)Math.Ceiling(values2Max / binSize2);
+            // Number of bins is the maximum over the bin width, rounded down, plus one, so that the
+            // maximum itself falls in the last half-open bin. For example, a maximum of 30 or 35
+            // with a bin size of 10 gives 4 bins: 0-10, 10-20, 20-30 and 30-40.
+            int numOfBinsForV1 = values1.Count > 0 ? (int)Math.Floor(values1Max / binSize1) + 1 : 0;
+            int numOfBinsForV2 = values2.Count > 0 ? (int)Math.Floor(values2Max / binSize2) + 1 : 0;
 
             Arction.LightningChartUltimate.Series3D.SurfaceMeshSeries3D surfaceMeshSeries3DAcrossCycles = graph.View3D.SurfaceMeshSeries3D[0];
             surfaceMeshSeries3DAcrossCycles.SetSize(numOfBinsForV1, numOfBinsForV2);
