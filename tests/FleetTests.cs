@@ -25,6 +25,9 @@ namespace ChargerDataAnalysis.Tests
                 MainWindow.Import(form, "USB", TestFiles.SampleFolder);
                 form.AddFleet("Depot");
                 DropOnFleet(form, "SN10001", "Depot");
+                // A dropped file names no charger, and no charger moves.
+                DropOnFleet(form, new DataObject(DataFormats.FileDrop, new[] { TestFiles.CanFile }), "Unsorted");
+                Assert.Equal("Depot", FleetOf("SN10001"));
                 form.RenameFleet("Depot", "Yard");
                 Assert.Equal(new[] { "Unsorted", "Archived", "Yard" }, Fleets(form));
                 Assert.Equal("Yard", FleetOf("SN10001"));
@@ -247,11 +250,16 @@ namespace ChargerDataAnalysis.Tests
         /// <summary>The drop at the end of a drag from the charger list onto a fleet's row.</summary>
         static void DropOnFleet(DataAnalysisMainForm form, string serialNum, string fleet)
         {
+            DropOnFleet(form, new DataObject(DataFormats.Text, serialNum), fleet);
+        }
+
+        static void DropOnFleet(DataAnalysisMainForm form, DataObject data, string fleet)
+        {
             ListBox list = Fleet(form);
             Rectangle row = list.GetItemRectangle(list.Items.IndexOf(fleet));
             Point screen = list.PointToScreen(new Point(row.X + 40, row.Y + row.Height / 2));
             MainWindow.Call(form, "FleetListBox_DragDrop", list,
-                new DragEventArgs(new DataObject(DataFormats.Text, serialNum), 0, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.Copy));
+                new DragEventArgs(data, 0, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.Copy));
         }
 
         static void Assign(Form dialog, string fleet)

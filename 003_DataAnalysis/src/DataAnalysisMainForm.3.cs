@@ -24,8 +24,9 @@ namespace DataAnalysis
             Point pt = FleetListBox.PointToClient(new Point(e.X, e.Y));
             // IndexFromPoint returns ListBox.NoMatches (-1) when the drop lands below the last
             // item; the range check makes such a drop do nothing, so the charger keeps its fleet.
+            // A drop that carries no text, such as a file, names no charger and does nothing too.
             int index = FleetListBox.IndexFromPoint(pt);
-            if (index >= 0 && index < FleetListBox.Items.Count)
+            if (index >= 0 && index < FleetListBox.Items.Count && e.Data.GetDataPresent(DataFormats.Text))
             {
                 String dstFleet = FleetListBox.Items[index].ToString();
                 String serialNum = e.Data.GetData(DataFormats.Text).ToString();
