@@ -767,6 +767,7 @@ namespace DataAnalysis
                     newChargerUSBImportVec[fleetAssignForm.newFleet].Add(serialNum);
                 }
             }
+            fleetAssignForm.Dispose();
             InitializeChargerListBox();
         }
         private void OnAssignCheckedChargersToFleetClick(object sender, EventArgs e)
@@ -823,6 +824,7 @@ namespace DataAnalysis
                     }
                 }
             }
+            fleetAssignForm.Dispose();
             InitializeChargerListBox();
         }
         private void OnDisplayAllChargerClick(object sender, EventArgs e)

@@ -180,7 +180,9 @@ namespace DataAnalysis
                 if (newChargerUSBImportVec.ContainsKey(FleetListBox.Items[e.Index].ToString()))
                     fs = FontStyle.Bold;
 
-                e.Graphics.DrawString(FleetListBox.Items[e.Index].ToString(), new Font(e.Font, fs), new SolidBrush(Color.Black), itemRect);
+                using (Font itemFont = new Font(e.Font, fs))
+                using (SolidBrush itemBrush = new SolidBrush(Color.Black))
+                    e.Graphics.DrawString(FleetListBox.Items[e.Index].ToString(), itemFont, itemBrush, itemRect);
                 // FleetListBox.Controls is indexed in step with Items, so each control follows its
                 // item when the list scrolls or redraws. Adding or removing an item without its
                 // control breaks this.
@@ -210,7 +212,9 @@ namespace DataAnalysis
                 if (newChargerUSBImportList.Contains(ChargerListBox.Items[e.Index].ToString()))
                     fs = FontStyle.Bold;
 
-                e.Graphics.DrawString(ChargerListBox.Items[e.Index].ToString(), new Font(e.Font, fs), new SolidBrush(Color.Black), itemRect);
+                using (Font itemFont = new Font(e.Font, fs))
+                using (SolidBrush itemBrush = new SolidBrush(Color.Black))
+                    e.Graphics.DrawString(ChargerListBox.Items[e.Index].ToString(), itemFont, itemBrush, itemRect);
                 // ChargerListBox.Controls must have one control per item, in item order, just as
                 // in the fleet list.
                 ChargerListBox.Controls[e.Index].Location = new Point(0, itemRect.Y);

@@ -613,6 +613,7 @@ namespace DataAnalysis
                 {
                     Process.Start(errorFile);
                 }
+                child.Dispose();
                 this.BringToFront();
 
             }

@@ -617,6 +617,8 @@ namespace DataAnalysis
 				out serialNumToChargerCId_Fleet);
 			FleetToSerialNumList.Clear();
 			FleetListBox.Items.Clear();
+			foreach (Control oldCheckBox in FleetListBox.Controls.Cast<Control>().ToArray())
+				oldCheckBox.Dispose();
 			FleetListBox.Controls.Clear();
 			foreach (var serialNum in serialNumToChargerCId_Fleet.Keys)
 			{
@@ -666,6 +668,8 @@ namespace DataAnalysis
 
 			ChargerListBox.SuspendLayout();
 			ChargerListBox.Items.Clear();
+			foreach (Control oldCheckBox in ChargerListBox.Controls.Cast<Control>().ToArray())
+				oldCheckBox.Dispose();
 			ChargerListBox.Controls.Clear();
 
 			var reference = FleetToSerialNumList; // all the charger in the selected fleets
