@@ -375,9 +375,9 @@ namespace DataAnalysis
 
         private void FilterTextbox_TextChanged(object sender, EventArgs e)
         {
-            // Clearing the box does not reapply the filter; the last highlighted set stays as it
-            // was.
-            if (FilterTextbox.Text != "")
+            // Clearing the box does not reapply the filter, nor does the placeholder put back when
+            // it loses focus; the last highlighted set stays as it was.
+            if (FilterTextbox.Text != "" && FilterTextbox.Text != "Search")
                 ApplyChargerRegularExpression(FilterTextbox.Text);
         }
 
@@ -488,14 +488,14 @@ namespace DataAnalysis
         {
             Point addSeriesMenuPosition = addGraphBtn.Location;
             // The menu opens just to the right of the button, in the chart's coordinates.
-            addSeriesMenuPosition.X += (addGraphBtn.Right);
+            addSeriesMenuPosition.X = (addGraphBtn.Right);
             chargeCycleGraphMenu.Show(mChargeCycleShortTermChart, addSeriesMenuPosition);
         }
 
         private void CycleOptionBtn_Click(object sender, EventArgs e)
         {
             Point longTermMenuPosition = CycleOptionBtn.Location;
-            longTermMenuPosition.X += (CycleOptionBtn.Right);
+            longTermMenuPosition.X = (CycleOptionBtn.Right);
             cycleLongTermChartOptionMenu.Show(mChargeCycleLongTermChart, longTermMenuPosition);
         }
 

@@ -712,12 +712,13 @@ namespace DataAnalysis
                                         string totalInterruptedCharges = columnValues[chargerSummaryDataGridViewColumns["TotalInterruptedCharges"].Index];
 
                                         // Sort key built as text: fault count, a dot, then the
-                                        // alarm count with the interrupted-charge total appended,
-                                        // e.g. 3 faults, 12 alarms, 7 interrupted gives "3.127".
+                                        // alarm count in three digits (at most 101 pieces) and the
+                                        // interrupted-charge total in ten, e.g. 3 faults, 12
+                                        // alarms, 7 interrupted gives "3.0120000000007".
                                         // Faults and Alarms must be filled before this column; a
                                         // missing column or a null cell ends in the catch and
                                         // leaves the key null.
-                                        columnValue = faultCounts + "." + alarmCounts + totalInterruptedCharges;
+                                        columnValue = faultCounts + "." + alarmCounts.ToString("000") + (totalInterruptedCharges ?? "").PadLeft(10, '0');
                                     }
                                     catch (Exception ex1)
                                     {

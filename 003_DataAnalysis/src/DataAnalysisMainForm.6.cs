@@ -169,8 +169,10 @@ namespace DataAnalysis
                     string[] row = new string[queryToDisplayColumnLookup.Count];
                     // The CId is filled in before the duplicate check so the Select below can test
                     // it. A row that is already in the table is skipped, which lets a charger be
-                    // refreshed again without its cycles being added twice.
+                    // refreshed again without its cycles being added twice; its serial number is
+                    // filled in too, so the charger is still marked as loaded below.
                     row[CIdColumn] = chargeCycleSummaryData[j][queryToDisplayColumnLookup[0]].ToString();
+                    row[SerialNumColumn] = chargeCycleSummaryData[j][queryToDisplayColumnLookup[SerialNumColumn]].ToString();
 
                     int cId = Convert.ToInt32(row[CIdColumn]);
 

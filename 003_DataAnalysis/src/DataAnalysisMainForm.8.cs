@@ -42,10 +42,10 @@ namespace DataAnalysis
                     // Turn the raw data into BIN's so multiple similar values will add to the same bar (making them thicker and easier to read)
                     double binTemp;
                     if (Double.TryParse(inputRow["Criteria Average"].ToString(), out binTemp)) {
-                        // Truncates toward zero onto a multiple of binSize, so 37.8 with binSize 5
-                        // gives 7.56, then 7, then bin 35. The bar label later shows this as "35 ~
-                        // 40".
-                        int criteriaAverageTemp = (int)(binTemp / binSize) * binSize;
+                        // Rounds down onto a multiple of binSize, so 37.8 with binSize 5 gives 7.56,
+                        // then 7, then bin 35, and -7 gives bin -10. The bar label later shows this
+                        // as "35 ~ 40".
+                        int criteriaAverageTemp = (int)Math.Floor(binTemp / binSize) * binSize;
                         // Make sure we have a data bucket for this value
                         if (!histogramData[algoID].ContainsKey(criteriaAverageTemp)) {
                             histogramData[algoID].Add(criteriaAverageTemp, 0);

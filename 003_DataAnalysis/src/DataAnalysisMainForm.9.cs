@@ -140,12 +140,12 @@ namespace DataAnalysis
                         if (result == DialogResult.OK)
                         {
                             GetImportAndRefreshBackgroundWorker(importMode, filePaths).RunWorkerAsync();                        
-                        }
 
-                        foreach (string currFilePath in filePaths)
-                        {
-                            string msg = String.Format("Imported file {0}", currFilePath);
-                            LogMessage(msg);
+                            foreach (string currFilePath in filePaths)
+                            {
+                                string msg = String.Format("Imported file {0}", currFilePath);
+                                LogMessage(msg);
+                            }
                         }
                     }
                     break;
