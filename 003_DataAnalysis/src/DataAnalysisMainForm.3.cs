@@ -24,8 +24,9 @@ namespace DataAnalysis
             Point pt = FleetListBox.PointToClient(new Point(e.X, e.Y));
             // IndexFromPoint returns ListBox.NoMatches (-1) when the drop lands below the last
             // item; the range check makes such a drop do nothing, so the charger keeps its fleet.
+            // A drop that carries no text, such as a file, names no charger and does nothing too.
             int index = FleetListBox.IndexFromPoint(pt);
-            if (index >= 0 && index < FleetListBox.Items.Count)
+            if (index >= 0 && index < FleetListBox.Items.Count && e.Data.GetDataPresent(DataFormats.Text))
             {
                 String dstFleet = FleetListBox.Items[index].ToString();
                 String serialNum = e.Data.GetData(DataFormats.Text).ToString();
@@ -179,7 +180,9 @@ namespace DataAnalysis
                 if (newChargerUSBImportVec.ContainsKey(FleetListBox.Items[e.Index].ToString()))
                     fs = FontStyle.Bold;
 
-                e.Graphics.DrawString(FleetListBox.Items[e.Index].ToString(), new Font(e.Font, fs), new SolidBrush(Color.Black), itemRect);
+                using (Font itemFont = new Font(e.Font, fs))
+                using (SolidBrush itemBrush = new SolidBrush(Color.Black))
+                    e.Graphics.DrawString(FleetListBox.Items[e.Index].ToString(), itemFont, itemBrush, itemRect);
                 // FleetListBox.Controls is indexed in step with Items, so each control follows its
                 // item when the list scrolls or redraws. Adding or removing an item without its
                 // control breaks this.
@@ -209,7 +212,9 @@ namespace DataAnalysis
                 if (newChargerUSBImportList.Contains(ChargerListBox.Items[e.Index].ToString()))
                     fs = FontStyle.Bold;
 
-                e.Graphics.DrawString(ChargerListBox.Items[e.Index].ToString(), new Font(e.Font, fs), new SolidBrush(Color.Black), itemRect);
+                using (Font itemFont = new Font(e.Font, fs))
+                using (SolidBrush itemBrush = new SolidBrush(Color.Black))
+                    e.Graphics.DrawString(ChargerListBox.Items[e.Index].ToString(), itemFont, itemBrush, itemRect);
                 // ChargerListBox.Controls must have one control per item, in item order, just as
                 // in the fleet list.
                 ChargerListBox.Controls[e.Index].Location = new Point(0, itemRect.Y);
@@ -370,9 +375,9 @@ namespace DataAnalysis
 
         private void FilterTextbox_TextChanged(object sender, EventArgs e)
         {
-            // Clearing the box does not reapply the filter; the last highlighted set stays as it
-            // was.
-            if (FilterTextbox.Text != "")
+            // Clearing the box does not reapply the filter, nor does the placeholder put back when
+            // it loses focus; the last highlighted set stays as it was.
+            if (FilterTextbox.Text != "" && FilterTextbox.Text != "Search")
                 ApplyChargerRegularExpression(FilterTextbox.Text);
         }
 
@@ -483,14 +488,14 @@ namespace DataAnalysis
         {
             Point addSeriesMenuPosition = addGraphBtn.Location;
             // The menu opens just to the right of the button, in the chart's coordinates.
-            addSeriesMenuPosition.X += (addGraphBtn.Right);
+            addSeriesMenuPosition.X = (addGraphBtn.Right);
             chargeCycleGraphMenu.Show(mChargeCycleShortTermChart, addSeriesMenuPosition);
         }
 
         private void CycleOptionBtn_Click(object sender, EventArgs e)
         {
             Point longTermMenuPosition = CycleOptionBtn.Location;
-            longTermMenuPosition.X += (CycleOptionBtn.Right);
+            longTermMenuPosition.X = (CycleOptionBtn.Right);
             cycleLongTermChartOptionMenu.Show(mChargeCycleLongTermChart, longTermMenuPosition);
         }
 

@@ -220,12 +220,12 @@ namespace DataAnalysis
         {
             List<PointDoubleXY> returnStepGraph = new List<PointDoubleXY>();
 
-            // A single point is returned as the same list instance and an empty list yields an
-            // empty result. Otherwise each segment emits prev, then (cur.X, prev.Y), then cur, so
+            // A single point is returned alone in a new list and an empty list yields an empty
+            // result. Otherwise each segment emits prev, then (cur.X, prev.Y), then cur, so
             // shared points appear twice: 3 points give 6.
             if (orgGraph.Count == 1)
             {
-                return orgGraph;
+                return new List<PointDoubleXY>(orgGraph);
             }
            
             for (int i = 1; i < orgGraph.Count; i++)
@@ -568,7 +568,7 @@ namespace DataAnalysis
                                         dictionaryToUse = sSerialNumToTempDerateCycleId;
                                     }
 
-                                    if (dictionaryToUse.ContainsKey(sn))
+                                    if (dictionaryToUse.ContainsKey(sn) && dictionaryToUse[sn].Count > 0)
                                     {
                                         // Add the chargeCycleId into the column
                                         // The code below only display the first 100 chargeCycleId, just to save space.
@@ -712,12 +712,13 @@ namespace DataAnalysis
                                         string totalInterruptedCharges = columnValues[chargerSummaryDataGridViewColumns["TotalInterruptedCharges"].Index];
 
                                         // Sort key built as text: fault count, a dot, then the
-                                        // alarm count with the interrupted-charge total appended,
-                                        // e.g. 3 faults, 12 alarms, 7 interrupted gives "3.127".
+                                        // alarm count in three digits (at most 101 pieces) and the
+                                        // interrupted-charge total in ten, e.g. 3 faults, 12
+                                        // alarms, 7 interrupted gives "3.0120000000007".
                                         // Faults and Alarms must be filled before this column; a
                                         // missing column or a null cell ends in the catch and
                                         // leaves the key null.
-                                        columnValue = faultCounts + "." + alarmCounts + totalInterruptedCharges;
+                                        columnValue = faultCounts + "." + alarmCounts.ToString("000") + (totalInterruptedCharges ?? "").PadLeft(10, '0');
                                     }
                                     catch (Exception ex1)
                                     {
