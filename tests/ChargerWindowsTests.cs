@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SQLite;
 using System.Linq;
 using System.Windows.Forms;
 using Arction.LightningChartUltimate;
@@ -67,9 +66,9 @@ namespace ChargerDataAnalysis.Tests
                 MainWindow.Import(form, "USB", TestFiles.SampleFolder);
                 string cid = CycleCId(form, "SN10001", 3);
                 // The cycle logged no current, and has no battery temperature and no charging status curve.
-                SetColumn(cid, "CurrentCurve", new byte[0]);
-                SetColumn(cid, "BatTempCurve", DBNull.Value);
-                SetColumn(cid, "IndicationStateCurve", DBNull.Value);
+                TestFiles.SetColumn(cid, "CurrentCurve", new byte[0]);
+                TestFiles.SetColumn(cid, "BatTempCurve", DBNull.Value);
+                TestFiles.SetColumn(cid, "IndicationStateCurve", DBNull.Value);
                 form.DisplayChargeCycleSummaryForm(cid);
                 Dictionary<int, ChargeCycleSummaryForm> open = MainWindow.Get<Dictionary<int, ChargeCycleSummaryForm>>(form, "CIDToSummaryForm");
                 ChargeCycleSummaryForm cycle = open[int.Parse(cid)];
@@ -120,7 +119,7 @@ namespace ChargerDataAnalysis.Tests
                 MainWindow.Import(form, "USB", TestFiles.SampleFolder);
                 string cid = CycleCId(form, "SN10001", 3);
                 // The cycle logged no voltage.
-                SetColumn(cid, "VcorrCurve", new byte[0]);
+                TestFiles.SetColumn(cid, "VcorrCurve", new byte[0]);
                 form.DisplayChargeCycleSummaryForm(cid);
                 using (ChargeCycleSummaryForm cycle = MainWindow.Get<Dictionary<int, ChargeCycleSummaryForm>>(form, "CIDToSummaryForm")[int.Parse(cid)])
                 {
@@ -154,7 +153,7 @@ namespace ChargerDataAnalysis.Tests
                 MainWindow.Import(form, "USB", TestFiles.SampleFolder);
                 string cid = CycleCId(form, "SN10001", 4);
                 // The DC-DC converter runs as imported, stops, and later runs again in the same mode.
-                SetColumn(cid, "RecordIDCurve", Curve(1700093810, 109, 1700094410, 110, 1700094600, 109, 1700094900, 110));
+                TestFiles.SetColumn(cid, "RecordIDCurve", TestFiles.Curve(1700093810, 109, 1700094410, 110, 1700094600, 109, 1700094900, 110));
                 form.DisplayChargeCycleSummaryForm(cid);
                 using (ChargeCycleSummaryForm cycle = MainWindow.Get<Dictionary<int, ChargeCycleSummaryForm>>(form, "CIDToSummaryForm")[int.Parse(cid)])
                 {
@@ -232,23 +231,6 @@ namespace ChargerDataAnalysis.Tests
         private static string Value(Form owner, string labelName)
         {
             return MainWindow.Get<Label>(owner, labelName).Text;
-        }
-
-        /// <summary>Stores a value in one column of a cycle's row, as an import that found it so would.</summary>
-        private static void SetColumn(string cid, string column, object value)
-        {
-            using (SQLiteCommand command = new SQLiteCommand("UPDATE ChargeCycleSummary SET " + column + " = @value WHERE CId = @cid", DataAnalysisMainForm.cnn))
-            {
-                command.Parameters.AddWithValue("@value", value);
-                command.Parameters.AddWithValue("@cid", int.Parse(cid));
-                command.ExecuteNonQuery();
-            }
-        }
-
-        /// <summary>A curve as the import stores it: (time, value) pairs of doubles.</summary>
-        private static byte[] Curve(params double[] timesAndValues)
-        {
-            return timesAndValues.SelectMany(BitConverter.GetBytes).ToArray();
         }
 
         private static string CycleCId(DataAnalysisMainForm form, string serialNum, int cycleId)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -122,12 +121,7 @@ namespace ChargerDataAnalysis.Tests
                 Assert.Contains("Export Curves: Tick at least one curve.", Run(() => curves.ExportButton.PerformClick()));
 
                 // The cycle's AC voltage curve holds a single sample.
-                using (SQLiteCommand command = new SQLiteCommand("UPDATE ChargeCycleSummary SET ACVCurve = @curve WHERE CId = @cId", DataAnalysisMainForm.cnn))
-                {
-                    command.Parameters.AddWithValue("@curve", BitConverter.GetBytes(1700034800.0).Concat(BitConverter.GetBytes(231.0)).ToArray());
-                    command.Parameters.AddWithValue("@cId", curves.ExportButton.Name);
-                    command.ExecuteNonQuery();
-                }
+                TestFiles.SetColumn(curves.ExportButton.Name, "ACVCurve", TestFiles.Curve(1700034800, 231));
                 CheckedListBox curveList = MainWindow.Get<CheckedListBox>(curves, "curveListBox");
                 foreach (string curve in new[] { "Amp-Hours Returned", "AC Voltage", "Alarms" })
                 {

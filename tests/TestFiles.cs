@@ -2,12 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
+using DataAnalysis;
 
 namespace ChargerDataAnalysis.Tests
 {
     /// <summary>
     /// Paths of the Support folder and the sample input beside the tests, a fresh database made
-    /// from the template, and COBS framing with its CRC for hand-made records.
+    /// from the template, curve columns of a cycle set by hand, and COBS framing with its CRC for
+    /// hand-made records.
     /// </summary>
     static class TestFiles
     {
@@ -38,6 +41,23 @@ namespace ChargerDataAnalysis.Tests
             {
                 return command.ExecuteScalar();
             }
+        }
+
+        /// <summary>Stores a value in one column of a cycle's row, as an import that found it so would.</summary>
+        public static void SetColumn(string cid, string column, object value)
+        {
+            using (SQLiteCommand command = new SQLiteCommand("UPDATE ChargeCycleSummary SET " + column + " = @value WHERE CId = @cid", DataAnalysisMainForm.cnn))
+            {
+                command.Parameters.AddWithValue("@value", value);
+                command.Parameters.AddWithValue("@cid", int.Parse(cid));
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>A curve as the import stores it: (time, value) pairs of doubles.</summary>
+        public static byte[] Curve(params double[] timesAndValues)
+        {
+            return timesAndValues.SelectMany(BitConverter.GetBytes).ToArray();
         }
 
         /// <summary>CRC-16/CCITT, bit by bit, initial value 0xFFFF.</summary>
