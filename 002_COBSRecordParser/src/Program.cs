@@ -295,7 +295,8 @@ namespace COBSRecordParser
             }
             String oldCycleCounts = "";
             // New cycles whose count is already stored are dropped and only flagged as LastAdded.
-            // Only keys equal to a stored count match, so time-based keys never match here.
+            // Each key is stored as the cycle's ChargeCycleCount, so a cycle imported again
+            // matches its row.
             foreach (Int64 count in existingCycleIDList)
             {
                 Int64 count1 = count;
