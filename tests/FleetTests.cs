@@ -131,6 +131,10 @@ namespace ChargerDataAnalysis.Tests
 
                 MainWindow.Get<TextBox>(form, "FilterTextbox").Text = "^sn1000[2-9]$";
                 Assert.Equal(new[] { "SN10002" }, Charger(form).SelectedItems.Cast<string>().ToArray());
+                // A box left empty shows its placeholder, which filters nothing.
+                MainWindow.Get<TextBox>(form, "FilterTextbox").Text = "";
+                MainWindow.Call(form, "FilterTextbox_LostFocus", null, EventArgs.Empty);
+                Assert.Equal(new[] { "SN10002" }, Charger(form).SelectedItems.Cast<string>().ToArray());
                 MainWindow.Call(form, "OnCheckAllHighlightedChargerClick", null, EventArgs.Empty);
                 Assert.Equal(8, ShownCycles(form));
 
