@@ -577,7 +577,6 @@ namespace ChargerDataHandler
                         CSVFileWriter.WriteLine(row);
 
                     }
-                    CSVFileWriter.Close();
                 }
             }
             catch (Exception ex)
