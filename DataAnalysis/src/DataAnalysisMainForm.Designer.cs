@@ -7,7 +7,7 @@ namespace DataAnalysis
         /// </summary>
         private System.ComponentModel.IContainer components = null;
 
-        // Dispose(bool) is in DataAnalysisMainForm.8.cs.
+        // Dispose(bool) is in DataAnalysisMainForm.Histogram.cs.
 
         #region Windows Form Designer generated code
 
@@ -1142,6 +1142,6 @@ namespace DataAnalysis
         private System.Windows.Forms.Button CycleOptionBtn;
         private System.Windows.Forms.Button AlignLeftBtn;
         // tableLayoutPanel4, tableLayoutPanel5 and CyclePlotSplitContainer are declared in
-        // DataAnalysisMainForm.4.cs.
+        // DataAnalysisMainForm.GraphSetup.cs.
     }
 }
