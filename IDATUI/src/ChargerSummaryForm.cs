@@ -63,20 +63,20 @@ namespace IDATUI
             // Runs before the loop so that placeholder designer text is cleared and rows that are
             // not kept stay hidden.
             hideLabelsRemoveValues(formLabels);
-            Tuple<CIDManageNVS.NewNVSParam_t, string, bool> name; 
+            Tuple<CIDManageNVS.NewNVSParam_t, string, bool> displayVal; 
             foreach (string vars in variablesToKeep)
             {
                 if (this.displayValDict.ContainsKey(vars))
                 {
-                    name = this.displayValDict[vars];
+                    displayVal = this.displayValDict[vars];
                     if (vars == "DQTMODELNUMBER")
                     {
                         DQTMODELNUMBERVal.Text = "";
-                        name = this.displayValDict["DQTMODELNUMBER"];
+                        displayVal = this.displayValDict["DQTMODELNUMBER"];
                         // The value is '|'-separated numeric character codes, and each one that
                         // parses as a short becomes one character. For example, "65|66" shows
                         // "AB". Pieces that do not parse are skipped.
-                        foreach (string strDQTModNum in name.Item2.Split('|'))
+                        foreach (string strDQTModNum in displayVal.Item2.Split('|'))
                         {
                             short shDQTModNum;
                             if (short.TryParse(strDQTModNum, out shDQTModNum))
@@ -85,7 +85,7 @@ namespace IDATUI
                             }
                         }
                         DQTMODELNUMBERLabel.Visible = true;
-                        DQTMODELNUMBERVal.ForeColor = (name.Item3 == true) ? Color.Black : Color.Red;
+                        DQTMODELNUMBERVal.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
                         // Only the caption changes here. The value text is decoded the same way
                         // either way.
                         if (DQSMpSwitch == true)
@@ -95,58 +95,58 @@ namespace IDATUI
                     }
                     else if (vars == "CUMCHARGEELAPSEDTIME")
                     {
-                        name = this.displayValDict["CUMCHARGEELAPSEDTIME"];
+                        displayVal = this.displayValDict["CUMCHARGEELAPSEDTIME"];
                         float iElapsedTime = 0.0f;
                         // Converts seconds to hours with one decimal, so 5400 shows "1.5". If
                         // parsing fails, the value stays empty but the caption is still shown.
-                        if( float.TryParse(name.Item2, out iElapsedTime) )
+                        if( float.TryParse(displayVal.Item2, out iElapsedTime) )
                         {                            
                             iElapsedTime = iElapsedTime / 3600.0f;
                             CUMCHARGEELAPSEDTIMEVal.Text = iElapsedTime.ToString(@"0.#");                            
                         }
                         CUMCHARGEELAPSEDTIMELabel.Visible = true;
-                        CUMCHARGEELAPSEDTIMEVal.ForeColor = (name.Item3 == true) ? Color.Black : Color.Red;
+                        CUMCHARGEELAPSEDTIMEVal.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
                     }
                     else if (vars == "CUMCHARGERAHRETURNED")
                     {
-                        name = this.displayValDict["CUMCHARGERAHRETURNED"];
+                        displayVal = this.displayValDict["CUMCHARGERAHRETURNED"];
                         float iNumAh = 0.0f;
-                        if (float.TryParse(name.Item2, out iNumAh))
+                        if (float.TryParse(displayVal.Item2, out iNumAh))
                         {
                             CUMCHARGERAHRETURNEDVal.Text = iNumAh.ToString(@"0.#");
                         }
                         CUMCHARGERAHRETURNEDLabel.Visible = true;
-                        CUMCHARGERAHRETURNEDVal.ForeColor = (name.Item3 == true) ? Color.Black : Color.Red;
+                        CUMCHARGERAHRETURNEDVal.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
                     }
                     else if (vars == "CUMCHARGERENERGYRETURNED")
                     {
-                        name = this.displayValDict["CUMCHARGERENERGYRETURNED"];
+                        displayVal = this.displayValDict["CUMCHARGERENERGYRETURNED"];
                         float iEnergy = 0.0f;
-                        if (float.TryParse(name.Item2, out iEnergy))
+                        if (float.TryParse(displayVal.Item2, out iEnergy))
                         {
                             CUMCHARGERENERGYRETURNEDVal.Text = iEnergy.ToString(@"0.#");
                         }
                         CUMCHARGERENERGYRETURNEDLabel.Visible = true;
-                        CUMCHARGERENERGYRETURNEDVal.ForeColor = (name.Item3 == true) ? Color.Black : Color.Red;
+                        CUMCHARGERENERGYRETURNEDVal.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
                     }
                     else if (vars == "CUMEQUIVALENTFULLPOWERHR")
                     {
-                        name = this.displayValDict["CUMEQUIVALENTFULLPOWERHR"];
+                        displayVal = this.displayValDict["CUMEQUIVALENTFULLPOWERHR"];
                         float iEnergy = 0.0f;
-                        if (float.TryParse(name.Item2, out iEnergy))
+                        if (float.TryParse(displayVal.Item2, out iEnergy))
                         {
                             // The "0" format rounds to a whole number, unlike the "0.#" used for
                             // the other totals.
                             CUMEQUIVALENTFULLPOWERHRVal.Text = iEnergy.ToString(@"0");
                         }
                         CUMEQUIVALENTFULLPOWERHRLabel.Visible = true;
-                        CUMEQUIVALENTFULLPOWERHRVal.ForeColor = (name.Item3 == true) ? Color.Black : Color.Red;
+                        CUMEQUIVALENTFULLPOWERHRVal.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
                     }
                     else if (vars == "LASTAPPINFO")
                     {
-                        name = this.displayValDict["LASTAPPINFO"];
+                        displayVal = this.displayValDict["LASTAPPINFO"];
                         string strVerNum = "";
-                        string[] verInfo = name.Item2.Split('|');
+                        string[] verInfo = displayVal.Item2.Split('|');
                         if (verInfo.Length > 0)
                         {
                             string[] verHW = verInfo[0].Split(',');
@@ -157,11 +157,11 @@ namespace IDATUI
                         }
                         LASTAPPINFOLabel.Visible = true;
                         LASTAPPINFOVal.Text = strVerNum;
-                        LASTAPPINFOVal.ForeColor = (name.Item3 == true) ? Color.Black : Color.Red;
+                        LASTAPPINFOVal.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
                     }
                     else if (vars == "STOREDALGOVERINFO")
                     {
-                        name = this.displayValDict["STOREDALGOVERINFO"];
+                        displayVal = this.displayValDict["STOREDALGOVERINFO"];
                         string strVerNum1 = "";
                         string strVerNum2 = "";
                         string strVerNum3 = "";
@@ -169,7 +169,7 @@ namespace IDATUI
                         // go to Val1, 1 and 4 to Val2, and 2 and 5 to Val3. A skipped entry still
                         // uses up its column slot. Every entry that is not skipped needs at least
                         // three comma fields.
-                        string[] verInfo = name.Item2.Split('|');
+                        string[] verInfo = displayVal.Item2.Split('|');
                         for (int i = 0; i < verInfo.Count(); i++)
                         {
                             string[] verHW = verInfo[i].Split(',');
@@ -194,15 +194,15 @@ namespace IDATUI
                         STOREDALGOVERINFOVal1.Text = strVerNum1;
                         STOREDALGOVERINFOVal2.Text = strVerNum2;
                         STOREDALGOVERINFOVal3.Text = strVerNum3;
-                        STOREDALGOVERINFOVal1.ForeColor = (name.Item3 == true) ? Color.Black : Color.Red;
-                        STOREDALGOVERINFOVal2.ForeColor = (name.Item3 == true) ? Color.Black : Color.Red;
-                        STOREDALGOVERINFOVal3.ForeColor = (name.Item3 == true) ? Color.Black : Color.Red;
+                        STOREDALGOVERINFOVal1.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
+                        STOREDALGOVERINFOVal2.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
+                        STOREDALGOVERINFOVal3.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
                     }
                     else if (vars == "STOREDSWVERINFO")
                     {
                         STOREDSWVERINFOVal.Text = "";
-                        name = this.displayValDict["STOREDSWVERINFO"];
-                        string[] verInfo = name.Item2.Split('|');
+                        displayVal = this.displayValDict["STOREDSWVERINFO"];
+                        string[] verInfo = displayVal.Item2.Split('|');
                         for (int i = 0; i < verInfo.Count(); i++)
                         {
                             string[] verHW = verInfo[i].Split(',');
@@ -212,20 +212,20 @@ namespace IDATUI
                             }
                         }
                         STOREDSWVERINFOLabel.Visible = true;
-                        STOREDSWVERINFOVal.ForeColor = (name.Item3 == true) ? Color.Black : Color.Red;
+                        STOREDSWVERINFOVal.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
                     }
                     else if( vars == "DEFAULTALGOVER" )
                     {
-                        name = this.displayValDict["DEFAULTALGOVER"];
+                        displayVal = this.displayValDict["DEFAULTALGOVER"];
                         // A single comma-separated entry. Only its first three fields are shown,
                         // and nothing is shown if there are fewer.
-                        string[] verInfo = name.Item2.Split(',');
+                        string[] verInfo = displayVal.Item2.Split(',');
                         if (verInfo.Length >= 3)
                         {
                             DEFAULTALGOVERVal.Text = verInfo[0] + "." + verInfo[1] + "." + verInfo[2];
                         }
                         DEFAULTALGOVERLabel.Visible = true;
-                        DEFAULTALGOVERVal.ForeColor = (name.Item3 == true) ? Color.Black : Color.Red;
+                        DEFAULTALGOVERVal.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
                     }
                     else
                     {
@@ -238,11 +238,11 @@ namespace IDATUI
                                 // Counted whether or not the value is flagged invalid.
                                 if (chargerTotalVars.Contains(vars)) //Add to the total Number of Charges
                                 {
-                                    addTotalCharges(name.Item2);
+                                    addTotalCharges(displayVal.Item2);
                                 }
                                 x.Item1.Visible = true;
-                                x.Item2.Text = name.Item2;
-                                x.Item2.ForeColor = (name.Item3 == true) ? Color.Black : Color.Red;
+                                x.Item2.Text = displayVal.Item2;
+                                x.Item2.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
                                 break;
                             }
                         }
