@@ -338,7 +338,6 @@ namespace IDATUI
                         // The first 15 characters are dropped before the split, so the text after
                         // the prefix is what remains.
                         string[] arrEvent = strEvent.Substring(15).Split(new string[] { strSWEvent }, StringSplitOptions.None);
-                        string[] verHW = arrEvent[1].Split('.', ' ');
                         Regex regex = new Regex(@"\[(\d+)\]");
                         // Every "[n]" number is parsed as an int and joined with dots, which drops
                         // leading zeros: "[01][002][3]" becomes "1.2.3". The line must contain at
