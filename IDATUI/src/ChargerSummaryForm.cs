@@ -343,14 +343,14 @@ namespace IDATUI
                         // leading zeros: "[01][002][3]" becomes "1.2.3". The line must contain at
                         // least one bracketed number, or trimming the last dot fails.
                         MatchCollection matches = regex.Matches(arrEvent[1]);
-                        string numArr = "";
+                        string versionNum = "";
                         foreach( Match m in matches )
                         {
-                            numArr += Int32.Parse(m.Groups[1].Value).ToString() + ".";
+                            versionNum += Int32.Parse(m.Groups[1].Value).ToString() + ".";
                         }
-                        numArr = numArr.Substring(0, numArr.Length - 1);
+                        versionNum = versionNum.Substring(0, versionNum.Length - 1);
                         ListViewItem item = new ListViewItem(timestamp);
-                        item.SubItems.Add(GetVersionUpdatedString(numArr));
+                        item.SubItems.Add(GetVersionUpdatedString(versionNum));
                         chargerHistoryListView.Items.Add(item);
                     }
                 }
