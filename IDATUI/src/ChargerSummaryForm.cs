@@ -96,13 +96,13 @@ namespace IDATUI
                     else if (vars == "CUMCHARGEELAPSEDTIME")
                     {
                         displayVal = this.displayValDict["CUMCHARGEELAPSEDTIME"];
-                        float iElapsedTime = 0.0f;
+                        float fElapsedTime = 0.0f;
                         // Converts seconds to hours with one decimal, so 5400 shows "1.5". If
                         // parsing fails, the value stays empty but the caption is still shown.
-                        if( float.TryParse(displayVal.Item2, out iElapsedTime) )
+                        if( float.TryParse(displayVal.Item2, out fElapsedTime) )
                         {                            
-                            iElapsedTime = iElapsedTime / 3600.0f;
-                            CUMCHARGEELAPSEDTIMEVal.Text = iElapsedTime.ToString(@"0.#");                            
+                            fElapsedTime = fElapsedTime / 3600.0f;
+                            CUMCHARGEELAPSEDTIMEVal.Text = fElapsedTime.ToString(@"0.#");                            
                         }
                         CUMCHARGEELAPSEDTIMELabel.Visible = true;
                         CUMCHARGEELAPSEDTIMEVal.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
@@ -110,10 +110,10 @@ namespace IDATUI
                     else if (vars == "CUMCHARGERAHRETURNED")
                     {
                         displayVal = this.displayValDict["CUMCHARGERAHRETURNED"];
-                        float iNumAh = 0.0f;
-                        if (float.TryParse(displayVal.Item2, out iNumAh))
+                        float fNumAh = 0.0f;
+                        if (float.TryParse(displayVal.Item2, out fNumAh))
                         {
-                            CUMCHARGERAHRETURNEDVal.Text = iNumAh.ToString(@"0.#");
+                            CUMCHARGERAHRETURNEDVal.Text = fNumAh.ToString(@"0.#");
                         }
                         CUMCHARGERAHRETURNEDLabel.Visible = true;
                         CUMCHARGERAHRETURNEDVal.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
@@ -121,10 +121,10 @@ namespace IDATUI
                     else if (vars == "CUMCHARGERENERGYRETURNED")
                     {
                         displayVal = this.displayValDict["CUMCHARGERENERGYRETURNED"];
-                        float iEnergy = 0.0f;
-                        if (float.TryParse(displayVal.Item2, out iEnergy))
+                        float fEnergy = 0.0f;
+                        if (float.TryParse(displayVal.Item2, out fEnergy))
                         {
-                            CUMCHARGERENERGYRETURNEDVal.Text = iEnergy.ToString(@"0.#");
+                            CUMCHARGERENERGYRETURNEDVal.Text = fEnergy.ToString(@"0.#");
                         }
                         CUMCHARGERENERGYRETURNEDLabel.Visible = true;
                         CUMCHARGERENERGYRETURNEDVal.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
@@ -132,12 +132,12 @@ namespace IDATUI
                     else if (vars == "CUMEQUIVALENTFULLPOWERHR")
                     {
                         displayVal = this.displayValDict["CUMEQUIVALENTFULLPOWERHR"];
-                        float iEnergy = 0.0f;
-                        if (float.TryParse(displayVal.Item2, out iEnergy))
+                        float fEnergy = 0.0f;
+                        if (float.TryParse(displayVal.Item2, out fEnergy))
                         {
                             // The "0" format rounds to a whole number, unlike the "0.#" used for
                             // the other totals.
-                            CUMEQUIVALENTFULLPOWERHRVal.Text = iEnergy.ToString(@"0");
+                            CUMEQUIVALENTFULLPOWERHRVal.Text = fEnergy.ToString(@"0");
                         }
                         CUMEQUIVALENTFULLPOWERHRLabel.Visible = true;
                         CUMEQUIVALENTFULLPOWERHRVal.ForeColor = (displayVal.Item3 == true) ? Color.Black : Color.Red;
