@@ -117,10 +117,10 @@ namespace ChargerDataHandler
         private static Dictionary<string, Dictionary<string, List<byte>>> CopyAllValidBinFiles(string supportFolderPath, DataRecordMetaData sDataRecordMetaData, ref Dictionary<string, byte[]> serialNumToNVSData, ref Dictionary<string, bool> serialNumToIsCobs, ref Dictionary<string, string> serialNumToSyslog, ref string strError, params string[] fileNames)
         {
             List<string> folders, canFiles;
-            InputConditioner.GetChargerFoldersAndCANFiles(fileNames, out folders, out canFiles);
+            InputConditioner.GetChargerFoldersAndCANFiles(fileNames, out canFiles, out folders);
 
-            Dictionary<string, Dictionary<string, List<byte>>> serialNumsToInputFiles = InputConditioner.CopyAllValidBinFilesFromFolder(canFiles.ToArray(), ref serialNumToNVSData, ref serialNumToIsCobs, ref serialNumToSyslog, ref strError);
-            Dictionary<string, Dictionary<string, List<byte>>> canSerialNumsToInputFiles = InputConditioner.CopyValidBinFilesFromCANFiles(folders.ToArray(), supportFolderPath, sDataRecordMetaData, ref serialNumToNVSData, ref serialNumToIsCobs, ref serialNumToSyslog, ref strError);
+            Dictionary<string, Dictionary<string, List<byte>>> serialNumsToInputFiles = InputConditioner.CopyAllValidBinFilesFromFolder(folders.ToArray(), ref serialNumToNVSData, ref serialNumToIsCobs, ref serialNumToSyslog, ref strError);
+            Dictionary<string, Dictionary<string, List<byte>>> canSerialNumsToInputFiles = InputConditioner.CopyValidBinFilesFromCANFiles(canFiles.ToArray(), supportFolderPath, sDataRecordMetaData, ref serialNumToNVSData, ref serialNumToIsCobs, ref serialNumToSyslog, ref strError);
 
             // If the same serial number appears in both sources, the CAN-derived files replace the
             // folder-derived ones.
