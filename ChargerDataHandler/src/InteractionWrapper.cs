@@ -136,14 +136,14 @@ namespace ChargerDataHandler
         /// </summary>
         private static Dictionary<string, SortedDictionary<long, Hashtable>> ParseCOBSFiles(SQLiteConnection cnn, DataRecordMetaData sDataRecordMetaData, Dictionary<string, Dictionary<string, List<byte>>> serialNumToInputFiles, ref string strError)
         {
-            string serialNum;
+            string chargerError;
             EventLogInterface eventLogInterface;
             Dictionary<string, List<byte>> fileNameToInputFiles;
             // Go through charger supplied as list and extract out all logs/bypass files into EventLogInterface object
             Dictionary<string, SortedDictionary<long, Hashtable>> serialNumToChargeCycleSummary = new Dictionary<string, SortedDictionary<long, Hashtable>>();
             foreach (var sn in serialNumToInputFiles.Keys)
             {
-                serialNum = "";
+                chargerError = "";
                 eventLogInterface = new EventLogInterface(sn, sDataRecordMetaData, cnn);
                 fileNameToInputFiles = serialNumToInputFiles[sn];
                 serialNumToChargeCycleSummary.Add(sn, new SortedDictionary<long, Hashtable>());
@@ -233,15 +233,14 @@ namespace ChargerDataHandler
 
                 if (err != "")
                 {
-                    serialNum = serialNum + "This Input File: " + Environment.NewLine +
+                    chargerError = chargerError + "This Input File: " + Environment.NewLine +
                             err + Environment.NewLine;
                 }
-                // serialNum is reused here as this charger's error text. It is non-empty only when
-                // the parse reported an error.
-                if (serialNum != "")
+                // chargerError is non-empty only when the parse reported an error.
+                if (chargerError != "")
                 {
-                    serialNum = "Charger Serial Number: " + sn + Environment.NewLine + serialNum;
-                    strError += serialNum;
+                    chargerError = "Charger Serial Number: " + sn + Environment.NewLine + chargerError;
+                    strError += chargerError;
                 }
             }
             return serialNumToChargeCycleSummary;
