@@ -49,10 +49,10 @@ namespace ChargerDataHandler
                     string[] SerialNumNums = SerialNumOrg.Split('|');
                     foreach(string num in SerialNumNums)
                     {
-                        short temp;
-                        if (Int16.TryParse(num, out temp))
+                        short charCode;
+                        if (Int16.TryParse(num, out charCode))
                         {
-                            SerialNumberString = SerialNumberString + (char)(temp);
+                            SerialNumberString = SerialNumberString + (char)(charCode);
                         }
                     }
                     if (SerialNumberString.Contains('\0'))
@@ -290,14 +290,14 @@ namespace ChargerDataHandler
                 }
             }
             CIDManageNVS nvs = new CIDManageNVS(xmlAbsDir, SupportFolderPath);
-            CNVSBinFileMgt nvsBinAssassin = new CNVSBinFileMgt(nvs);
-            nvsBinAssassin.ReadContent(dataBuffer, cobsEncoded);
+            CNVSBinFileMgt nvsBinFile = new CNVSBinFileMgt(nvs);
+            nvsBinFile.ReadContent(dataBuffer, cobsEncoded);
             Dictionary<string, Tuple<NVSParser.CIDManageNVS.NewNVSParam_t, string, bool>> paramIdToFieldValues = new Dictionary<string, Tuple<NVSParser.CIDManageNVS.NewNVSParam_t, string, bool>>();
             foreach (string paramId in nvs.paramIdToNVSParamDict.Keys)
             {
                 string fieldValueStr = "";
                 bool paramValid = false;
-                nvsBinAssassin.getFieldById(paramId, ref fieldValueStr, ref paramValid);
+                nvsBinFile.getFieldById(paramId, ref fieldValueStr, ref paramValid);
                 Tuple<NVSParser.CIDManageNVS.NewNVSParam_t, string, bool> newFields = new Tuple<NVSParser.CIDManageNVS.NewNVSParam_t, string, bool>(nvs.paramIdToNVSParamDict[paramId], fieldValueStr, paramValid);
                 paramIdToFieldValues.Add(paramId, newFields);
             }
@@ -694,16 +694,16 @@ namespace ChargerDataHandler
                 if (dataBufferInputName.ContainsKey("NvsCobs.bin"))
                 {
                     string csvInputFile = fileName.Replace(".bin", "_NvsCobs.csv");
-                    Dictionary<string, Tuple<NVSParser.CIDManageNVS.NewNVSParam_t, string, bool>> similiarPartId2Display = GetNVSFieldValueToDisplay(dataBufferInputName["NvsCobs.bin"], true, SupportFolderPath);
+                    Dictionary<string, Tuple<NVSParser.CIDManageNVS.NewNVSParam_t, string, bool>> partIdToFieldValues = GetNVSFieldValueToDisplay(dataBufferInputName["NvsCobs.bin"], true, SupportFolderPath);
                     System.Text.StringBuilder builder = new System.Text.StringBuilder();
-                    foreach (string partId in similiarPartId2Display.Keys)
+                    foreach (string partId in partIdToFieldValues.Keys)
                     {
                         builder.Append(partId + ",");
                     }
                     builder.AppendLine();
-                    foreach (string partId in similiarPartId2Display.Keys)
+                    foreach (string partId in partIdToFieldValues.Keys)
                     {
-                        string fieldAsStr = similiarPartId2Display[partId].Item2;
+                        string fieldAsStr = partIdToFieldValues[partId].Item2;
                         builder.Append("\"" + fieldAsStr + "\",");
                     }
                     File.WriteAllText(csvInputFile, builder.ToString());
