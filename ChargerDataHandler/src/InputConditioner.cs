@@ -255,7 +255,6 @@ namespace ChargerDataHandler
             folders = new List<string>();
             foreach (string filePath in filePaths)
             {
-                string filename = Path.GetFileName(filePath);
                 if (System.IO.File.GetAttributes(filePath).HasFlag(FileAttributes.Directory))
                 {
                     folders.Add(filePath);

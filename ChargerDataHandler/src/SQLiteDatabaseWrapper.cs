@@ -272,7 +272,6 @@ namespace ChargerDataHandler
             SQLiteCommand selectCommand = new SQLiteCommand(cnn) {CommandText = commandText};
             selectCommand.Parameters.Add("@Name", DbType.String).Value = fleetName;
             SQLiteDataReader reader = selectCommand.ExecuteReader();
-            var InputCommand = new SQLiteCommand(cnn);
             if (reader.Read() && reader.HasRows==true){
                 reader.Close();
                 return;
@@ -280,7 +279,7 @@ namespace ChargerDataHandler
             
             reader.Close();
             //Fleetname does not exist - insert fleet in database
-            InputCommand = new SQLiteCommand(cnn);
+            var InputCommand = new SQLiteCommand(cnn);
             InputCommand.CommandText = "INSERT INTO Fleet(Name) " + "  VALUES (@Name)";
             InputCommand.Parameters.Add("@Name", DbType.String).Value = fleetName;
             InputCommand.ExecuteNonQuery();
@@ -355,7 +354,6 @@ namespace ChargerDataHandler
             selectCommand.Parameters.Add("@Name", DbType.String).Value = newFleetName;
             SQLiteDataReader reader = selectCommand.ExecuteReader();
             int newFleetId = -1;
-            SQLiteCommand InputCommand = new SQLiteCommand(cnn);
             if (reader.Read() && reader.HasRows == true)
             {
                 newFleetId = reader.GetInt32(0);
