@@ -1439,9 +1439,9 @@ namespace ChargerDataHandler
         {
             byte[] outputBytes = new byte[inputArray.Length * 8];
             int i = 0;
-            foreach (var wc in inputArray)
+            foreach (var value in inputArray)
             {
-                Array.Copy(BitConverter.GetBytes(wc), 0, outputBytes, i, 8);
+                Array.Copy(BitConverter.GetBytes(value), 0, outputBytes, i, 8);
                 i += 8;
             }
 
