@@ -306,12 +306,12 @@ namespace ChargerDataHandler
         {
             string nvsFileName = Path.GetFileName(chargerNVSPath);
             Byte[] dataBuffer = File.ReadAllBytes(chargerNVSPath);
-            bool cobsBuf = !nvsFileName.Contains("NvsRead.bin");
+            bool cobsEncoded = !nvsFileName.Contains("NvsRead.bin");
             Dictionary<string, Byte[]> fileContent = GetFileContentFromBinFile(dataBuffer, SupportFolderPath, sDataRecordMetaData);
             if (fileContent.ContainsKey("NvsCobs.bin") && fileContent.ContainsKey("datlog.bin") && fileContent.ContainsKey("lifelog.bin") && fileContent.ContainsKey("syslog.txt"))
-                return GetNVSFieldValueToDisplay(fileContent["NvsCobs.bin"], cobsBuf, SupportFolderPath);
+                return GetNVSFieldValueToDisplay(fileContent["NvsCobs.bin"], cobsEncoded, SupportFolderPath);
             else
-                return GetNVSFieldValueToDisplay(dataBuffer, cobsBuf, SupportFolderPath);
+                return GetNVSFieldValueToDisplay(dataBuffer, cobsEncoded, SupportFolderPath);
         }
 
         private static Dictionary<string, SortedDictionary<string, Byte[]>> CopyValidBinFilesFromFolder(ref Dictionary<string, Byte[]> serialNumToNVSData, ref Dictionary<string, bool> serialNumToIsCobs, ref Dictionary<string, string> serialNumToSyslog, out string strError, params string[] folderPaths)
