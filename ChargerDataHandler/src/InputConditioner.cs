@@ -49,10 +49,10 @@ namespace ChargerDataHandler
                     string[] SerialNumNums = SerialNumOrg.Split('|');
                     foreach(string num in SerialNumNums)
                     {
-                        short temp;
-                        if (Int16.TryParse(num, out temp))
+                        short charCode;
+                        if (Int16.TryParse(num, out charCode))
                         {
-                            SerialNumberString = SerialNumberString + (char)(temp);
+                            SerialNumberString = SerialNumberString + (char)(charCode);
                         }
                     }
                     if (SerialNumberString.Contains('\0'))
@@ -255,7 +255,6 @@ namespace ChargerDataHandler
             folders = new List<string>();
             foreach (string filePath in filePaths)
             {
-                string filename = Path.GetFileName(filePath);
                 if (System.IO.File.GetAttributes(filePath).HasFlag(FileAttributes.Directory))
                 {
                     folders.Add(filePath);
@@ -290,14 +289,14 @@ namespace ChargerDataHandler
                 }
             }
             CIDManageNVS nvs = new CIDManageNVS(xmlAbsDir, SupportFolderPath);
-            CNVSBinFileMgt nvsBinAssassin = new CNVSBinFileMgt(nvs);
-            nvsBinAssassin.ReadContent(dataBuffer, cobsEncoded);
+            CNVSBinFileMgt nvsBinFile = new CNVSBinFileMgt(nvs);
+            nvsBinFile.ReadContent(dataBuffer, cobsEncoded);
             Dictionary<string, Tuple<NVSParser.CIDManageNVS.NewNVSParam_t, string, bool>> paramIdToFieldValues = new Dictionary<string, Tuple<NVSParser.CIDManageNVS.NewNVSParam_t, string, bool>>();
             foreach (string paramId in nvs.paramIdToNVSParamDict.Keys)
             {
                 string fieldValueStr = "";
                 bool paramValid = false;
-                nvsBinAssassin.getFieldById(paramId, ref fieldValueStr, ref paramValid);
+                nvsBinFile.getFieldById(paramId, ref fieldValueStr, ref paramValid);
                 Tuple<NVSParser.CIDManageNVS.NewNVSParam_t, string, bool> newFields = new Tuple<NVSParser.CIDManageNVS.NewNVSParam_t, string, bool>(nvs.paramIdToNVSParamDict[paramId], fieldValueStr, paramValid);
                 paramIdToFieldValues.Add(paramId, newFields);
             }
@@ -307,12 +306,12 @@ namespace ChargerDataHandler
         {
             string nvsFileName = Path.GetFileName(chargerNVSPath);
             Byte[] dataBuffer = File.ReadAllBytes(chargerNVSPath);
-            bool cobsBuf = !nvsFileName.Contains("NvsRead.bin");
+            bool cobsEncoded = !nvsFileName.Contains("NvsRead.bin");
             Dictionary<string, Byte[]> fileContent = GetFileContentFromBinFile(dataBuffer, SupportFolderPath, sDataRecordMetaData);
             if (fileContent.ContainsKey("NvsCobs.bin") && fileContent.ContainsKey("datlog.bin") && fileContent.ContainsKey("lifelog.bin") && fileContent.ContainsKey("syslog.txt"))
-                return GetNVSFieldValueToDisplay(fileContent["NvsCobs.bin"], cobsBuf, SupportFolderPath);
+                return GetNVSFieldValueToDisplay(fileContent["NvsCobs.bin"], cobsEncoded, SupportFolderPath);
             else
-                return GetNVSFieldValueToDisplay(dataBuffer, cobsBuf, SupportFolderPath);
+                return GetNVSFieldValueToDisplay(dataBuffer, cobsEncoded, SupportFolderPath);
         }
 
         private static Dictionary<string, SortedDictionary<string, Byte[]>> CopyValidBinFilesFromFolder(ref Dictionary<string, Byte[]> serialNumToNVSData, ref Dictionary<string, bool> serialNumToIsCobs, ref Dictionary<string, string> serialNumToSyslog, out string strError, params string[] folderPaths)
@@ -694,16 +693,16 @@ namespace ChargerDataHandler
                 if (dataBufferInputName.ContainsKey("NvsCobs.bin"))
                 {
                     string csvInputFile = fileName.Replace(".bin", "_NvsCobs.csv");
-                    Dictionary<string, Tuple<NVSParser.CIDManageNVS.NewNVSParam_t, string, bool>> similiarPartId2Display = GetNVSFieldValueToDisplay(dataBufferInputName["NvsCobs.bin"], true, SupportFolderPath);
+                    Dictionary<string, Tuple<NVSParser.CIDManageNVS.NewNVSParam_t, string, bool>> partIdToFieldValues = GetNVSFieldValueToDisplay(dataBufferInputName["NvsCobs.bin"], true, SupportFolderPath);
                     System.Text.StringBuilder builder = new System.Text.StringBuilder();
-                    foreach (string partId in similiarPartId2Display.Keys)
+                    foreach (string partId in partIdToFieldValues.Keys)
                     {
                         builder.Append(partId + ",");
                     }
                     builder.AppendLine();
-                    foreach (string partId in similiarPartId2Display.Keys)
+                    foreach (string partId in partIdToFieldValues.Keys)
                     {
-                        string fieldAsStr = similiarPartId2Display[partId].Item2;
+                        string fieldAsStr = partIdToFieldValues[partId].Item2;
                         builder.Append("\"" + fieldAsStr + "\",");
                     }
                     File.WriteAllText(csvInputFile, builder.ToString());
@@ -740,10 +739,10 @@ namespace ChargerDataHandler
 
         public static Dictionary<string, Byte[]> FileNameToCANTokens = new Dictionary<string, Byte[]>()
         {
-            { "datlog.bin", new Byte[] { (Byte) 0x00, (Byte) 0x00, (Byte) 0x00, (Byte) 0x00, (Byte) 0x01, (Byte) 0x00, (Byte) 0x00, (Byte) 0x00, (Byte) 0x00 } },
-            { "lifelog.bin", new Byte[] { (Byte) 0x00, (Byte) 0x00, (Byte) 0x00, (Byte) 0x00, (Byte) 0x02, (Byte) 0x00, (Byte) 0x00, (Byte) 0x00, (Byte) 0x00 } },
-            { "syslog.txt", new Byte[] { (Byte) 0x00, (Byte) 0x00, (Byte) 0x00, (Byte) 0x00, (Byte) 0x03, (Byte) 0x00, (Byte) 0x00, (Byte) 0x00, (Byte) 0x00 } },
-            { "NvsCobs.bin", new Byte[] { (Byte) 0x00, (Byte) 0x00, (Byte) 0x00, (Byte) 0x00, (Byte) 0x04, (Byte) 0x00, (Byte) 0x00, (Byte) 0x00, (Byte) 0x00 } }
+            { "datlog.bin", new Byte[] { 0x00, 0x00, 0x00, 0x00, 0x01, 0x00, 0x00, 0x00, 0x00 } },
+            { "lifelog.bin", new Byte[] { 0x00, 0x00, 0x00, 0x00, 0x02, 0x00, 0x00, 0x00, 0x00 } },
+            { "syslog.txt", new Byte[] { 0x00, 0x00, 0x00, 0x00, 0x03, 0x00, 0x00, 0x00, 0x00 } },
+            { "NvsCobs.bin", new Byte[] { 0x00, 0x00, 0x00, 0x00, 0x04, 0x00, 0x00, 0x00, 0x00 } }
         };
 
     }

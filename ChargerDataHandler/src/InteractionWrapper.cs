@@ -117,10 +117,10 @@ namespace ChargerDataHandler
         private static Dictionary<string, Dictionary<string, List<byte>>> CopyAllValidBinFiles(string supportFolderPath, DataRecordMetaData sDataRecordMetaData, ref Dictionary<string, byte[]> serialNumToNVSData, ref Dictionary<string, bool> serialNumToIsCobs, ref Dictionary<string, string> serialNumToSyslog, ref string strError, params string[] fileNames)
         {
             List<string> folders, canFiles;
-            InputConditioner.GetChargerFoldersAndCANFiles(fileNames, out folders, out canFiles);
+            InputConditioner.GetChargerFoldersAndCANFiles(fileNames, out canFiles, out folders);
 
-            Dictionary<string, Dictionary<string, List<byte>>> serialNumsToInputFiles = InputConditioner.CopyAllValidBinFilesFromFolder(canFiles.ToArray(), ref serialNumToNVSData, ref serialNumToIsCobs, ref serialNumToSyslog, ref strError);
-            Dictionary<string, Dictionary<string, List<byte>>> canSerialNumsToInputFiles = InputConditioner.CopyValidBinFilesFromCANFiles(folders.ToArray(), supportFolderPath, sDataRecordMetaData, ref serialNumToNVSData, ref serialNumToIsCobs, ref serialNumToSyslog, ref strError);
+            Dictionary<string, Dictionary<string, List<byte>>> serialNumsToInputFiles = InputConditioner.CopyAllValidBinFilesFromFolder(folders.ToArray(), ref serialNumToNVSData, ref serialNumToIsCobs, ref serialNumToSyslog, ref strError);
+            Dictionary<string, Dictionary<string, List<byte>>> canSerialNumsToInputFiles = InputConditioner.CopyValidBinFilesFromCANFiles(canFiles.ToArray(), supportFolderPath, sDataRecordMetaData, ref serialNumToNVSData, ref serialNumToIsCobs, ref serialNumToSyslog, ref strError);
 
             // If the same serial number appears in both sources, the CAN-derived files replace the
             // folder-derived ones.
@@ -136,14 +136,14 @@ namespace ChargerDataHandler
         /// </summary>
         private static Dictionary<string, SortedDictionary<long, Hashtable>> ParseCOBSFiles(SQLiteConnection cnn, DataRecordMetaData sDataRecordMetaData, Dictionary<string, Dictionary<string, List<byte>>> serialNumToInputFiles, ref string strError)
         {
-            string serialNum;
+            string chargerError;
             EventLogInterface eventLogInterface;
             Dictionary<string, List<byte>> fileNameToInputFiles;
             // Go through charger supplied as list and extract out all logs/bypass files into EventLogInterface object
             Dictionary<string, SortedDictionary<long, Hashtable>> serialNumToChargeCycleSummary = new Dictionary<string, SortedDictionary<long, Hashtable>>();
             foreach (var sn in serialNumToInputFiles.Keys)
             {
-                serialNum = "";
+                chargerError = "";
                 eventLogInterface = new EventLogInterface(sn, sDataRecordMetaData, cnn);
                 fileNameToInputFiles = serialNumToInputFiles[sn];
                 serialNumToChargeCycleSummary.Add(sn, new SortedDictionary<long, Hashtable>());
@@ -233,15 +233,14 @@ namespace ChargerDataHandler
 
                 if (err != "")
                 {
-                    serialNum = serialNum + "This Input File: " + Environment.NewLine +
+                    chargerError = chargerError + "This Input File: " + Environment.NewLine +
                             err + Environment.NewLine;
                 }
-                // serialNum is reused here as this charger's error text. It is non-empty only when
-                // the parse reported an error.
-                if (serialNum != "")
+                // chargerError is non-empty only when the parse reported an error.
+                if (chargerError != "")
                 {
-                    serialNum = "Charger Serial Number: " + sn + Environment.NewLine + serialNum;
-                    strError += serialNum;
+                    chargerError = "Charger Serial Number: " + sn + Environment.NewLine + chargerError;
+                    strError += chargerError;
                 }
             }
             return serialNumToChargeCycleSummary;

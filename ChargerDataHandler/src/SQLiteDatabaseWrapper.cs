@@ -272,7 +272,6 @@ namespace ChargerDataHandler
             SQLiteCommand selectCommand = new SQLiteCommand(cnn) {CommandText = commandText};
             selectCommand.Parameters.Add("@Name", DbType.String).Value = fleetName;
             SQLiteDataReader reader = selectCommand.ExecuteReader();
-            var InputCommand = new SQLiteCommand(cnn);
             if (reader.Read() && reader.HasRows==true){
                 reader.Close();
                 return;
@@ -280,7 +279,7 @@ namespace ChargerDataHandler
             
             reader.Close();
             //Fleetname does not exist - insert fleet in database
-            InputCommand = new SQLiteCommand(cnn);
+            var InputCommand = new SQLiteCommand(cnn);
             InputCommand.CommandText = "INSERT INTO Fleet(Name) " + "  VALUES (@Name)";
             InputCommand.Parameters.Add("@Name", DbType.String).Value = fleetName;
             InputCommand.ExecuteNonQuery();
@@ -355,7 +354,6 @@ namespace ChargerDataHandler
             selectCommand.Parameters.Add("@Name", DbType.String).Value = newFleetName;
             SQLiteDataReader reader = selectCommand.ExecuteReader();
             int newFleetId = -1;
-            SQLiteCommand InputCommand = new SQLiteCommand(cnn);
             if (reader.Read() && reader.HasRows == true)
             {
                 newFleetId = reader.GetInt32(0);
@@ -1441,9 +1439,9 @@ namespace ChargerDataHandler
         {
             byte[] outputBytes = new byte[inputArray.Length * 8];
             int i = 0;
-            foreach (var wc in inputArray)
+            foreach (var value in inputArray)
             {
-                Array.Copy(BitConverter.GetBytes(wc), 0, outputBytes, i, 8);
+                Array.Copy(BitConverter.GetBytes(value), 0, outputBytes, i, 8);
                 i += 8;
             }
 
