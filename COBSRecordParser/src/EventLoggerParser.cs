@@ -109,7 +109,7 @@ namespace COBSRecordParser
                                     {
                                         // An unknown record ID does not advance recordIdx and adds
                                         // no padding row, so it never shows up in the CSV.
-                                        if (AddCODBSRecordValueToGraph(recordIdx, recordID, outBufferBytes) == true)
+                                        if (AddCOBSRecordValueToGraph(recordIdx, recordID, outBufferBytes) == true)
                                         {
                                             recordIdx++;
                                         }
@@ -122,9 +122,9 @@ namespace COBSRecordParser
                                     {
                                         // The report shows the stuffed bytes as they appeared in
                                         // the file, not the decoded ones.
-                                        byte[] nonSN = new byte[recordSize];
-                                        Array.Copy(dataPacket, nonSN, recordSize);
-                                        string dataBufferStr = BitConverter.ToString(nonSN).Replace("-", " ");
+                                        byte[] stuffedRecord = new byte[recordSize];
+                                        Array.Copy(dataPacket, stuffedRecord, recordSize);
+                                        string dataBufferStr = BitConverter.ToString(stuffedRecord).Replace("-", " ");
 
                                         crcFailed += "Undecoded Record: " + dataBufferStr + " " + Environment.NewLine +
                                                 "\tExpected Size: " + expectedRecordSize + " " + Environment.NewLine +
@@ -139,9 +139,9 @@ namespace COBSRecordParser
                                 }
                                 else
                                 {
-                                    byte[] nonSN = new byte[recordSize];
-                                    Array.Copy(dataPacket, nonSN, recordSize);
-                                    string dataBufferStr = BitConverter.ToString(nonSN).Replace("-", " ");
+                                    byte[] stuffedRecord = new byte[recordSize];
+                                    Array.Copy(dataPacket, stuffedRecord, recordSize);
+                                    string dataBufferStr = BitConverter.ToString(stuffedRecord).Replace("-", " ");
 
                                     crcFailed += "Undecoded Record: " + dataBufferStr + " " + Environment.NewLine +
                                             "\tExpected CRC: " + computedCRC + " " + Environment.NewLine +
@@ -159,9 +159,9 @@ namespace COBSRecordParser
                             }
                             else
                             {
-                                byte[] nonSN = new byte[recordSize];
-                                Array.Copy(dataPacket, nonSN, recordSize);
-                                string dataBufferStr = BitConverter.ToString(nonSN).Replace("-", " ");
+                                byte[] stuffedRecord = new byte[recordSize];
+                                Array.Copy(dataPacket, stuffedRecord, recordSize);
+                                string dataBufferStr = BitConverter.ToString(stuffedRecord).Replace("-", " ");
                                 corruptRecord += "Corrupt Record" + "\tUndecoded Record: " + dataBufferStr + Environment.NewLine;
 
                                 if (padWithErrorRecord)
@@ -326,7 +326,7 @@ namespace COBSRecordParser
         /// Decodes one CRC-checked record into the series at row recordIdx. It returns false only
         /// when the record ID has no definition, and in that case nothing is added.
         /// </summary>
-        private bool AddCODBSRecordValueToGraph(int recordIdx, int recordId, byte[] recordBuffer)
+        private bool AddCOBSRecordValueToGraph(int recordIdx, int recordId, byte[] recordBuffer)
         {
             // first byte is recordID, the fields follow it
             int recordBufferIdx = 0;
@@ -390,22 +390,22 @@ namespace COBSRecordParser
                                 switch (fieldSize)
                                 {
                                     case 1:
-                                        byte tmp1Byte = (byte)(1 << bitIdx);
-                                        if ((tmpDataBuffer[0] & tmp1Byte) > 0)
+                                        byte byteMask = (byte)(1 << bitIdx);
+                                        if ((tmpDataBuffer[0] & byteMask) > 0)
                                         {
                                             bitFieldValue += dataField.mBitFieldToBitFieldBriefName[bitIdx] + "|";
                                         }
                                         break;
                                     case 2:
-                                        short tmp2Bytes = (short)(1 << bitIdx);
-                                        if ((BitConverter.ToInt16(tmpDataBuffer, 0) & tmp2Bytes) != 0)
+                                        short shortMask = (short)(1 << bitIdx);
+                                        if ((BitConverter.ToInt16(tmpDataBuffer, 0) & shortMask) != 0)
                                         {
                                             bitFieldValue += dataField.mBitFieldToBitFieldBriefName[bitIdx] + "|";
                                         }
                                         break;
                                     case 4:
-                                        int tmpByte = (1 << bitIdx);
-                                        if ((BitConverter.ToInt32(tmpDataBuffer, 0) & tmpByte) != 0)
+                                        int intMask = (1 << bitIdx);
+                                        if ((BitConverter.ToInt32(tmpDataBuffer, 0) & intMask) != 0)
                                         {
                                             bitFieldValue += dataField.mBitFieldToBitFieldBriefName[bitIdx] + "|";
                                         }
