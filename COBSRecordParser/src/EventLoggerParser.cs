@@ -105,7 +105,7 @@ namespace COBSRecordParser
                                     // A record with a valid CRC is decoded only when its length
                                     // matches exactly the size that its definition predicts. A
                                     // record with no definition goes on to be reported by its ID.
-                                    if (expectedRecordSize == (int)outBufferSize || expectedRecordSize == -1)
+                                    if (expectedRecordSize == outBufferSize || expectedRecordSize == -1)
                                     {
                                         // An unknown record ID does not advance recordIdx and adds
                                         // no padding row, so it never shows up in the CSV.
@@ -439,11 +439,11 @@ namespace COBSRecordParser
                                         break;
                                     case 2:
                                         // get buffer and put into 4bytes, via int
-                                        uintValue = (UInt16)BitConverter.ToUInt16(tmpDataBuffer, 0);
+                                        uintValue = BitConverter.ToUInt16(tmpDataBuffer, 0);
                                         break;
                                     case 4:
                                         // get buffer and put into 4bytes, via int
-                                        uintValue = (UInt32)BitConverter.ToUInt32(tmpDataBuffer, 0);
+                                        uintValue = BitConverter.ToUInt32(tmpDataBuffer, 0);
                                         break;
                                 }
 
@@ -482,11 +482,11 @@ namespace COBSRecordParser
                                         break;
                                     case 2:
                                         // get buffer and put into 4bytes, via int
-                                        intValue = (Int16)BitConverter.ToInt16(tmpDataBuffer, 0);
+                                        intValue = BitConverter.ToInt16(tmpDataBuffer, 0);
                                         break;
                                     case 4:
                                         // get buffer and put into 4bytes, via int
-                                        intValue = (Int32)BitConverter.ToInt32(tmpDataBuffer, 0);
+                                        intValue = BitConverter.ToInt32(tmpDataBuffer, 0);
                                         break;
                                 }
                                 mTimeValueGraphVector[dataField.briefName].AddTimeValue(recordIdx, currentSecondsSinceEpoch, !timeForwardSecondsAfterEpochExists, intValue.ToString(), false);
@@ -504,11 +504,11 @@ namespace COBSRecordParser
                                         break;
                                     case 2:
                                         // get buffer and put into 4bytes, via int
-                                        uintValue = (UInt16)BitConverter.ToUInt16(tmpDataBuffer, 0);
+                                        uintValue = BitConverter.ToUInt16(tmpDataBuffer, 0);
                                         break;
                                     case 4:
                                         // get buffer and put into 4bytes, via int
-                                        uintValue = (UInt32)BitConverter.ToUInt32(tmpDataBuffer, 0);
+                                        uintValue = BitConverter.ToUInt32(tmpDataBuffer, 0);
                                         break;
                                 }
                                 mTimeValueGraphVector[dataField.briefName].AddTimeValue(recordIdx, currentSecondsSinceEpoch, !timeForwardSecondsAfterEpochExists, uintValue.ToString(), false);
