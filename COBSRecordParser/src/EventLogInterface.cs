@@ -299,11 +299,10 @@ namespace COBSRecordParser
             // matches its row.
             foreach (Int64 count in existingCycleIDList)
             {
-                Int64 count1 = count;
-                if (latestRecords.ContainsKey(count1))
+                if (latestRecords.ContainsKey(count))
                 {
-                    latestRecords.Remove(count1);
-                    oldCycleCounts += count1 + ",";
+                    latestRecords.Remove(count);
+                    oldCycleCounts += count + ",";
                 }
             }
             // Positions are taken after the removal, so orderIdx counts only the cycles still to
@@ -467,7 +466,7 @@ namespace COBSRecordParser
                 // If no charge start was found, the start time plus one is used. Convert.ToUInt32
                 // throws on a fractional or empty start time.
                 CycleSummary.Add("ChargeBeginTime", chargeBeginTime == "" ? System.Convert.ToString(System.Convert.ToUInt32(startTimeStamp) + 1) : chargeBeginTime);
-                CycleSummary.Add("ActualChargeBeginTime", actualChargeBeginTime == "" ? System.Convert.ToString(System.Convert.ToInt32(actualStartTimeStamp) + 1).ToString() : actualChargeBeginTime);
+                CycleSummary.Add("ActualChargeBeginTime", actualChargeBeginTime == "" ? System.Convert.ToString(System.Convert.ToInt32(actualStartTimeStamp) + 1) : actualChargeBeginTime);
                 
                 // The average temperature covers the curve from the charge start onward and is NaN
                 // when no segment qualifies.
@@ -840,7 +839,7 @@ namespace COBSRecordParser
                     Double numTime = System.Convert.ToDouble(time);
                     List<String> pair = new List<String>();
                     pair.Add(time);
-                    pair.Add((String)value);
+                    pair.Add(value);
                     if (curveList.Count == 0 || curveList[curveList.Count - 1][1] != value)
                     {
                         curveList.Add(pair);
@@ -1144,7 +1143,7 @@ namespace COBSRecordParser
             Int64 cycleIdFrom = (QueryForMaxCycleId(chargerCId)) + 1;
             foreach (Int64 key in ChargeCycleCountTocycleSummary.Keys)
             {
-                ((Hashtable)ChargeCycleCountTocycleSummary[key]).Add("CycleId", cycleIdFrom++);
+                ChargeCycleCountTocycleSummary[key].Add("CycleId", cycleIdFrom++);
             }
 
             #endregion
