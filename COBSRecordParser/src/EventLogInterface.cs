@@ -67,22 +67,22 @@ namespace COBSRecordParser
                 EventLoggerParser eventLoggerParser = new EventLoggerParser(metaData);
                 eventLoggerParserList.Add(eventLoggerParser);
                 threadEvtList.Add(new ManualResetEvent(false));
-                ThreadPool.QueueUserWorkItem(obj =>
+                ThreadPool.QueueUserWorkItem(state =>
                 {
 
-                    Object[] objArray = obj as Object[];
+                    Object[] parserAndEvent = state as Object[];
                     
                     try
                     {
                         // exceptionStr is appended from the worker thread. It is read only after
                         // every event has been waited on below.
-                        exceptionStr += ((EventLoggerParser)objArray[0]).ConvertSMPBinaryToTimeValueGraphVector(subBuffer, false);
+                        exceptionStr += ((EventLoggerParser)parserAndEvent[0]).ConvertSMPBinaryToTimeValueGraphVector(subBuffer, false);
                     }
                     catch (Exception ex)
                     {
                         exceptionStr += ex.Message + Environment.NewLine;
                     }
-                    ((ManualResetEvent)objArray[1]).Set();
+                    ((ManualResetEvent)parserAndEvent[1]).Set();
                 }, new Object[] { eventLoggerParser, threadEvtList.Last() });
 
                 // The graph vector is captured by reference before the worker fills it. It is
@@ -458,10 +458,10 @@ namespace COBSRecordParser
 
                 // Each cycle's charge start is found relative to the previous cycle's
                 // IndicationState curve string. The first cycle compares against an empty string.
-                String[] retval = GetBeginChargeTime(cycleRecords, pointIndication);
+                String[] chargeBeginTimes = GetBeginChargeTime(cycleRecords, pointIndication);
                 pointIndication = indicationState;
-                String chargeBeginTime = retval[0];
-                String actualChargeBeginTime = retval[1];
+                String chargeBeginTime = chargeBeginTimes[0];
+                String actualChargeBeginTime = chargeBeginTimes[1];
 
                 // If no charge start was found, the start time plus one is used. Convert.ToUInt32
                 // throws on a fractional or empty start time.
@@ -846,10 +846,10 @@ namespace COBSRecordParser
                     }
                 }
             }
-            List<String> pair1 = new List<String>();
-            pair1.Add(time);
-            pair1.Add("");
-            curveList.Add(pair1);
+            List<String> closingPair = new List<String>();
+            closingPair.Add(time);
+            closingPair.Add("");
+            curveList.Add(closingPair);
             String curveStr = "";
             for (int i = 0; i < curveList.Count; ++i)
             {
@@ -1329,12 +1329,12 @@ namespace COBSRecordParser
         /// </summary>
         private Int64 QueryForMaxCycleId(Int32 chargerID)
         {
-            SQLiteCommand command2 = new SQLiteCommand(cnn);
-            command2.CommandText = "SELECT Max(CycleId) FROM ChargeCycleSummary WHERE ChargerId = @ChargerId ";
+            SQLiteCommand command = new SQLiteCommand(cnn);
+            command.CommandText = "SELECT Max(CycleId) FROM ChargeCycleSummary WHERE ChargerId = @ChargerId ";
             
             Int64 cycleId = -1;
-            command2.Parameters.Add("@ChargerId", System.Data.DbType.Int64).Value = chargerID;
-            SQLiteDataReader reader = command2.ExecuteReader();
+            command.Parameters.Add("@ChargerId", System.Data.DbType.Int64).Value = chargerID;
+            SQLiteDataReader reader = command.ExecuteReader();
             if (reader.Read())
             {
                 if (reader.IsDBNull(0))
