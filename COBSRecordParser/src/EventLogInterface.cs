@@ -1266,12 +1266,12 @@ namespace COBSRecordParser
             // parameters). Adding a column to insertColumnNames shrinks the batch, and adding a
             // column without a matching parameter in BuildSQLCommandParameterFromCycleSummary
             // makes the statement fail.
-            int i = 999 / insertColumnNames.Length;
+            int batchSize = 999 / insertColumnNames.Length;
             StringBuilder queryBuilder = new StringBuilder();
             for (int parameterStart = 0; parameterStart < cycleSummaryList.Count; parameterStart++)
             {
 
-                if (parameterStart % i == 0)
+                if (parameterStart % batchSize == 0)
                 {
                     queryBuilder.Clear();
                     queryBuilder.Append("INSERT INTO ChargeCycleSummary (");
@@ -1286,34 +1286,35 @@ namespace COBSRecordParser
 
                 foreach (String columnName in insertColumnNames)
                 {
-                    // Parameter suffixes restart at 0 in every batch (parameterStart % i) because
+                    // Parameter suffixes restart at 0 in every batch (parameterStart % batchSize) because
                     // BuildSQLCommandParameterFromCycleSummary names its parameters by position
                     // within the sublist it is given. The two numbering schemes must stay in step.
-                    queryBuilder.Append('@').Append(columnName).Append(parameterStart % i)
+                    queryBuilder.Append('@').Append(columnName).Append(parameterStart % batchSize)
                         .Append(',');
                 }
                 queryBuilder.Length -= 1;
                 queryBuilder.Append(" UNION SELECT ");
 
                 // A batch is flushed when it is full or when the last summary has been appended.
-                // On the last pass the partial batch holds Count % i summaries. If Count is an
-                // exact multiple of i, the first branch below handles it.
-                if ((parameterStart + 1) % i == 0 || parameterStart >= cycleSummaryList.Count - 1)
+                // On the last pass the partial batch holds Count % batchSize summaries. If Count is
+                // an exact multiple of batchSize, the first branch below handles it.
+                if ((parameterStart + 1) % batchSize == 0 || parameterStart >= cycleSummaryList.Count - 1)
                 {
                     // Removes the trailing " UNION SELECT ", which is exactly 14 characters, so
                     // this count must change if that separator text changes.
                     queryBuilder.Length -= 14;
                     sqliteCommand.CommandText = queryBuilder.ToString();
 
-                    if ((parameterStart + 1) % i == 0)
+                    if ((parameterStart + 1) % batchSize == 0)
                     {
-                        // A full batch covers the i summaries that end at parameterStart. For
-                        // example, with i = 9 and parameterStart = 17, it covers indexes 9 to 17.
-                        BuildSQLCommandParameterFromCycleSummary(sqliteCommand, cycleSummaryList.GetRange(parameterStart - i + 1, i));
+                        // A full batch covers the batchSize summaries that end at parameterStart.
+                        // For example, with batchSize = 9 and parameterStart = 17, it covers
+                        // indexes 9 to 17.
+                        BuildSQLCommandParameterFromCycleSummary(sqliteCommand, cycleSummaryList.GetRange(parameterStart - batchSize + 1, batchSize));
                     }
                     else
                     {
-                        BuildSQLCommandParameterFromCycleSummary(sqliteCommand, cycleSummaryList.GetRange(cycleSummaryList.Count - cycleSummaryList.Count % i, cycleSummaryList.Count % i));
+                        BuildSQLCommandParameterFromCycleSummary(sqliteCommand, cycleSummaryList.GetRange(cycleSummaryList.Count - cycleSummaryList.Count % batchSize, cycleSummaryList.Count % batchSize));
                     }
                     // The command object is reused across batches, so each batch runs with only
                     // its own parameters.
