@@ -480,13 +480,13 @@ namespace COBSRecordParser
                     CycleSummary["TimeBetweenCharges"] = timeBetweenCharges.ToString();                
                 }
                 
-                CycleSummary.Add("ACDerateElapsedTime", GetElaspedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "AcActive"));
+                CycleSummary.Add("ACDerateElapsedTime", GetElapsedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "AcActive"));
                 CycleSummary.Add("TempDerateElapsedTime",
-                    GetElaspedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T1HighActive")
-                + GetElaspedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T2HighActive")
-                + GetElaspedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T3HighActive")
-                + GetElaspedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T4HighActive")
-                + GetElaspedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "McuHighActive"));
+                    GetElapsedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T1HighActive")
+                + GetElapsedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T2HighActive")
+                + GetElapsedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T3HighActive")
+                + GetElapsedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T4HighActive")
+                + GetElapsedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "McuHighActive"));
                 
                 CycleSummary.Add("DioControlMaskCurve", GetDioCtrlMaskCurve(cycleRecords, "DioControlMask"));
                 CycleSummary.Add("HVccCurve", GetNumericalCurve(cycleRecords, "HVcc"));
@@ -822,7 +822,7 @@ namespace COBSRecordParser
         /// <summary>
         /// Records only value changes as "[time,value]", then appends "[lastTime,]" so the final
         /// state has an end time. This closing entry is what lets
-        /// GetElaspedTimeFromNonNumericalCurve close a span at the end. An empty input yields
+        /// GetElapsedTimeFromNonNumericalCurve close a span at the end. An empty input yields
         /// "[,]".
         /// </summary>
         private static String GetNonNumericalCurve(List<Hashtable> cycleRecords, String columnName)
@@ -1357,7 +1357,7 @@ namespace COBSRecordParser
         /// whose value differs from it exactly. A span still open at the end of the curve is not
         /// counted. For example, "[10,AcActive][25,None][40,]" gives 15.
         /// </summary>
-        public static double GetElaspedTimeFromNonNumericalCurve(Hashtable cycleSummary, String curveColumn, String valueToCount)
+        public static double GetElapsedTimeFromNonNumericalCurve(Hashtable cycleSummary, String curveColumn, String valueToCount)
         {
             Boolean curveStarted = false;
             // Splitting on both brackets leaves empty pieces between "][", and those are skipped.
