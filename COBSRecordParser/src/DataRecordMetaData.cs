@@ -539,16 +539,16 @@ namespace COBSRecordParser
                             {
                                 // This is only reached when Convert.ToInt32 throws, so the failed
                                 // item has added nothing to either map.
-                                int[] array = mEnumToEnumItem.Keys.ToArray();
+                                int[] enumKeys = mEnumToEnumItem.Keys.ToArray();
                                 int newItemValue = 0;
-                                if (array.Count() == 0)
+                                if (enumKeys.Count() == 0)
                                 {
                                     newItemValue = 0;
                                 }
                                 else
                                 {
-                                    Array.Sort(array);
-                                    newItemValue = array.Max() + 1;
+                                    Array.Sort(enumKeys);
+                                    newItemValue = enumKeys.Max() + 1;
                                 }
                                 mEnumToEnumItem[newItemValue] = itemName;
                                 mEnumItemToEnum[itemName] = newItemValue;
@@ -631,16 +631,16 @@ namespace COBSRecordParser
             return pDataFormat.isSigned;
         }
 
-        // Only call this if invalidTestStr is a valid character for a HEX number
+        // Only call this if hexDigit is a valid character for a HEX number
         // string, so it probably does not require a return value, but we put the case
         // statements in order anyways for completion
-        private byte TranslateInvalidByte(char invalidTestStr)
+        private byte TranslateInvalidByte(char hexDigit)
         {
             // Any non-hex character maps to 0, so a bad digit quietly becomes a zero nibble rather
             // than an error.
             byte byteRepresentation = 0;
 
-            switch (invalidTestStr)
+            switch (hexDigit)
             {
                 case '0':
                     byteRepresentation = 0;
