@@ -67,22 +67,22 @@ namespace COBSRecordParser
                 EventLoggerParser eventLoggerParser = new EventLoggerParser(metaData);
                 eventLoggerParserList.Add(eventLoggerParser);
                 threadEvtList.Add(new ManualResetEvent(false));
-                ThreadPool.QueueUserWorkItem(obj =>
+                ThreadPool.QueueUserWorkItem(state =>
                 {
 
-                    Object[] objArray = obj as Object[];
+                    Object[] parserAndEvent = state as Object[];
                     
                     try
                     {
                         // exceptionStr is appended from the worker thread. It is read only after
                         // every event has been waited on below.
-                        exceptionStr += ((EventLoggerParser)objArray[0]).ConvertSMPBinaryToTimeValueGraphVector(subBuffer, false);
+                        exceptionStr += ((EventLoggerParser)parserAndEvent[0]).ConvertSMPBinaryToTimeValueGraphVector(subBuffer, false);
                     }
                     catch (Exception ex)
                     {
                         exceptionStr += ex.Message + Environment.NewLine;
                     }
-                    ((ManualResetEvent)objArray[1]).Set();
+                    ((ManualResetEvent)parserAndEvent[1]).Set();
                 }, new Object[] { eventLoggerParser, threadEvtList.Last() });
 
                 // The graph vector is captured by reference before the worker fills it. It is
@@ -299,11 +299,10 @@ namespace COBSRecordParser
             // matches its row.
             foreach (Int64 count in existingCycleIDList)
             {
-                Int64 count1 = count;
-                if (latestRecords.ContainsKey(count1))
+                if (latestRecords.ContainsKey(count))
                 {
-                    latestRecords.Remove(count1);
-                    oldCycleCounts += count1 + ",";
+                    latestRecords.Remove(count);
+                    oldCycleCounts += count + ",";
                 }
             }
             // Positions are taken after the removal, so orderIdx counts only the cycles still to
@@ -459,15 +458,15 @@ namespace COBSRecordParser
 
                 // Each cycle's charge start is found relative to the previous cycle's
                 // IndicationState curve string. The first cycle compares against an empty string.
-                String[] retval = GetBeginChargeTime(cycleRecords, pointIndication);
+                String[] chargeBeginTimes = GetBeginChargeTime(cycleRecords, pointIndication);
                 pointIndication = indicationState;
-                String chargeBeginTime = retval[0];
-                String actualChargeBeginTime = retval[1];
+                String chargeBeginTime = chargeBeginTimes[0];
+                String actualChargeBeginTime = chargeBeginTimes[1];
 
                 // If no charge start was found, the start time plus one is used. Convert.ToUInt32
                 // throws on a fractional or empty start time.
                 CycleSummary.Add("ChargeBeginTime", chargeBeginTime == "" ? System.Convert.ToString(System.Convert.ToUInt32(startTimeStamp) + 1) : chargeBeginTime);
-                CycleSummary.Add("ActualChargeBeginTime", actualChargeBeginTime == "" ? System.Convert.ToString(System.Convert.ToInt32(actualStartTimeStamp) + 1).ToString() : actualChargeBeginTime);
+                CycleSummary.Add("ActualChargeBeginTime", actualChargeBeginTime == "" ? System.Convert.ToString(System.Convert.ToInt32(actualStartTimeStamp) + 1) : actualChargeBeginTime);
                 
                 // The average temperature covers the curve from the charge start onward and is NaN
                 // when no segment qualifies.
@@ -481,13 +480,13 @@ namespace COBSRecordParser
                     CycleSummary["TimeBetweenCharges"] = timeBetweenCharges.ToString();                
                 }
                 
-                CycleSummary.Add("ACDerateElapsedTime", GetElaspedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "AcActive"));
+                CycleSummary.Add("ACDerateElapsedTime", GetElapsedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "AcActive"));
                 CycleSummary.Add("TempDerateElapsedTime",
-                    GetElaspedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T1HighActive")
-                + GetElaspedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T2HighActive")
-                + GetElaspedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T3HighActive")
-                + GetElaspedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T4HighActive")
-                + GetElaspedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "McuHighActive"));
+                    GetElapsedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T1HighActive")
+                + GetElapsedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T2HighActive")
+                + GetElapsedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T3HighActive")
+                + GetElapsedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "T4HighActive")
+                + GetElapsedTimeFromNonNumericalCurve(CycleSummary, "PowerDerateStatusCurve", "McuHighActive"));
                 
                 CycleSummary.Add("DioControlMaskCurve", GetDioCtrlMaskCurve(cycleRecords, "DioControlMask"));
                 CycleSummary.Add("HVccCurve", GetNumericalCurve(cycleRecords, "HVcc"));
@@ -823,7 +822,7 @@ namespace COBSRecordParser
         /// <summary>
         /// Records only value changes as "[time,value]", then appends "[lastTime,]" so the final
         /// state has an end time. This closing entry is what lets
-        /// GetElaspedTimeFromNonNumericalCurve close a span at the end. An empty input yields
+        /// GetElapsedTimeFromNonNumericalCurve close a span at the end. An empty input yields
         /// "[,]".
         /// </summary>
         private static String GetNonNumericalCurve(List<Hashtable> cycleRecords, String columnName)
@@ -840,17 +839,17 @@ namespace COBSRecordParser
                     Double numTime = System.Convert.ToDouble(time);
                     List<String> pair = new List<String>();
                     pair.Add(time);
-                    pair.Add((String)value);
+                    pair.Add(value);
                     if (curveList.Count == 0 || curveList[curveList.Count - 1][1] != value)
                     {
                         curveList.Add(pair);
                     }
                 }
             }
-            List<String> pair1 = new List<String>();
-            pair1.Add(time);
-            pair1.Add("");
-            curveList.Add(pair1);
+            List<String> closingPair = new List<String>();
+            closingPair.Add(time);
+            closingPair.Add("");
+            curveList.Add(closingPair);
             String curveStr = "";
             for (int i = 0; i < curveList.Count; ++i)
             {
@@ -1144,7 +1143,7 @@ namespace COBSRecordParser
             Int64 cycleIdFrom = (QueryForMaxCycleId(chargerCId)) + 1;
             foreach (Int64 key in ChargeCycleCountTocycleSummary.Keys)
             {
-                ((Hashtable)ChargeCycleCountTocycleSummary[key]).Add("CycleId", cycleIdFrom++);
+                ChargeCycleCountTocycleSummary[key].Add("CycleId", cycleIdFrom++);
             }
 
             #endregion
@@ -1267,12 +1266,12 @@ namespace COBSRecordParser
             // parameters). Adding a column to insertColumnNames shrinks the batch, and adding a
             // column without a matching parameter in BuildSQLCommandParameterFromCycleSummary
             // makes the statement fail.
-            int i = 999 / insertColumnNames.Length;
+            int batchSize = 999 / insertColumnNames.Length;
             StringBuilder queryBuilder = new StringBuilder();
             for (int parameterStart = 0; parameterStart < cycleSummaryList.Count; parameterStart++)
             {
 
-                if (parameterStart % i == 0)
+                if (parameterStart % batchSize == 0)
                 {
                     queryBuilder.Clear();
                     queryBuilder.Append("INSERT INTO ChargeCycleSummary (");
@@ -1287,34 +1286,35 @@ namespace COBSRecordParser
 
                 foreach (String columnName in insertColumnNames)
                 {
-                    // Parameter suffixes restart at 0 in every batch (parameterStart % i) because
+                    // Parameter suffixes restart at 0 in every batch (parameterStart % batchSize) because
                     // BuildSQLCommandParameterFromCycleSummary names its parameters by position
                     // within the sublist it is given. The two numbering schemes must stay in step.
-                    queryBuilder.Append('@').Append(columnName).Append(parameterStart % i)
+                    queryBuilder.Append('@').Append(columnName).Append(parameterStart % batchSize)
                         .Append(',');
                 }
                 queryBuilder.Length -= 1;
                 queryBuilder.Append(" UNION SELECT ");
 
                 // A batch is flushed when it is full or when the last summary has been appended.
-                // On the last pass the partial batch holds Count % i summaries. If Count is an
-                // exact multiple of i, the first branch below handles it.
-                if ((parameterStart + 1) % i == 0 || parameterStart >= cycleSummaryList.Count - 1)
+                // On the last pass the partial batch holds Count % batchSize summaries. If Count is
+                // an exact multiple of batchSize, the first branch below handles it.
+                if ((parameterStart + 1) % batchSize == 0 || parameterStart >= cycleSummaryList.Count - 1)
                 {
                     // Removes the trailing " UNION SELECT ", which is exactly 14 characters, so
                     // this count must change if that separator text changes.
                     queryBuilder.Length -= 14;
                     sqliteCommand.CommandText = queryBuilder.ToString();
 
-                    if ((parameterStart + 1) % i == 0)
+                    if ((parameterStart + 1) % batchSize == 0)
                     {
-                        // A full batch covers the i summaries that end at parameterStart. For
-                        // example, with i = 9 and parameterStart = 17, it covers indexes 9 to 17.
-                        BuildSQLCommandParameterFromCycleSummary(sqliteCommand, cycleSummaryList.GetRange(parameterStart - i + 1, i));
+                        // A full batch covers the batchSize summaries that end at parameterStart.
+                        // For example, with batchSize = 9 and parameterStart = 17, it covers
+                        // indexes 9 to 17.
+                        BuildSQLCommandParameterFromCycleSummary(sqliteCommand, cycleSummaryList.GetRange(parameterStart - batchSize + 1, batchSize));
                     }
                     else
                     {
-                        BuildSQLCommandParameterFromCycleSummary(sqliteCommand, cycleSummaryList.GetRange(cycleSummaryList.Count - cycleSummaryList.Count % i, cycleSummaryList.Count % i));
+                        BuildSQLCommandParameterFromCycleSummary(sqliteCommand, cycleSummaryList.GetRange(cycleSummaryList.Count - cycleSummaryList.Count % batchSize, cycleSummaryList.Count % batchSize));
                     }
                     // The command object is reused across batches, so each batch runs with only
                     // its own parameters.
@@ -1330,12 +1330,12 @@ namespace COBSRecordParser
         /// </summary>
         private Int64 QueryForMaxCycleId(Int32 chargerID)
         {
-            SQLiteCommand command2 = new SQLiteCommand(cnn);
-            command2.CommandText = "SELECT Max(CycleId) FROM ChargeCycleSummary WHERE ChargerId = @ChargerId ";
+            SQLiteCommand command = new SQLiteCommand(cnn);
+            command.CommandText = "SELECT Max(CycleId) FROM ChargeCycleSummary WHERE ChargerId = @ChargerId ";
             
             Int64 cycleId = -1;
-            command2.Parameters.Add("@ChargerId", System.Data.DbType.Int64).Value = chargerID;
-            SQLiteDataReader reader = command2.ExecuteReader();
+            command.Parameters.Add("@ChargerId", System.Data.DbType.Int64).Value = chargerID;
+            SQLiteDataReader reader = command.ExecuteReader();
             if (reader.Read())
             {
                 if (reader.IsDBNull(0))
@@ -1357,7 +1357,7 @@ namespace COBSRecordParser
         /// whose value differs from it exactly. A span still open at the end of the curve is not
         /// counted. For example, "[10,AcActive][25,None][40,]" gives 15.
         /// </summary>
-        public static double GetElaspedTimeFromNonNumericalCurve(Hashtable cycleSummary, String curveColumn, String valueToCount)
+        public static double GetElapsedTimeFromNonNumericalCurve(Hashtable cycleSummary, String curveColumn, String valueToCount)
         {
             Boolean curveStarted = false;
             // Splitting on both brackets leaves empty pieces between "][", and those are skipped.
