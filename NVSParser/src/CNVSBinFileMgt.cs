@@ -84,7 +84,7 @@ namespace NVSParser
             }
             catch (Exception ex)
             {
-                Trace.WriteLine(ex.Message.ToString());
+                Trace.WriteLine(ex.Message);
             }
 
             return GetSchemaVersion(tmpBuf);
@@ -109,7 +109,7 @@ namespace NVSParser
             }
             catch (Exception ex)
             {
-                Trace.WriteLine(ex.Message.ToString());
+                Trace.WriteLine(ex.Message);
             }
 
             return "";
@@ -227,7 +227,7 @@ namespace NVSParser
                         Array.Copy(Output, 0, NVSIdBytes, 0, 2);
 
                         // This Assumes that the Decoded buffer starts with the NVS Id !!!!                       
-                        int nNVSId = (int)BitConverter.ToUInt16(NVSIdBytes,0);
+                        int nNVSId = BitConverter.ToUInt16(NVSIdBytes,0);
                         CIDManageNVS.NewNVSParam_t paramInfo;
                         if (parseMgt.paramNumToNVSParamDict.TryGetValue(nNVSId, out paramInfo))
                         {
@@ -409,13 +409,13 @@ namespace NVSParser
                         int nElementEnumResult = Convert.ToInt32(strElementResult);
                         if (nElementEnumResult >= 0 && info.enumList.Count > nElementEnumResult)
                         {
-                            if (info.enumList[Convert.ToInt32(nElementEnumResult)].stringRep != null)
+                            if (info.enumList[nElementEnumResult].stringRep != null)
                             {
-                                strRetValue += info.enumList[Convert.ToInt32(nElementEnumResult)].stringRep;
+                                strRetValue += info.enumList[nElementEnumResult].stringRep;
                             }
                             else
                             {
-                                strRetValue += info.enumList[Convert.ToInt32(nElementEnumResult)].name;
+                                strRetValue += info.enumList[nElementEnumResult].name;
                             }
                         }
                         else
@@ -506,7 +506,7 @@ namespace NVSParser
                 {
                     lRetValue = tmpBuf[0];
                     dRetValue = lRetValue / i;
-                    retCode = true; ;
+                    retCode = true;
                 }
             }
             else if (nDataSize == 2)
@@ -561,7 +561,7 @@ namespace NVSParser
                 }
                 else
                 {
-                    lRetValue = (int)tmpBuf[0];
+                    lRetValue = tmpBuf[0];
                     retCode = true;
                 }
             }
