@@ -170,8 +170,6 @@ namespace NVSParser
                 {
                     if (ExtractData(paramInfo, tmpBuf, ref strValue))
                     {
-                        int nDataSizeBuf = tmpBuf.GetLength(0);
-
                         // A 1-byte value is checksummed as the two bytes {0x00, value}. The stored
                         // CRC is taken to cover the value padded to 16 bits.
                         bool bSingleByteFlag = tmpBuf.GetLength(0) == 1;
@@ -317,8 +315,7 @@ namespace NVSParser
             {
                 // The stored CRC is little-endian: the low byte comes first. For example, bytes 34
                 // 12 give 0x1234.
-                UInt16 usTmpCrc = (UInt16)tmpCRCBuf[0];
-                UInt16 usCRC = (UInt16)((UInt16)tmpCRCBuf[1] * 256 + usTmpCrc);
+                UInt16 usCRC = (UInt16)(tmpCRCBuf[1] * 256 + tmpCRCBuf[0]);
 
                 if (bIsSingleByte == true)
                 {
@@ -555,8 +552,7 @@ namespace NVSParser
             {
                 if (bIsSigned == true)
                 {
-                    sbyte cTmpValue = (sbyte)tmpBuf[0];
-                    lRetValue = cTmpValue;
+                    lRetValue = (sbyte)tmpBuf[0];
                     retCode = true;
                 }
                 else
