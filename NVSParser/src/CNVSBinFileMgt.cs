@@ -393,11 +393,11 @@ namespace NVSParser
                 else
                 {
                     // parse a format
-                    byte[] tmpBuf1 = new byte[info.format.size];
-                    Array.Copy(tmpBuf, info.format.size * nElementIndex, tmpBuf1, 0, info.format.size);
+                    byte[] elementBytes = new byte[info.format.size];
+                    Array.Copy(tmpBuf, info.format.size * nElementIndex, elementBytes, 0, info.format.size);
 
                     string strElementResult = "";
-                    ExtractDataFromFormat(info.format, tmpBuf1, ref strElementResult);
+                    ExtractDataFromFormat(info.format, elementBytes, ref strElementResult);
                     // Integer values with an enumeration list are shown by their string form, or
                     // by their name if the string form is null, when the value is a valid index.
                     // Values out of range fall back to the number.
@@ -490,19 +490,19 @@ namespace NVSParser
             dRetValue = 0.0;
             long lRetValue = 0L;
             bool retCode = false;
-            double i = Math.Pow(2, nQSize);
+            double qScale = Math.Pow(2, nQSize);
             if (nDataSize == 1)
             {
                 if (bIsSigned == true)
                 {
                     lRetValue = ((sbyte)tmpBuf[0]);
-                    dRetValue = lRetValue / i;
+                    dRetValue = lRetValue / qScale;
                     retCode = true;
                 }
                 else
                 {
                     lRetValue = tmpBuf[0];
-                    dRetValue = lRetValue / i;
+                    dRetValue = lRetValue / qScale;
                     retCode = true;
                 }
             }
@@ -511,13 +511,13 @@ namespace NVSParser
                 if (bIsSigned == true)
                 {
                     lRetValue = BitConverter.ToInt16(tmpBuf, 0);
-                    dRetValue = lRetValue / i;
+                    dRetValue = lRetValue / qScale;
                     retCode = true;
                 }
                 else
                 {
                     lRetValue = BitConverter.ToUInt16(tmpBuf, 0);
-                    dRetValue = lRetValue / i;
+                    dRetValue = lRetValue / qScale;
                     retCode = true;
                 }
             }
@@ -526,13 +526,13 @@ namespace NVSParser
                 if (bIsSigned == true)
                 {
                     lRetValue = BitConverter.ToInt32(tmpBuf, 0);
-                    dRetValue = lRetValue / i;
+                    dRetValue = lRetValue / qScale;
                     retCode = true;
                 }
                 else
                 {
                     lRetValue = BitConverter.ToUInt32(tmpBuf, 0);
-                    dRetValue = lRetValue / i;
+                    dRetValue = lRetValue / qScale;
                     retCode = true;
                 }
             }
