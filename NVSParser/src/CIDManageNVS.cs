@@ -247,16 +247,16 @@ namespace NVSParser
         {
             // Returns null when no element of this type carries the given id; XElement.Add ignores
             // null content, so the caller's Param simply lacks that child.
-            XElement xFormat = common.Descendants(type).FirstOrDefault(element => element.Attribute("id") != null && element.Attribute("id").Value == refId);
+            XElement xDefinition = common.Descendants(type).FirstOrDefault(element => element.Attribute("id") != null && element.Attribute("id").Value == refId);
 
             // Repeats until no element below the resolved one carries a refID, so nested
             // references several levels deep are inlined. A refID whose target is missing resolves
             // to null, and ReplaceWith(null) removes the element.
-            while(xFormat != null && xFormat.Descendants().Any(el => el.Attribute("refID") != null))
+            while(xDefinition != null && xDefinition.Descendants().Any(el => el.Attribute("refID") != null))
             {
                 // ToList snapshots the descendants first, because ReplaceWith changes the tree
                 // being enumerated.
-                foreach (XElement el in xFormat.Descendants().ToList())
+                foreach (XElement el in xDefinition.Descendants().ToList())
                 {
                     if (el.Attribute("refID") != null)
                     {
@@ -264,7 +264,7 @@ namespace NVSParser
                     }                    
                 }
             }
-            return xFormat;
+            return xDefinition;
         }
 
         private void ParseXMLMapModel(ref XmlTextReader xmlReader)
