@@ -84,7 +84,7 @@ namespace NVSParser
             }
             catch (Exception ex)
             {
-                Trace.WriteLine(ex.Message.ToString());
+                Trace.WriteLine(ex.Message);
             }
 
             return GetSchemaVersion(tmpBuf);
@@ -109,7 +109,7 @@ namespace NVSParser
             }
             catch (Exception ex)
             {
-                Trace.WriteLine(ex.Message.ToString());
+                Trace.WriteLine(ex.Message);
             }
 
             return "";
@@ -170,8 +170,6 @@ namespace NVSParser
                 {
                     if (ExtractData(paramInfo, tmpBuf, ref strValue))
                     {
-                        int nDataSizeBuf = tmpBuf.GetLength(0);
-
                         // A 1-byte value is checksummed as the two bytes {0x00, value}. The stored
                         // CRC is taken to cover the value padded to 16 bits.
                         bool bSingleByteFlag = tmpBuf.GetLength(0) == 1;
@@ -227,7 +225,7 @@ namespace NVSParser
                         Array.Copy(Output, 0, NVSIdBytes, 0, 2);
 
                         // This Assumes that the Decoded buffer starts with the NVS Id !!!!                       
-                        int nNVSId = (int)BitConverter.ToUInt16(NVSIdBytes,0);
+                        int nNVSId = BitConverter.ToUInt16(NVSIdBytes,0);
                         CIDManageNVS.NewNVSParam_t paramInfo;
                         if (parseMgt.paramNumToNVSParamDict.TryGetValue(nNVSId, out paramInfo))
                         {
@@ -317,8 +315,7 @@ namespace NVSParser
             {
                 // The stored CRC is little-endian: the low byte comes first. For example, bytes 34
                 // 12 give 0x1234.
-                UInt16 usTmpCrc = (UInt16)tmpCRCBuf[0];
-                UInt16 usCRC = (UInt16)((UInt16)tmpCRCBuf[1] * 256 + usTmpCrc);
+                UInt16 usCRC = (UInt16)(tmpCRCBuf[1] * 256 + tmpCRCBuf[0]);
 
                 if (bIsSingleByte == true)
                 {
@@ -396,11 +393,11 @@ namespace NVSParser
                 else
                 {
                     // parse a format
-                    byte[] tmpBuf1 = new byte[info.format.size];
-                    Array.Copy(tmpBuf, info.format.size * nElementIndex, tmpBuf1, 0, info.format.size);
+                    byte[] elementBytes = new byte[info.format.size];
+                    Array.Copy(tmpBuf, info.format.size * nElementIndex, elementBytes, 0, info.format.size);
 
                     string strElementResult = "";
-                    ExtractDataFromFormat(info.format, tmpBuf1, ref strElementResult);
+                    ExtractDataFromFormat(info.format, elementBytes, ref strElementResult);
                     // Integer values with an enumeration list are shown by their string form, or
                     // by their name if the string form is null, when the value is a valid index.
                     // Values out of range fall back to the number.
@@ -409,13 +406,13 @@ namespace NVSParser
                         int nElementEnumResult = Convert.ToInt32(strElementResult);
                         if (nElementEnumResult >= 0 && info.enumList.Count > nElementEnumResult)
                         {
-                            if (info.enumList[Convert.ToInt32(nElementEnumResult)].stringRep != null)
+                            if (info.enumList[nElementEnumResult].stringRep != null)
                             {
-                                strRetValue += info.enumList[Convert.ToInt32(nElementEnumResult)].stringRep;
+                                strRetValue += info.enumList[nElementEnumResult].stringRep;
                             }
                             else
                             {
-                                strRetValue += info.enumList[Convert.ToInt32(nElementEnumResult)].name;
+                                strRetValue += info.enumList[nElementEnumResult].name;
                             }
                         }
                         else
@@ -493,20 +490,20 @@ namespace NVSParser
             dRetValue = 0.0;
             long lRetValue = 0L;
             bool retCode = false;
-            double i = Math.Pow(2, nQSize);
+            double qScale = Math.Pow(2, nQSize);
             if (nDataSize == 1)
             {
                 if (bIsSigned == true)
                 {
                     lRetValue = ((sbyte)tmpBuf[0]);
-                    dRetValue = lRetValue / i;
+                    dRetValue = lRetValue / qScale;
                     retCode = true;
                 }
                 else
                 {
                     lRetValue = tmpBuf[0];
-                    dRetValue = lRetValue / i;
-                    retCode = true; ;
+                    dRetValue = lRetValue / qScale;
+                    retCode = true;
                 }
             }
             else if (nDataSize == 2)
@@ -514,13 +511,13 @@ namespace NVSParser
                 if (bIsSigned == true)
                 {
                     lRetValue = BitConverter.ToInt16(tmpBuf, 0);
-                    dRetValue = lRetValue / i;
+                    dRetValue = lRetValue / qScale;
                     retCode = true;
                 }
                 else
                 {
                     lRetValue = BitConverter.ToUInt16(tmpBuf, 0);
-                    dRetValue = lRetValue / i;
+                    dRetValue = lRetValue / qScale;
                     retCode = true;
                 }
             }
@@ -529,13 +526,13 @@ namespace NVSParser
                 if (bIsSigned == true)
                 {
                     lRetValue = BitConverter.ToInt32(tmpBuf, 0);
-                    dRetValue = lRetValue / i;
+                    dRetValue = lRetValue / qScale;
                     retCode = true;
                 }
                 else
                 {
                     lRetValue = BitConverter.ToUInt32(tmpBuf, 0);
-                    dRetValue = lRetValue / i;
+                    dRetValue = lRetValue / qScale;
                     retCode = true;
                 }
             }
@@ -555,13 +552,12 @@ namespace NVSParser
             {
                 if (bIsSigned == true)
                 {
-                    sbyte cTmpValue = (sbyte)tmpBuf[0];
-                    lRetValue = cTmpValue;
+                    lRetValue = (sbyte)tmpBuf[0];
                     retCode = true;
                 }
                 else
                 {
-                    lRetValue = (int)tmpBuf[0];
+                    lRetValue = tmpBuf[0];
                     retCode = true;
                 }
             }
