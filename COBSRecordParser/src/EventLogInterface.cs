@@ -965,7 +965,7 @@ namespace COBSRecordParser
                 // TimeBetweenCharges is passed as a string under a Double type, and an empty value
                 // becomes NULL.
                 sqliteCommand.Parameters.Add("@TimeBetweenCharges" + i, System.Data.DbType.Double).Value = getString(cycleSummaryList[i]["TimeBetweenCharges"]);
-                sqliteCommand.Parameters.Add("@ImportDate" + i, System.Data.DbType.DateTime).Value = getDataTime(cycleSummaryList[i]["ImportDate"]);
+                sqliteCommand.Parameters.Add("@ImportDate" + i, System.Data.DbType.DateTime).Value = getDateTime(cycleSummaryList[i]["ImportDate"]);
 
                 sqliteCommand.Parameters.Add("@ChargeBeginTime" + i, System.Data.DbType.String).Value = getString(cycleSummaryList[i]["ChargeBeginTime"]);
                 sqliteCommand.Parameters.Add("@ActualChargeBeginTime" + i, System.Data.DbType.String).Value = getString(cycleSummaryList[i]["ActualChargeBeginTime"]);
@@ -1099,7 +1099,7 @@ namespace COBSRecordParser
             }
         }
 
-        private static Object getDataTime(Object value)
+        private static Object getDateTime(Object value)
         {
             if (value != null && value.ToString() != "")
             {

@@ -1180,7 +1180,7 @@ namespace ChargerDataHandler
                 sqliteCommand.Parameters.Add("@FaultsCumulative" + i, DbType.String).Value = getString(cycleSummaryList[i]["FaultsCumulative"]);
                 // The text value is passed to a parameter that is declared as Double.
                 sqliteCommand.Parameters.Add("@TimeBetweenCharges" + i, DbType.Double).Value = getString(cycleSummaryList[i]["TimeBetweenCharges"]);
-                sqliteCommand.Parameters.Add("@ImportDate" + i, DbType.DateTime).Value = getDataTime(cycleSummaryList[i]["ImportDate"]);
+                sqliteCommand.Parameters.Add("@ImportDate" + i, DbType.DateTime).Value = getDateTime(cycleSummaryList[i]["ImportDate"]);
                 sqliteCommand.Parameters.Add("@ChargeBeginTime" + i, DbType.String).Value = getString(cycleSummaryList[i]["ChargeBeginTime"]);
                 sqliteCommand.Parameters.Add("@ActualChargeBeginTime" + i, DbType.String).Value = getString(cycleSummaryList[i]["ActualChargeBeginTime"]);
                 sqliteCommand.Parameters.Add("@DioControlMaskCurve" + i, DbType.String).Value = getString(cycleSummaryList[i]["DioControlMaskCurve"]);
@@ -1340,7 +1340,7 @@ namespace ChargerDataHandler
         /// </summary>
         /// <param name="value">the value to be cast to DateTime.</param>
         /// <returns>a DateTime or DBNull.Value</returns>
-        private static object getDataTime(object value)
+        private static object getDateTime(object value)
         {
             // The value must be a boxed DateTime when it is non-empty, because the cast throws for
             // any other type.
