@@ -284,7 +284,7 @@ namespace DataAnalysis
             }
         }
 
-        private void mChargerCycleSummaryListDataGridView_Sorted(object sender, EventArgs e)
+        private void mAuxDcDcCycleSummaryListDataGridView_Sorted(object sender, EventArgs e)
         {
             // Sorting reorders the bound rows, so the colours are applied again to match the new
             // order.
@@ -320,7 +320,7 @@ namespace DataAnalysis
         /// resize after a Fill layout fixes the columns to None and sizes them once to their
         /// headers. Later resizes find None and keep the widths the user set.
         /// </summary>
-        private void mChargerCycleSummaryListDataGridView_SizeChanged(object sender, EventArgs e)
+        private void mAuxDcDcCycleSummaryListDataGridView_SizeChanged(object sender, EventArgs e)
         {
             if (ParentForm != null && ParentForm.WindowState == FormWindowState.Maximized)
             {
@@ -429,8 +429,8 @@ namespace DataAnalysis
             this.mAuxDcDcCycleSummaryListDataGridView.TabIndex = 0;
             this.mAuxDcDcCycleSummaryListDataGridView.CellToolTipTextNeeded += new System.Windows.Forms.DataGridViewCellToolTipTextNeededEventHandler(this.mAuxDcDcCycleSummaryListDataGridView_CellToolTipTextNeeded);
             this.mAuxDcDcCycleSummaryListDataGridView.ColumnHeaderMouseDoubleClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.mAuxDcDcCycleSummaryListDataGridView_ColumnHeaderMouseDoubleClick);
-            this.mAuxDcDcCycleSummaryListDataGridView.Sorted += new System.EventHandler(this.mChargerCycleSummaryListDataGridView_Sorted);
-            this.mAuxDcDcCycleSummaryListDataGridView.SizeChanged += new System.EventHandler(this.mChargerCycleSummaryListDataGridView_SizeChanged);
+            this.mAuxDcDcCycleSummaryListDataGridView.Sorted += new System.EventHandler(this.mAuxDcDcCycleSummaryListDataGridView_Sorted);
+            this.mAuxDcDcCycleSummaryListDataGridView.SizeChanged += new System.EventHandler(this.mAuxDcDcCycleSummaryListDataGridView_SizeChanged);
             this.mAuxDcDcCycleSummaryListDataGridView.MouseDown += new System.Windows.Forms.MouseEventHandler(this.mAuxDcDcCycleSummaryListDataGridView_MouseDown);
             // 
             // tableLayoutPanel1
