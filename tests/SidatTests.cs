@@ -162,7 +162,7 @@ namespace ChargerDataAnalysis.Tests
 
                 TextBox limitBox = MainWindow.Get<TextBox>(form, "cycleLimitTextBox");
                 limitBox.Text = "2";
-                MainWindow.Call(form, "textBox1_KeyDown", limitBox, new KeyEventArgs(Keys.Return));
+                MainWindow.Call(form, "cycleLimitTextBox_KeyDown", limitBox, new KeyEventArgs(Keys.Return));
                 Assert.Equal(new[] { "4", "3" }, Shown(cycles, "CycleId"));
                 // No statement of the cycle query stays open on the shared connection after a load.
                 Assert.Equal(0L, TestFiles.Scalar(SIDAT_MainForm.Connection, "SELECT COUNT(*) FROM sqlite_stmt WHERE sql LIKE 'SELECT chargecyclesummary.cid,%'"));

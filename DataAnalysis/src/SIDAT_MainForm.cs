@@ -187,7 +187,7 @@ namespace DataAnalysis
             initializeGridViewTables();
         }
 
-        private void DataAnalysisMainForm_Shown(object sender, EventArgs e)
+        private void SIDAT_MainForm_Shown(object sender, EventArgs e)
         {
             // This closes the polling loop for drives. Each finished USB scan restarts the 1500 ms
             // timer, and the timer's tick stops it again before the next scan.
@@ -827,7 +827,7 @@ namespace DataAnalysis
             DeleteChargerSeparator.Visible = bAtLeastOneSelected;
         }
 
-        private void DataAnalysisMainForm_DragEnter(object sender, DragEventArgs e)
+        private void SIDAT_MainForm_DragEnter(object sender, DragEventArgs e)
         {
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
                 e.Effect = DragDropEffects.Copy;
@@ -835,7 +835,7 @@ namespace DataAnalysis
                 e.Effect = DragDropEffects.None;
         }
 
-        private void DataAnalysisMainForm_DragDrop(object sender, DragEventArgs e)
+        private void SIDAT_MainForm_DragDrop(object sender, DragEventArgs e)
         {
             if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
@@ -897,7 +897,7 @@ namespace DataAnalysis
             this.chargerCycleControls.refreshCycleData(NewCheckBox.Checked, limit);
         }
 
-        private void textBox1_KeyDown(object sender, KeyEventArgs e)
+        private void cycleLimitTextBox_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Return)
             {
@@ -1269,7 +1269,7 @@ namespace DataAnalysis
         private void timDriveUpdater_Tick(object sender, EventArgs e)
         {
             // The timer is stopped before the scan starts, and it is restarted only from
-            // RunWorkerCompleted (wired in DataAnalysisMainForm_Shown). So scans never overlap,
+            // RunWorkerCompleted (wired in SIDAT_MainForm_Shown). So scans never overlap,
             // and RunWorkerAsync is never called while the worker is busy, which would throw.
             this.timDriveUpdater.Stop();
             CheckForUSB.RunWorkerAsync();
@@ -1633,7 +1633,7 @@ namespace DataAnalysis
             this.cycleLimitTextBox.TabIndex = 1;
             this.cycleLimitTextBox.Text = "50";
             this.toolTip.SetToolTip(this.cycleLimitTextBox, "Type \"all\" to display everything");
-            this.cycleLimitTextBox.KeyDown += new System.Windows.Forms.KeyEventHandler(this.textBox1_KeyDown);
+            this.cycleLimitTextBox.KeyDown += new System.Windows.Forms.KeyEventHandler(this.cycleLimitTextBox_KeyDown);
             // 
             // folderBrowserDialog1
             // 
@@ -1891,9 +1891,9 @@ namespace DataAnalysis
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Simple IDAT";
             this.Load += new System.EventHandler(this.MainForm_Load);
-            this.Shown += new System.EventHandler(this.DataAnalysisMainForm_Shown);
-            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.DataAnalysisMainForm_DragDrop);
-            this.DragEnter += new System.Windows.Forms.DragEventHandler(this.DataAnalysisMainForm_DragEnter);
+            this.Shown += new System.EventHandler(this.SIDAT_MainForm_Shown);
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.SIDAT_MainForm_DragDrop);
+            this.DragEnter += new System.Windows.Forms.DragEventHandler(this.SIDAT_MainForm_DragEnter);
             ((System.ComponentModel.ISupportInitialize)(this.ChargerSummaryDataGridView)).EndInit();
             this.chargerMenuToolStrip.ResumeLayout(false);
             this.chargerMenuToolStrip.PerformLayout();
