@@ -539,15 +539,15 @@ namespace DataAnalysis
 
             var schemaVersion = CNVSBinFileMgt.GetSchemaVersion(rawNVSValues);
 
-            Dictionary<string, string> serialNumToStrValues = new Dictionary<string, string>();
+            Dictionary<string, string> fieldNameToStrValues = new Dictionary<string, string>();
             foreach (var kvp in fieldValueToDisplay)
             {
-                serialNumToStrValues.Add(kvp.Key, kvp.Value.Item2);
+                fieldNameToStrValues.Add(kvp.Key, kvp.Value.Item2);
                 Console.WriteLine(kvp.Key + kvp.Value.Item2);
             }
             // This builds text of the form {"KEY": "value", ...}, one pair per NVS field. Values
             // are inserted as they are.
-            var orderedPairs = serialNumToStrValues.Select(d => string.Format("\"{0}\": \"{1}\"", d.Key, string.Join(",", new string[] { d.Value })));
+            var orderedPairs = fieldNameToStrValues.Select(d => string.Format("\"{0}\": \"{1}\"", d.Key, string.Join(",", new string[] { d.Value })));
             string NVSContentsInfo = "{" + string.Join(",", orderedPairs) + "}";
 
 
