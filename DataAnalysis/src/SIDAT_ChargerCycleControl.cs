@@ -204,22 +204,22 @@ namespace DataAnalysis
         }
 
         /// <summary>
-        /// Despite its name, shortestSplit ends up holding the longest space-separated word; the
-        /// first one wins a tie. "Start Voltage" is measured as "Voltage  " in the default font.
+        /// Measures the longest space-separated word; the first one wins a tie. "Start Voltage" is
+        /// measured as "Voltage  " in the default font.
         /// </summary>
         private int getColWidth(String colName) {
             string[] splitColName = colName.Split(new char[] { ' ' });
-            string shortestSplit = "";
+            string longestSplit = "";
             if(splitColName.Length>0)
             {
-                shortestSplit = splitColName.First();
+                longestSplit = splitColName.First();
             }
             foreach(String colpart in splitColName){
-                if (colpart.Length > shortestSplit.Length) {
-                    shortestSplit = colpart;
+                if (colpart.Length > longestSplit.Length) {
+                    longestSplit = colpart;
                 }
             }
-            Size TextSize = TextRenderer.MeasureText(shortestSplit + "  ", Control.DefaultFont);
+            Size TextSize = TextRenderer.MeasureText(longestSplit + "  ", Control.DefaultFont);
             return TextSize.Width;
         }
         
