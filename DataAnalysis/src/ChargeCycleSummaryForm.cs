@@ -1425,9 +1425,9 @@ namespace DataAnalysis
 					// the stop time. A stop record that comes before any start is ignored.
 					if (recordIdTimeSpan.Count > 0)
 					{
-						Tuple<double, double, double> prevRecordIdTimeSpanTiple = new Tuple<double, double, double>(recordIdTimeSpan[recordIdTimeSpan.Count - 1].Item1, recordIdTimeSpan[recordIdTimeSpan.Count - 1].Item2, startTime);
+						Tuple<double, double, double> prevRecordIdTimeSpanTriple = new Tuple<double, double, double>(recordIdTimeSpan[recordIdTimeSpan.Count - 1].Item1, recordIdTimeSpan[recordIdTimeSpan.Count - 1].Item2, startTime);
 						recordIdTimeSpan.RemoveAt(recordIdTimeSpan.Count - 1);
-						recordIdTimeSpan.Add(prevRecordIdTimeSpanTiple);
+						recordIdTimeSpan.Add(prevRecordIdTimeSpanTriple);
 					}
 				}
 			}
