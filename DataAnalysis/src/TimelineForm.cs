@@ -327,18 +327,18 @@ namespace DataAnalysis
         private void QueryDBForGraphs(string databaseColName, Tuple<string, string> yLabel)
         {
             // local variable to store data retrieved from database
-            var mReturnedGraphs = new List<List<PointDoubleXY>>();
-            var mPLSTitles = new List<string>();
-            var mReturnedSeriesCids = new List<int>();
+            var returnedGraphs = new List<List<PointDoubleXY>>();
+            var plsTitles = new List<string>();
+            var returnedSeriesCids = new List<int>();
 
             // Local lists are filled first and then appended together, so all five class lists
             // grow by exactly one.
-            getContinuousDataFromDB(databaseColName, yLabel.Item1, mReturnedGraphs, mPLSTitles, mReturnedSeriesCids);
+            getContinuousDataFromDB(databaseColName, yLabel.Item1, returnedGraphs, plsTitles, returnedSeriesCids);
 
             // store local data in class lists
-            this.mReturnedSeriesCids.Add(mReturnedSeriesCids);
-            mReturnedGraphGroups.Add(mReturnedGraphs);
-            sPLSTitles.Add(mPLSTitles);
+            mReturnedSeriesCids.Add(returnedSeriesCids);
+            mReturnedGraphGroups.Add(returnedGraphs);
+            sPLSTitles.Add(plsTitles);
             sYLabels.Add(yLabel);
             sDatabaseColumnName.Add(databaseColName);
         }
@@ -844,7 +844,7 @@ namespace DataAnalysis
         /// </summary>
         private void OnCursorSingleClick(object sender, EventArgs e)
         {
-            MouseEventArgs mevt = (MouseEventArgs)(object)e;
+            MouseEventArgs mevt = (MouseEventArgs)e;
             LineSeriesCursor cursor = sender as LineSeriesCursor;
 
             if (mevt.Button == MouseButtons.Left)
@@ -991,7 +991,7 @@ namespace DataAnalysis
         /// </summary>
         private void OnContinuousDataGraphPointSeriesSingleClick(object sender, EventArgs e)
         {
-            MouseEventArgs evt = (MouseEventArgs)(object)e;
+            MouseEventArgs evt = (MouseEventArgs)e;
             PointLineSeries pls = (PointLineSeries)sender;
 
             if (evt.Button == MouseButtons.Left)
@@ -1211,16 +1211,16 @@ namespace DataAnalysis
             // Names and labels are copied before clearing because QueryDBForGraphs appends to
             // these same lists. Re-querying in the old order keeps each graph's color and axis,
             // and the menu check marks stay correct.
-            List<Tuple<string, string>> mDatabaseColumnNames = new List<Tuple<string, string>>();
-            List<string> myLabSet = new List<string>();
+            List<Tuple<string, string>> yLabels = new List<Tuple<string, string>>();
+            List<string> databaseColumnNames = new List<string>();
 
             foreach (string x in sDatabaseColumnName)
             {
-                myLabSet.Add(x);
+                databaseColumnNames.Add(x);
             }
             foreach (Tuple<string, string> x in sYLabels)
             {
-                mDatabaseColumnNames.Add(x);
+                yLabels.Add(x);
             }
 
             mReturnedGraphGroups.Clear();
@@ -1229,9 +1229,9 @@ namespace DataAnalysis
             sDatabaseColumnName.Clear();
             mReturnedSeriesCids.Clear();
 
-            for (int i = 0; i < myLabSet.Count; i++)
+            for (int i = 0; i < databaseColumnNames.Count; i++)
             {
-                QueryDBForGraphs(myLabSet[i], mDatabaseColumnNames[i]);
+                QueryDBForGraphs(databaseColumnNames[i], yLabels[i]);
             }
 
             RedrawContinuousDataChart();
