@@ -32,11 +32,11 @@ namespace DataAnalysis
         private Label resultLabel;
         private TextBox resultTextBox;
 
-        public BinParseFileSelectionForm(DataRecordMetaData sDataRecordMetaData, string SupportFolderPath, bool multiSelect)
+        public BinParseFileSelectionForm(DataRecordMetaData dataRecordMetaData, string supportFolderPath, bool multiSelect)
         {
             InitializeComponent();
-            this.dataRecordMetaData = sDataRecordMetaData;
-            this.supportFolderPath = SupportFolderPath;
+            this.dataRecordMetaData = dataRecordMetaData;
+            this.supportFolderPath = supportFolderPath;
             this.multiSelect = multiSelect;
             this.fileLabel.Text = multiSelect ? "Bin files:" : "Bin file:";
 

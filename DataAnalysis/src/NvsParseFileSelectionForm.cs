@@ -26,11 +26,11 @@ namespace DataAnalysis
         private Button parseButton;
         private Label statusLabel;
 
-        public NvsParseFileSelectionForm(DataRecordMetaData sDataRecordMetaData, string SupportFolderPath)
+        public NvsParseFileSelectionForm(DataRecordMetaData dataRecordMetaData, string supportFolderPath)
         {
             InitializeComponent();
-            this.dataRecordMetaData = sDataRecordMetaData;
-            this.supportFolderPath = SupportFolderPath;
+            this.dataRecordMetaData = dataRecordMetaData;
+            this.supportFolderPath = supportFolderPath;
         }
 
         private void inputBrowseButton_Click(object sender, EventArgs e)
