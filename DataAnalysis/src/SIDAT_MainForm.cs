@@ -965,12 +965,12 @@ namespace DataAnalysis
         /// </summary>
         private int getColWidth(string colName)
         {
-            var temp = colName.Split(' ');
+            var words = colName.Split(' ');
             var longestWord = "";
-            if (temp.Length > 0) { longestWord = temp.First(); }
-            foreach (var t in temp)
+            if (words.Length > 0) { longestWord = words.First(); }
+            foreach (var word in words)
             {
-                if (t.Length > longestWord.Length) { longestWord = t; }
+                if (word.Length > longestWord.Length) { longestWord = word; }
             }
 
             // Calculates the width of the longest word in pixels,
