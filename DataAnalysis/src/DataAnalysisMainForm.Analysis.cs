@@ -22,41 +22,40 @@ namespace DataAnalysis
         /// </summary>
         private Tuple<Tuple<bool, double>, Tuple<bool, double>> GetAxesMinMax(Arction.LightningChartUltimate.SeriesXY.PointLineSeries pls, Tuple<bool, double> XMin, Tuple<bool, double> XMax, List<Tuple<bool, double>> YMins, List<Tuple<bool, double>> YMaxs)
         {
-            double yMin_, yMax_;
-            if (pls.GetXMinMax(out yMin_, out yMax_))
+            double upper, lower;
+            if (pls.GetXMinMax(out upper, out lower))
             {
-                // Despite their names, yMax_ holds the smaller X after this swap and yMin_ the
-                // larger. The X checks below and the range passed to GetMinMaxFromXRange rely on
-                // that order.
-                if (yMax_ > yMin_)
+                // GetXMinMax fills them the other way round, so this swap leaves the smaller X in
+                // lower and the larger in upper. The X checks below and the range passed to
+                // GetMinMaxFromXRange rely on that order.
+                if (lower > upper)
                 {
-                    double temp = yMin_;
-                    yMin_ = yMax_;
-                    yMax_ = temp;
+                    double temp = upper;
+                    upper = lower;
+                    lower = temp;
                 }
 
-                if (XMin.Item1 || yMax_ < XMin.Item2)
+                if (XMin.Item1 || lower < XMin.Item2)
                 {
-                    XMin = new Tuple<bool, double>(false, yMax_);
+                    XMin = new Tuple<bool, double>(false, lower);
                 }
-                if (XMax.Item1 || yMin_ > XMax.Item2)
+                if (XMax.Item1 || upper > XMax.Item2)
                 {
-                    XMax = new Tuple<bool, double>(false, yMin_);
+                    XMax = new Tuple<bool, double>(false, upper);
                 }
 
                 int yAxisIdx = pls.AssignYAxisIndex;
-                // Asks for the Y extent within this series' own X span. As written, the out values
-                // land with the smaller Y in yMax_ and the larger in yMin_, which is how the
-                // comparisons below use them.
-                if (pls.GetMinMaxFromXRange(out yMax_, out yMin_, yMax_, yMin_, false))
+                // Asks for the Y extent within this series' own X span. The smaller Y lands in
+                // lower and the larger in upper, which is how the comparisons below use them.
+                if (pls.GetMinMaxFromXRange(out lower, out upper, lower, upper, false))
                 {
-                    if (YMins[yAxisIdx].Item1 || yMax_ < YMins[yAxisIdx].Item2)
+                    if (YMins[yAxisIdx].Item1 || lower < YMins[yAxisIdx].Item2)
                     {
-                        YMins[yAxisIdx] = new Tuple<bool, double>(false, yMax_);
+                        YMins[yAxisIdx] = new Tuple<bool, double>(false, lower);
                     }
-                    if (YMaxs[yAxisIdx].Item1 || yMin_ > YMaxs[yAxisIdx].Item2)
+                    if (YMaxs[yAxisIdx].Item1 || upper > YMaxs[yAxisIdx].Item2)
                     {
-                        YMaxs[yAxisIdx] = new Tuple<bool, double>(false, yMin_);
+                        YMaxs[yAxisIdx] = new Tuple<bool, double>(false, upper);
                     }
                 }
             }
