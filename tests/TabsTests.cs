@@ -95,7 +95,7 @@ namespace ChargerDataAnalysis.Tests
                 foreach (string change in new[] { "AmpHrs = 120 WHERE AmpHrs = 120.25", "TimeBetweenCharges = 0" })
                 {
                     TestFiles.Scalar(DataAnalysisMainForm.cnn, "UPDATE ChargeCycleSummary SET " + change);
-                    MainWindow.Call(form, "UpdateChargerSummaryGraphes");
+                    MainWindow.Call(form, "UpdateChargerSummaryGraphs");
                     Assert.Equal(8, useCase.Data.Cast<SurfacePoint>().Sum(p => p.Y));
                 }
             }

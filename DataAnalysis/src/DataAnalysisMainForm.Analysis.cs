@@ -125,7 +125,7 @@ namespace DataAnalysis
                 int v2ub = (rowIdx + 1) * binSize2;
                 // Rows are filtered once per value2 bin, so the inner loop only scans the indices
                 // already inside this row's range.
-                List<int> indicesWithinRange = GetIndiesWithinRange(values2, v2lb, v2ub);
+                List<int> indicesWithinRange = GetIndicesWithinRange(values2, v2lb, v2ub);
                 for (int colIdx = 0; colIdx < numOfBinsForV1; ++colIdx)
                 {
                     int cnt = 0;
@@ -134,7 +134,7 @@ namespace DataAnalysis
                     foreach (int i in indicesWithinRange)
                     {
                         // Bins are half-open, with the lower bound inclusive and the upper bound
-                        // exclusive, matching GetIndiesWithinRange.
+                        // exclusive, matching GetIndicesWithinRange.
                         if (values1[i] >= v1lb && values1[i] < v1ub)
                         {
                             ++cnt;
@@ -149,10 +149,10 @@ namespace DataAnalysis
 
             // Scales the palette so its steps evenly divide 0..maxNumOfBinValue; step 0 is left as
             // it is. For example, 5 steps and a peak of 8 give limits of 2, 4, 6 and 8.
-            int numOfPalletColor = surfaceMeshSeries3DAcrossCycles.ContourPalette.Steps.Count;
-            for (int i = 1; i < numOfPalletColor; ++i)
+            int numOfPaletteColor = surfaceMeshSeries3DAcrossCycles.ContourPalette.Steps.Count;
+            for (int i = 1; i < numOfPaletteColor; ++i)
             {
-                surfaceMeshSeries3DAcrossCycles.ContourPalette.Steps[i].MaxValue = maxNumOfBinValue * ((double)i / ((double)numOfPalletColor - 1));
+                surfaceMeshSeries3DAcrossCycles.ContourPalette.Steps[i].MaxValue = maxNumOfBinValue * ((double)i / ((double)numOfPaletteColor - 1));
             }
 
             // An empty mesh is replaced with a single zero point, so the series always has data to
@@ -179,17 +179,17 @@ namespace DataAnalysis
         /// Returns the positions whose value lies in [min, max), with min inclusive and max
         /// exclusive.
         /// </summary>
-        private List<int> GetIndiesWithinRange(List<float> values, float min, float max)
+        private List<int> GetIndicesWithinRange(List<float> values, float min, float max)
         {
-            List<int> indicies = new List<int>();
+            List<int> indices = new List<int>();
             for (int i = 0; i < values.Count; ++i)
             {
                 if (values[i] >= min && values[i] < max)
                 {
-                    indicies.Add(i);
+                    indices.Add(i);
                 }
             }
-            return indicies;
+            return indices;
         }
 
         /// <summary>
@@ -716,7 +716,7 @@ namespace DataAnalysis
         /// Fits a least-squares line to colName in row order, using x = 0, 1, 2, and so on, for
         /// each distinct displayColNames combination. It reports the arctangent of the slope.
         /// </summary>
-        private DataTable AnalyzeChargerTrent(string colName, params string[] displayColNames)
+        private DataTable AnalyzeChargerTrend(string colName, params string[] displayColNames)
         {
             DataTable data = ((DataTable)mChargerCycleSummaryListDataGridView.DataSource).DefaultView.ToTable();
             DataTable problemTable = new DataTable();
@@ -875,7 +875,7 @@ namespace DataAnalysis
             string[] stages = sDataRecordMetaData.GetFieldDefWithBriefName("StatusCumulative").mBitFieldToBitFieldBriefName.Values
                 .Select(bit => bit.Replace("LT80", "Bulk").Replace("GT80", "Abs").Replace("FIN", "Fin").Replace("COMPL", "Compl")).ToArray();
             html.Append("<h2>Interrupted Charges by Stage (%)</h2>").Append(DataTableToHTML(AnalyzeInterruptedCount(stages, 2)));
-            html.Append("<h2>Amp-Hours Returned Trend</h2>").Append(DataTableToHTML(AnalyzeChargerTrent("AmpHrs", "SerialNum", "AlgoID")));
+            html.Append("<h2>Amp-Hours Returned Trend</h2>").Append(DataTableToHTML(AnalyzeChargerTrend("AmpHrs", "SerialNum", "AlgoID")));
             html.Append("<h2>Software Versions</h2>").Append(DataTableToHTML(SoftwareCount("Chargers", "SerialNum", "Software Version")));
             html.Append("</body></html>");
 

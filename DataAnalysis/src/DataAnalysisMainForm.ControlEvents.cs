@@ -101,13 +101,13 @@ namespace DataAnalysis
 
         void OnGraphSeriesMouseOverOn(object pls, EventArgs e)
         {
-            PointLineSeries pointLinseSeries = (PointLineSeries)pls;
+            PointLineSeries pointLineSeries = (PointLineSeries)pls;
             Point mousePos = this.PointToClient(Cursor.Position);
             // The offset moves the tooltip clear of the cursor; the tooltip goes away after 3.8
             // seconds.
             mousePos.X += 15;
             mousePos.Y += 35;
-            toolTip.Show(pointLinseSeries.Title.Text, this, mousePos, 3800);
+            toolTip.Show(pointLineSeries.Title.Text, this, mousePos, 3800);
         }
 
         private void chargerListBoxClickTimer_Tick(object sender, EventArgs e)

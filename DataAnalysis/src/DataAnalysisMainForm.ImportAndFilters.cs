@@ -730,7 +730,7 @@ namespace DataAnalysis
             Profiler.Profiler.EndCount("Part5");          
 
             Profiler.Profiler.StartCount("Part6");
-            UpdateChargerSummaryGraphes();
+            UpdateChargerSummaryGraphs();
             Profiler.Profiler.EndCount("Part6");          
         }
 
@@ -957,7 +957,7 @@ namespace DataAnalysis
 
 #region Update Tabs
 
-        private void UpdateChargerSummaryGraphes()
+        private void UpdateChargerSummaryGraphs()
         {
             // Range change handlers are turned off while the graphs redraw, so intermediate axis
             // changes are ignored.

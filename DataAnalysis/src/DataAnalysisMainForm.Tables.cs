@@ -420,8 +420,8 @@ namespace DataAnalysis
 			DataGridViewCellToolTipTextNeededEventArgs e)
 		{
 			var chargerSummaryDataGridView = sender as DataGridView;
-			int numOfFaultsColomnIndex = chargerSummaryDataGridView.Columns["Faults"].Index;
-			int numOfAlarmsColomnIndex = chargerSummaryDataGridView.Columns["Alarms"].Index;
+			int numOfFaultsColumnIndex = chargerSummaryDataGridView.Columns["Faults"].Index;
+			int numOfAlarmsColumnIndex = chargerSummaryDataGridView.Columns["Alarms"].Index;
 			int tempDerateColIndex = chargerSummaryDataGridView.Columns["TempDerate"].Index;
 			string toolTipMsg = "Right Click to View Detailed Charger Summary or Save to CSV.";
 
@@ -429,7 +429,7 @@ namespace DataAnalysis
 			if (e.RowIndex == -1)
 				toolTipMsg = "Click to Sort This Column.\nRight Click to Add an " +
 							 "Average Cycle Summary Column.\nDrag a Column Header to Re-order Table.\n";
-			else if ((e.ColumnIndex == numOfFaultsColomnIndex || e.ColumnIndex == numOfAlarmsColomnIndex)
+			else if ((e.ColumnIndex == numOfFaultsColumnIndex || e.ColumnIndex == numOfAlarmsColumnIndex)
 					 &&
 					 chargerSummaryDataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString() !=
 					 "None")
@@ -439,7 +439,7 @@ namespace DataAnalysis
 					chargerSummaryDataGridView.Rows[e.RowIndex].Cells["SerialNum"].FormattedValue.ToString();
 				Dictionary<string, List<long>> serialNumToCyclesWithAlarms = sSerialNumToAlarmsCycleId;
 				string columnName = "Cumulative Alarms";
-				if (e.ColumnIndex == numOfFaultsColomnIndex)
+				if (e.ColumnIndex == numOfFaultsColumnIndex)
 				{
 					serialNumToCyclesWithAlarms = sSerialNumToFaultsCycleId;
 					columnName = "Cumulative Faults";

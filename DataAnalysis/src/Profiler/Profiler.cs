@@ -9,7 +9,7 @@ namespace Profiler
     /// </summary>
     public class Profiler
     {
-        public static Dictionary<String, Int64> FunctionalAreaElaspedTimeCount = new Dictionary<String, Int64>();
+        public static Dictionary<String, Int64> FunctionalAreaElapsedTimeCount = new Dictionary<String, Int64>();
         public static Dictionary<String, Int64> FunctionalAreaUsageCount = new Dictionary<String, Int64>();
 
         public static Dictionary<String, Int64> LastStartTime = new Dictionary<String, Int64>();
@@ -35,9 +35,9 @@ namespace Profiler
             if (!FunctionalAreaUsageCount.ContainsKey(functionalArea))
             {
                 FunctionalAreaUsageCount.Add(functionalArea, 0);
-                FunctionalAreaElaspedTimeCount.Add(functionalArea, 0);
+                FunctionalAreaElapsedTimeCount.Add(functionalArea, 0);
             }
-            FunctionalAreaElaspedTimeCount[functionalArea] += deltaTics;
+            FunctionalAreaElapsedTimeCount[functionalArea] += deltaTics;
             FunctionalAreaUsageCount[functionalArea] += 1;
         }
 
