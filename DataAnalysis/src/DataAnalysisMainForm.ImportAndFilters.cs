@@ -197,8 +197,8 @@ namespace DataAnalysis
                                 // filtered by that string.
                                 if (val.Length == 0 && i != SerialNumColumn) { val = null; }
                                 // Round off column value and add to DataTable
-                                string columnValN = chargeCycleSummaryDTable.Columns[i].ColumnName;
-                                switch (columnValN)
+                                string columnName = chargeCycleSummaryDTable.Columns[i].ColumnName;
+                                switch (columnName)
                                 {
                                     case "ChargeCycleCount":
                                         long intVal = 0;
@@ -229,10 +229,10 @@ namespace DataAnalysis
                                     case "EnergyReturned":
                                     case "NumMaintenanceChargesInStorage":
                                     case "AveChargeTemperature":
-                                        float numB2 = 0f;
-                                        if (float.TryParse(val, out numB2))
+                                        float wholeVal = 0f;
+                                        if (float.TryParse(val, out wholeVal))
                                         {
-                                            row[i] = string.Format("{0:0}", Math.Round(numB2, 0));
+                                            row[i] = string.Format("{0:0}", Math.Round(wholeVal, 0));
                                         }
                                         else
                                         {
@@ -254,10 +254,10 @@ namespace DataAnalysis
                                     case "EndOfChargeBattVoltage":
                                     case "EndOfChargeBattCurrent":
                                     case "ExternalAHReturnTarget":
-                                        float numB = 0f;
-                                        if (float.TryParse(val, out numB))
+                                        float tenthsVal = 0f;
+                                        if (float.TryParse(val, out tenthsVal))
                                         {
-                                            row[i] = string.Format("{0:0.0}", Math.Round(numB, 1));
+                                            row[i] = string.Format("{0:0.0}", Math.Round(tenthsVal, 1));
                                         }
                                         else
                                         {
@@ -268,13 +268,13 @@ namespace DataAnalysis
                                     case "IndicatingFinishElapsedTime":
                                     case "IndicatingGreater80PctElapsedTime":
                                     case "TimeBetweenCharges":
-                                        float num3 = 0f;
-                                        if (float.TryParse(val, out num3))
+                                        float seconds = 0f;
+                                        if (float.TryParse(val, out seconds))
                                         {
                                             // Durations come in seconds and are shown in hours
                                             // with two decimals, so 5400 seconds becomes "1.50"
                                             // and 3600 seconds becomes "1.00".
-                                            row[i] = string.Format("{0:0.00}", Math.Round(num3 / 3600f, 2));
+                                            row[i] = string.Format("{0:0.00}", Math.Round(seconds / 3600f, 2));
                                         }
                                         else
                                         {
@@ -285,10 +285,10 @@ namespace DataAnalysis
                                     case "TempDerateElapsedTime":
                                     case "fanHours":
                                     case "FanEqFullVoltHrs":                                  
-                                        float num4 = 0f;
-                                        if (float.TryParse(val, out num4))
+                                        float hundredthsVal = 0f;
+                                        if (float.TryParse(val, out hundredthsVal))
                                         {
-                                            row[i] = string.Format("{0:0.00}", Math.Round(num4, 2));
+                                            row[i] = string.Format("{0:0.00}", Math.Round(hundredthsVal, 2));
                                         }
                                         else
                                         {
@@ -315,7 +315,7 @@ namespace DataAnalysis
                                             // The charge begin time is the cut-off. Only faults
                                             // that start after it go into newFaults, while faults
                                             // lists every fault that has ever started.
-                                            Int64 endTime = Convert.ToInt64(row[ChargeBeginTimeIndex]);
+                                            Int64 chargeBeginTime = Convert.ToInt64(row[ChargeBeginTimeIndex]);
                                             bool foundFaults = false;
                                             string faults = ""; // to save to row
                                             string newFaults = "";
@@ -360,7 +360,7 @@ namespace DataAnalysis
                                                                     faultType = "ALMFLT_eFaultId";
                                                                 }
                                                                     
-                                                                if (Convert.ToInt64(statusArray[0]) > endTime)
+                                                                if (Convert.ToInt64(statusArray[0]) > chargeBeginTime)
                                                                 {
                                                                     newFaults += potFaultName.Replace(faultType, "") + "|";
                                                                 }
@@ -412,10 +412,10 @@ namespace DataAnalysis
                                             break;
                                         }
                                     default:
-                                        double num = 0.0;
-                                        if (double.TryParse(val, out num))
+                                        double doubleVal = 0.0;
+                                        if (double.TryParse(val, out doubleVal))
                                         {
-                                            row[i] = Math.Round(num, 2).ToString();
+                                            row[i] = Math.Round(doubleVal, 2).ToString();
                                         }
                                         else
                                         {
@@ -604,14 +604,14 @@ namespace DataAnalysis
                 child.Location = Location;
                 child.TopMost = true;
 
-                MessageBoxButtons mBB = MessageBoxButtons.OK;
+                MessageBoxButtons messageBoxButtons = MessageBoxButtons.OK;
                 if (messageIcon != MessageBoxIcon.None) 
                 {
                     message += "\n\nErrors are logged in the file: " + errorFile + ".\n\nWould you like to view them?";
-                    mBB = MessageBoxButtons.YesNo;
+                    messageBoxButtons = MessageBoxButtons.YesNo;
                 }
                                 
-                if (MessageBox.Show(child, message, title, mBB, messageIcon) == DialogResult.Yes)
+                if (MessageBox.Show(child, message, title, messageBoxButtons, messageIcon) == DialogResult.Yes)
                 {
                     Process.Start(errorFile);
                 }
@@ -931,12 +931,11 @@ namespace DataAnalysis
                 mainFormFilterStr += "AND (LastAdded = 'True') ";
             }
 
-            // The aux converter grid is filtered by serial number only.
-            string ctFilterStr2 = snFilterBuilder.ToString();
-
+            // The cycle grid takes every filter; the charger summary and aux converter grids only
+            // the serial numbers.
             ((DataTable)mChargerCycleSummaryListDataGridView.DataSource).DefaultView.RowFilter = mainFormFilterStr;            
             ((DataTable)ChargerSummaryDataGridView.DataSource).DefaultView.RowFilter = snFilterStr;
-            ((DataTable)AuxDcDcModeDataGridView.DataSource).DefaultView.RowFilter = ctFilterStr2;   
+            ((DataTable)AuxDcDcModeDataGridView.DataSource).DefaultView.RowFilter = snFilterStr;   
 
             // Only the visible tab's grid is recoloured.
             if (MainDisplayTabControl.SelectedIndex == 0)
