@@ -406,21 +406,21 @@ namespace DataAnalysis
 
             if (tallyGraph.ViewXY.BarSeries.Count > 0)
             {
-                int columnSelected;
-                // The chart title picks the data column to reload: Amp-Hours uses 10, Duration
+                int binSize;
+                // The chart title picks the bin size to reload with: Amp-Hours uses 10, Duration
                 // uses 1, and anything else uses 5.
                 if (tallyGraph.Title.Text == "Amp-Hours")
-                    columnSelected = 10;
+                    binSize = 10;
                 else if (tallyGraph.Title.Text == "Duration")
-                    columnSelected = 1;
+                    binSize = 1;
                 else
-                    columnSelected = 5;
+                    binSize = 5;
 
                 // allowRangeChange stays false while the graph reloads and refits, so range
                 // handlers ignore these changes. The new range is then saved as the restore range
                 // for this axis title.
                 allowRangeChange = false;
-                UpdateTallyGraph(columnSelected, tallyGraph);
+                UpdateTallyGraph(binSize, tallyGraph);
                 tallyGraph.ViewXY.FitView();
                 ChangeTallyBarWidth(tallyGraph);
                 XAxisTitleToGraphPreMinMax[tallyGraph.ViewXY.XAxes[0].Title.Text] = new Tuple<double, double>(tallyGraph.ViewXY.XAxes[0].Minimum, tallyGraph.ViewXY.XAxes[0].Maximum);

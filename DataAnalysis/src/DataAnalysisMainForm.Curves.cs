@@ -209,8 +209,8 @@ namespace DataAnalysis
                     }
 
                     // populate names for series
-                    string briefName = sDataRecordMetaData.GetFieldDefWithBriefName(YColumnNames[j]).fullName;
-                    graphTitles[j].Add(briefName + " for " + item);
+                    string fullName = sDataRecordMetaData.GetFieldDefWithBriefName(YColumnNames[j]).fullName;
+                    graphTitles[j].Add(fullName + " for " + item);
                     serialNumList[j].Add(item);
                 }
             }

@@ -275,7 +275,7 @@ namespace DataAnalysis
             charts.Add(mChargeCycleShortTermChart);
             charts.Add(mChargeCycleLongTermChart);
             double minXVal = 0, maxXVal = 0;
-            bool isFirst = true, isSecondPass = true;
+            bool isFirst = true, isFirstPoint = true;
             foreach (LightningChartUltimate chart in charts)
             {
                 // find maximum exisiting xvalue for use for realigning others
@@ -308,17 +308,17 @@ namespace DataAnalysis
                     {
                         // Shift that puts this series' last x on the shared right edge, e.g.
                         // maxXVal 500 and series max 420 gives +80, so its points run 80 later.
-                        double alignmentRatio = maxXVal - xValues.Max();
+                        double alignmentShift = maxXVal - xValues.Max();
                         for (int i = 0; i < xValues.Length; i++)
                         {
-                            double xVal = xValues[i] + alignmentRatio;
+                            double xVal = xValues[i] + alignmentShift;
                             // The first visible point of all series sets minXVal, after which it
                             // only falls, so the axis starts at the earliest shifted point;
-                            // isSecondPass is never reset, so the second chart's minimum can carry
+                            // isFirstPoint is never reset, so the second chart's minimum can carry
                             // over from the first.
-                            if (isSecondPass || xVal < minXVal)
+                            if (isFirstPoint || xVal < minXVal)
                             {
-                                isSecondPass = false;
+                                isFirstPoint = false;
                                 minXVal = xVal;
                             }
                             pls.SetXValue(i, xVal);

@@ -773,8 +773,8 @@ namespace DataAnalysis
 				terminationReasonDropDownButton.DropDownItems.Add(menuItem);
 			}
 
-			Dictionary<string, string> faultBitNamesToFullName = (Dictionary<string, string>)sDataRecordMetaData.GetFieldDefWithBriefName("FaultsCumulative").mBitFieldFullNameToBitFieldBriefName;
-			foreach (string faultBitName in faultBitNamesToFullName.Keys)
+			Dictionary<string, string> faultBitFullNameToBriefName = (Dictionary<string, string>)sDataRecordMetaData.GetFieldDefWithBriefName("FaultsCumulative").mBitFieldFullNameToBitFieldBriefName;
+			foreach (string faultBitName in faultBitFullNameToBriefName.Keys)
 			{
 				// Fault bits whose names start with "Free Fault Bit" are not offered as filters.
 				if (!Regex.IsMatch(faultBitName, "^Free Fault Bit"))
@@ -785,7 +785,7 @@ namespace DataAnalysis
 					menuItem.DisplayStyle = ToolStripItemDisplayStyle.Text;
 					// The item shows the full bit name, but its Name holds the value mapped from
 					// it in the metadata.
-					menuItem.Name = faultBitNamesToFullName[faultBitName];
+					menuItem.Name = faultBitFullNameToBriefName[faultBitName];
 					menuItem.CheckedChanged += cycleFilterMenuItem_CheckedChanged;
 					terminationReasonDropDownButton.DropDownItems.Add(menuItem);
 				}

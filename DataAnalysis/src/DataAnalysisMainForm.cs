@@ -488,16 +488,16 @@ namespace DataAnalysis {
         private void UpdateNewChargerVec(Dictionary<string, List<string>> newChargers) {
 
             foreach (KeyValuePair<string, List<string>> entry in newChargers) {
-                string chargerName = entry.Key;
-                foreach (string cidPath in entry.Value) {
-                    if (!newChargerUSBImportVec.ContainsKey(chargerName)) {
-                        newChargerUSBImportVec.Add(chargerName, new List<string>());
+                string fleetName = entry.Key;
+                foreach (string serialNum in entry.Value) {
+                    if (!newChargerUSBImportVec.ContainsKey(fleetName)) {
+                        newChargerUSBImportVec.Add(fleetName, new List<string>());
                     }
 
-                    // Paths are deduplicated per charger, so importing the same drive twice does
-                    // not queue the same cycle path twice.
-                    if (!newChargerUSBImportVec[chargerName].Contains(cidPath)) {
-                        newChargerUSBImportVec[chargerName].Add(cidPath);
+                    // Serial numbers are deduplicated per fleet, so importing the same drive twice
+                    // does not list the same charger twice.
+                    if (!newChargerUSBImportVec[fleetName].Contains(serialNum)) {
+                        newChargerUSBImportVec[fleetName].Add(serialNum);
                     }
                 }
             }
