@@ -258,11 +258,11 @@ namespace DataAnalysis
             if (e.Button == MouseButtons.Left)
             {
                 // The checkbox is toggled by clicking anywhere on the row, not only on the box.
-                int croppedIdx = FleetListBox.IndexFromPoint(e.X, e.Y);
-                if (croppedIdx >= 0 && croppedIdx < FleetListBox.Items.Count)
+                int clickedIdx = FleetListBox.IndexFromPoint(e.X, e.Y);
+                if (clickedIdx >= 0 && clickedIdx < FleetListBox.Items.Count)
                 {
                     // This cast assumes every control in FleetListBox.Controls is a CheckBox.
-                    CheckBox checkBox = (CheckBox)FleetListBox.Controls[croppedIdx];
+                    CheckBox checkBox = (CheckBox)FleetListBox.Controls[clickedIdx];
                     checkBox.Checked = !(checkBox.Checked);
                 }
             }

@@ -30,13 +30,13 @@ namespace DataAnalysis
             string BoolColumn = columnNameStartStop.Substring(0, columnNameStartStop.IndexOf(","));
             string curveName = BoolColumn + "Curve";
             string correspondingBriefName = columnNameStartStop.Substring(columnNameStartStop.IndexOf(",") + 1);
-            Dictionary<string, string> x;
-            double startNum = ChargerDataHandler.SQLiteDatabaseWrapper.GetColumnSignalToCurve(cnn, getIdle, curveName, correspondingBriefName, cycleSummaryCid, out x);
+            Dictionary<string, string> signalToCurve;
+            double startNum = ChargerDataHandler.SQLiteDatabaseWrapper.GetColumnSignalToCurve(cnn, getIdle, curveName, correspondingBriefName, cycleSummaryCid, out signalToCurve);
             List<Tuple<double, string>> curveValue = new List<Tuple<double,string>>();
 
             // When the brief name is absent the graph is left untouched and only the start time is
             // returned.
-            if (!x.ContainsKey(correspondingBriefName))
+            if (!signalToCurve.ContainsKey(correspondingBriefName))
             {
                 return startNum;
             }
@@ -44,7 +44,7 @@ namespace DataAnalysis
             // The stored text is a run of "[time,signal]" groups. Splitting on both brackets
             // leaves empty pieces between groups, which are skipped. A piece with no comma throws
             // on index 1.
-            foreach (string curveSignalStr in x[correspondingBriefName].Split(new char[] { '[', ']' }))
+            foreach (string curveSignalStr in signalToCurve[correspondingBriefName].Split(new char[] { '[', ']' }))
             {
                 if (curveSignalStr != "")
                 {
@@ -417,14 +417,14 @@ namespace DataAnalysis
             List<SeriesPoint> abnormalSeries = new List<SeriesPoint>();
 
             List<string> normalSerialNums = GetChargerListBoxCheckedSerialNums();
-            foreach (Tuple<int, float, string> dr in ChargerDataHandler.SQLiteDatabaseWrapper.GetTallyCountValues(cnn, columnName, normalSerialNums))
+            foreach (Tuple<int, float, string> cycleValue in ChargerDataHandler.SQLiteDatabaseWrapper.GetTallyCountValues(cnn, columnName, normalSerialNums))
             {
-                int colInt = dr.Item1;
-                float colValue = dr.Item2;
-                string valueType = dr.Item3;
+                int cycleCId = cycleValue.Item1;
+                float colValue = cycleValue.Item2;
+                string valueType = cycleValue.Item3;
 
                 SeriesPoint sp = new SeriesPoint();
-                sp.X = colInt;
+                sp.X = cycleCId;
                 sp.Y = colValue;
 
                 // Only "Normal Finish" and "In Progress" count as normal; every other finish type,

@@ -474,8 +474,8 @@ namespace DataAnalysis
 				string selectedChargerSerialnum =
 					chargerSummaryDataGridView.Rows[e.RowIndex].Cells["SerialNum"].FormattedValue.ToString();
 				// The temperature derate tooltip is a comma-separated list of cycle ids.
-				foreach (long ind in sSerialNumToTempDerateCycleId[selectedChargerSerialnum])
-					toolTipMsg += ind + ", ";
+				foreach (long cycleId in sSerialNumToTempDerateCycleId[selectedChargerSerialnum])
+					toolTipMsg += cycleId + ", ";
 			}
 			e.ToolTipText = toolTipMsg;
 		}
@@ -568,20 +568,20 @@ namespace DataAnalysis
 
 				// DefaultView.ToTable applies the current row filter and sort, so the totals count
 				// only the rows on display.
-				var tmp = ((DataTable) mChargerCycleSummaryListDataGridView.DataSource).DefaultView.ToTable();
+				var shownCycles = ((DataTable) mChargerCycleSummaryListDataGridView.DataSource).DefaultView.ToTable();
 				// This gives a distinct copy on SerialNum, so the count is of chargers, not
 				// cycles.
 				numOfCharger =
-					tmp.DefaultView.ToTable(true, "SerialNum")
+					shownCycles.DefaultView.ToTable(true, "SerialNum")
 						.Rows.Count.ToString();
-				numOfCycle = tmp.Rows.Count.ToString();
+				numOfCycle = shownCycles.Rows.Count.ToString();
 				// The sum is DBNull when no row has AmpHrs, which turns into "" and leaves the
 				// total at "0".
-				var res = tmp.Compute("sum(AmpHrs)", "").ToString();
+				var ampHrSum = shownCycles.Compute("sum(AmpHrs)", "").ToString();
 				// The "0.#" format keeps at most one decimal. For example, 12.34 shows as "12.3"
 				// and 12.0 shows as "12".
-				if (res.Length > 0)
-					totalAmpHr = Convert.ToDouble(res).ToString("0.#");
+				if (ampHrSum.Length > 0)
+					totalAmpHr = Convert.ToDouble(ampHrSum).ToString("0.#");
 
 				DisplayedNumOfChargerLabel.Text = numOfCharger;
 				DisplayedNumOfCycleLabel.Text = numOfCycle;

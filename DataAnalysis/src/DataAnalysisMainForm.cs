@@ -369,20 +369,20 @@ namespace DataAnalysis {
             e.ToolTipText = toolTipText;
         }
         private void cycleFilterMenuItem_CheckedChanged(object sender, EventArgs e) {
-            ToolStripDropDownButton ss = (sender as ToolStripMenuItem).OwnerItem as ToolStripDropDownButton;
+            ToolStripDropDownButton dropDownButton = (sender as ToolStripMenuItem).OwnerItem as ToolStripDropDownButton;
             // The button text keeps everything up to and including the first ':' as its fixed
             // prefix. With no ':' present, IndexOf returns -1 and the prefix becomes empty.
-            string baseButtonName = ss.Text.Substring(0, ss.Text.IndexOf(':') + 1);
+            string baseButtonName = dropDownButton.Text.Substring(0, dropDownButton.Text.IndexOf(':') + 1);
             string selectedList = " ";
             bool isSelectAll=true;
-            foreach (ToolStripMenuItem tSMI in ss.DropDownItems) {
-                if (!tSMI.Checked) {
+            foreach (ToolStripMenuItem menuItem in dropDownButton.DropDownItems) {
+                if (!menuItem.Checked) {
                     isSelectAll=false;
                 }
                 else {
                     // Each checked item is added with a trailing ", ", so the text starts with a
                     // space and, when short, ends with a separator.
-                    selectedList+= tSMI.Text+", ";
+                    selectedList+= menuItem.Text+", ";
                 }
             }
             if (isSelectAll) { selectedList = " All"; }
@@ -392,16 +392,16 @@ namespace DataAnalysis {
             else if (selectedList == " ") {
                 selectedList = " Empty";
             }
-            ss.Text = baseButtonName + selectedList;
+            dropDownButton.Text = baseButtonName + selectedList;
 
             // If another filter is narrowed down, the first cycle type option is unchecked
-            if (!isSelectAll && ss != cycleTypeDropDownButton) {
+            if (!isSelectAll && dropDownButton != cycleTypeDropDownButton) {
                 if( ((ToolStripMenuItem)cycleTypeDropDownButton.DropDownItems[0]).Checked) {
                     ((ToolStripMenuItem)cycleTypeDropDownButton.DropDownItems[0]).Checked = false;
                 }
             }
             // Keeping the dropdown open between selections
-            ss.ShowDropDown();
+            dropDownButton.ShowDropDown();
             ApplyFilterToMainForm();
         }
         private void ChargeCycleBand_ValuesChanged(Band sender, double newBeginValue, double newEndValue, ref bool cancelRendering)
@@ -461,8 +461,8 @@ namespace DataAnalysis {
 
         private void OnChargeCycleGraphPointSeriesSingleClick(object sender, EventArgs e)
         {
-            MouseEventArgs eventing = e as MouseEventArgs;
-            if (eventing.Button == MouseButtons.Right)
+            MouseEventArgs mouseArgs = e as MouseEventArgs;
+            if (mouseArgs.Button == MouseButtons.Right)
             {
                 PointLineSeries pLS = sender as PointLineSeries;
                 // The series must have been registered in the lookup when it was created,
