@@ -545,7 +545,7 @@ namespace DataAnalysis
                     object colAverageObjOp = null;
 
                     //Special Case
-                    if (dataFieldBriefName.ToString().StartsWith("CUM", true, null))
+                    if (dataFieldBriefName.StartsWith("CUM", true, null))
                     {
                         dataFieldBriefName = dataFieldBriefName.ToUpper();
                         if (serialNumToNVSData.ContainsKey(serialNum))

@@ -544,7 +544,7 @@ namespace DataAnalysis
                                             string[] algoIdAndAlgoVersionIndividual = nvsFieldValueToDisplay["DEFAULTALGOVER"].Item2.Split(',');
                                             columnValue = algoIdAndAlgoVersionIndividual[1] + "." + algoIdAndAlgoVersionIndividual[2];
                                         }
-                                        catch (Exception ex)
+                                        catch (Exception)
                                         {
                                         }
                                     }
@@ -720,7 +720,7 @@ namespace DataAnalysis
                                         // leaves the key null.
                                         columnValue = faultCounts + "." + alarmCounts.ToString("000") + (totalInterruptedCharges ?? "").PadLeft(10, '0');
                                     }
-                                    catch (Exception ex1)
+                                    catch (Exception)
                                     {
                                     }
                                     columnValues[i] = columnValue;
@@ -744,7 +744,7 @@ namespace DataAnalysis
                                             }
                                         }
                                     }
-                                    catch (Exception ex2)
+                                    catch (Exception)
                                     {
                                     }
                                     columnValues[i] = columnValue;

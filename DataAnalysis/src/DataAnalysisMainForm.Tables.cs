@@ -773,7 +773,7 @@ namespace DataAnalysis
 				terminationReasonDropDownButton.DropDownItems.Add(menuItem);
 			}
 
-			Dictionary<string, string> faultBitFullNameToBriefName = (Dictionary<string, string>)sDataRecordMetaData.GetFieldDefWithBriefName("FaultsCumulative").mBitFieldFullNameToBitFieldBriefName;
+			Dictionary<string, string> faultBitFullNameToBriefName = sDataRecordMetaData.GetFieldDefWithBriefName("FaultsCumulative").mBitFieldFullNameToBitFieldBriefName;
 			foreach (string faultBitName in faultBitFullNameToBriefName.Keys)
 			{
 				// Fault bits whose names start with "Free Fault Bit" are not offered as filters.

@@ -563,11 +563,11 @@ namespace DataAnalysis {
             }
 
             // In either case, we move the legend boxes in front of the graphs in the full render mode, and back as needed
-            ChargerUseCaseGraph.View3D.LegendBox.Visible = (((Control)ChargerUseCaseGraph).Parent == splitContainer3.Panel1);
-            CycleDurationVsCycleGraph.ViewXY.LegendBox.Visible = (((Control)CycleDurationVsCycleGraph).Parent == splitContainer3.Panel1);
-            BattTempMaxVsCycleGraph.ViewXY.LegendBox.Visible = (((Control)BattTempMaxVsCycleGraph).Parent == splitContainer3.Panel1);
-            AHrReturnVsCycleGraph.ViewXY.LegendBox.Visible = (((Control)AHrReturnVsCycleGraph).Parent == splitContainer3.Panel1);
-            PackVoltVsCycleGraph.ViewXY.LegendBox.Visible = (((Control)PackVoltVsCycleGraph).Parent == splitContainer3.Panel1);
+            ChargerUseCaseGraph.View3D.LegendBox.Visible = (ChargerUseCaseGraph.Parent == splitContainer3.Panel1);
+            CycleDurationVsCycleGraph.ViewXY.LegendBox.Visible = (CycleDurationVsCycleGraph.Parent == splitContainer3.Panel1);
+            BattTempMaxVsCycleGraph.ViewXY.LegendBox.Visible = (BattTempMaxVsCycleGraph.Parent == splitContainer3.Panel1);
+            AHrReturnVsCycleGraph.ViewXY.LegendBox.Visible = (AHrReturnVsCycleGraph.Parent == splitContainer3.Panel1);
+            PackVoltVsCycleGraph.ViewXY.LegendBox.Visible = (PackVoltVsCycleGraph.Parent == splitContainer3.Panel1);
 
             ChangeChargerSummaryRowColor();
             splitContainer3.Panel1.ResumeLayout();
