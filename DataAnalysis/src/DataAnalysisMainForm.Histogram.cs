@@ -184,7 +184,7 @@ namespace DataAnalysis
             return storeImage;
         }
 
-        //added to change bar width of tally chart after we know how many bins there are, called from sheetTabControl_SelectedIndexChanged
+        // Changes the bar width of a tally chart once the number of bins is known.
         private void ChangeTallyBarWidth(LightningChartUltimate graph) {
             const float DEFAULT_FONT_SIZE = 13.0f;
             // BarSeries[0] must exist. The resize only runs once it has values.
