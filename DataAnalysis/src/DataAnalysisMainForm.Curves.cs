@@ -322,7 +322,7 @@ namespace DataAnalysis
                         // random colour, which can change on every redraw.
                         colorIdx = Convert.ToInt32(serialNumToChargerCId_Fleet[chargerSerialNum]["CId"]) % DefaultColors.SeriesForBlackBackground.Length;
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
                         colorIdx = (new Random(DateTime.Now.Millisecond)).Next(DefaultColors.SeriesForBlackBackground.Length);
                     }

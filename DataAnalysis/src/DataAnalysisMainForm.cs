@@ -70,7 +70,6 @@ namespace DataAnalysis {
                 GridColumnBinding.Attach(grid);
                 GridCellToolTips.Attach(grid, toolTip);
             }
-            string[] verParts = Application.ProductVersion.Split('.');
             string gitHash = "";
             if (File.Exists("./GitHash.txt"))
             {
