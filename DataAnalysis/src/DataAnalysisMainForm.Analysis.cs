@@ -374,10 +374,10 @@ namespace DataAnalysis
             Tuple<bool, double> XMax = new Tuple<bool, double>(true, 0.0);
             List<Tuple<bool, double>> YMins = new List<Tuple<bool, double>>();
             List<Tuple<bool, double>> YMaxs = new List<Tuple<bool, double>>();
-            int tlsYAxisCnt = mChargeCycleShortTermChart.ViewXY.YAxes.Count;
+            int yAxisCount = mChargeCycleShortTermChart.ViewXY.YAxes.Count;
             YMins.Clear();
             YMaxs.Clear();
-            for (int i = 0; i < tlsYAxisCnt; ++i)
+            for (int i = 0; i < yAxisCount; ++i)
             {
                 YMins.Add(new Tuple<bool, double>(true, 0.0));
                 YMaxs.Add(new Tuple<bool, double>(true, 0.0));
@@ -420,7 +420,7 @@ namespace DataAnalysis
                 this.mChargeCycleLongTermChart.ViewXY.Bands[0].ValueBegin = left;
             }
 
-            for (int i = 0; i < tlsYAxisCnt; ++i)
+            for (int i = 0; i < yAxisCount; ++i)
             {
                 if (!YMins[i].Item1 && !YMaxs[i].Item1)
                 {
@@ -756,19 +756,19 @@ namespace DataAnalysis
                     {
                         // This is the mean of x = 0..count-1, which is (count-1)/2. For example, 5
                         // values give 2.
-                        double colNameAve = (count - 1) * count / 2 / count;
+                        double xAverage = (count - 1) * count / 2 / count;
                         double topSummation = 0;
                         double bottomSummation = 0;
                         double x = 0;
-                        foreach (DataRow testWhichCycleRow in selectedData.Rows)
+                        foreach (DataRow cycleRow in selectedData.Rows)
                         {
                             double y;
                             // Only rows that parse advance x, so non-numeric rows are skipped
                             // without leaving gaps.
-                            if (double.TryParse(testWhichCycleRow[colName].ToString(), out y))
+                            if (double.TryParse(cycleRow[colName].ToString(), out y))
                             {
-                                topSummation += (x - colNameAve) * (y - average);
-                                bottomSummation += Math.Pow(x - colNameAve, 2);
+                                topSummation += (x - xAverage) * (y - average);
+                                bottomSummation += Math.Pow(x - xAverage, 2);
                                 ++x;
                             }
                         }

@@ -40,25 +40,25 @@ namespace DataAnalysis
                     }
 
                     // Turn the raw data into BIN's so multiple similar values will add to the same bar (making them thicker and easier to read)
-                    double binTemp;
-                    if (Double.TryParse(inputRow["Criteria Average"].ToString(), out binTemp)) {
+                    double criteriaAverage;
+                    if (Double.TryParse(inputRow["Criteria Average"].ToString(), out criteriaAverage)) {
                         // Rounds down onto a multiple of binSize, so 37.8 with binSize 5 gives 7.56,
                         // then 7, then bin 35, and -7 gives bin -10. The bar label later shows this
                         // as "35 ~ 40".
-                        int criteriaAverageTemp = (int)Math.Floor(binTemp / binSize) * binSize;
+                        int bin = (int)Math.Floor(criteriaAverage / binSize) * binSize;
                         // Make sure we have a data bucket for this value
-                        if (!histogramData[algoID].ContainsKey(criteriaAverageTemp)) {
-                            histogramData[algoID].Add(criteriaAverageTemp, 0);
+                        if (!histogramData[algoID].ContainsKey(bin)) {
+                            histogramData[algoID].Add(bin, 0);
                         }
-                        histogramData[algoID][criteriaAverageTemp]++;
+                        histogramData[algoID][bin]++;
 
                         // keep track of min/max values so we know where the bars will be located so we can set the graph's ranges.
-                        if (!minVerified || criteriaAverageTemp < histogramMin) {
-                            histogramMin = criteriaAverageTemp;
+                        if (!minVerified || bin < histogramMin) {
+                            histogramMin = bin;
                             minVerified = true;
                         }
-                        if (!maxVerified || criteriaAverageTemp > histogramMax) {
-                            histogramMax = criteriaAverageTemp;
+                        if (!maxVerified || bin > histogramMax) {
+                            histogramMax = bin;
                             maxVerified = true;
                         }
                     }

@@ -286,10 +286,10 @@ namespace DataAnalysis {
                 double deltaTallyBar = (tallyGraph.ViewXY.BarSeries[0].BarThickness) / ((tallyGraph.Size.Width) / range);
                 // The left edge is not allowed past the first bar's location minus one bar width.
                 // This keeps the first bar fully visible while the width of the range is kept.
-                double tallyBarMax = tallyGraph.ViewXY.BarSeries[0].Values[0].Location - deltaTallyBar;
-                if (newMin < tallyBarMax)
+                double leftEdgeLimit = tallyGraph.ViewXY.BarSeries[0].Values[0].Location - deltaTallyBar;
+                if (newMin < leftEdgeLimit)
                 {
-                    newMin = tallyBarMax;
+                    newMin = leftEdgeLimit;
                     newMax = range + newMin;
                     axis.SetRange(newMin, newMax);
                     return;
