@@ -803,7 +803,7 @@ namespace DataAnalysis
             Dictionary<string, Tuple<CIDManageNVS.NewNVSParam_t, string, bool>> nvsFieldToDisplayValue = InputConditioner.GetNVSFieldValueToDisplay(
                 currentNVSData, serialNumToIsCobs[serialNum], SupportFolderPath);
 
-            string syslogPath = serialNumToSyslog[serialNum];
+            string syslog = serialNumToSyslog[serialNum];
 
             // To get schema version for input NVS.bin file
 
@@ -835,7 +835,7 @@ namespace DataAnalysis
                 title = "Summary for " + serialNum;
             }
 
-            Summary summary = new Summary(title , SupportFolderPath, jsonData, syslogPath, accessLevel);
+            new Summary(title , SupportFolderPath, jsonData, syslog, accessLevel);
         }
 
         private void ShowTimelineForm(string serialNum)
