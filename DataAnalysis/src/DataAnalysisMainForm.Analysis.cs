@@ -22,41 +22,40 @@ namespace DataAnalysis
         /// </summary>
         private Tuple<Tuple<bool, double>, Tuple<bool, double>> GetAxesMinMax(Arction.LightningChartUltimate.SeriesXY.PointLineSeries pls, Tuple<bool, double> XMin, Tuple<bool, double> XMax, List<Tuple<bool, double>> YMins, List<Tuple<bool, double>> YMaxs)
         {
-            double yMin_, yMax_;
-            if (pls.GetXMinMax(out yMin_, out yMax_))
+            double upper, lower;
+            if (pls.GetXMinMax(out upper, out lower))
             {
-                // Despite their names, yMax_ holds the smaller X after this swap and yMin_ the
-                // larger. The X checks below and the range passed to GetMinMaxFromXRange rely on
-                // that order.
-                if (yMax_ > yMin_)
+                // GetXMinMax fills them the other way round, so this swap leaves the smaller X in
+                // lower and the larger in upper. The X checks below and the range passed to
+                // GetMinMaxFromXRange rely on that order.
+                if (lower > upper)
                 {
-                    double temp = yMin_;
-                    yMin_ = yMax_;
-                    yMax_ = temp;
+                    double temp = upper;
+                    upper = lower;
+                    lower = temp;
                 }
 
-                if (XMin.Item1 || yMax_ < XMin.Item2)
+                if (XMin.Item1 || lower < XMin.Item2)
                 {
-                    XMin = new Tuple<bool, double>(false, yMax_);
+                    XMin = new Tuple<bool, double>(false, lower);
                 }
-                if (XMax.Item1 || yMin_ > XMax.Item2)
+                if (XMax.Item1 || upper > XMax.Item2)
                 {
-                    XMax = new Tuple<bool, double>(false, yMin_);
+                    XMax = new Tuple<bool, double>(false, upper);
                 }
 
                 int yAxisIdx = pls.AssignYAxisIndex;
-                // Asks for the Y extent within this series' own X span. As written, the out values
-                // land with the smaller Y in yMax_ and the larger in yMin_, which is how the
-                // comparisons below use them.
-                if (pls.GetMinMaxFromXRange(out yMax_, out yMin_, yMax_, yMin_, false))
+                // Asks for the Y extent within this series' own X span. The smaller Y lands in
+                // lower and the larger in upper, which is how the comparisons below use them.
+                if (pls.GetMinMaxFromXRange(out lower, out upper, lower, upper, false))
                 {
-                    if (YMins[yAxisIdx].Item1 || yMax_ < YMins[yAxisIdx].Item2)
+                    if (YMins[yAxisIdx].Item1 || lower < YMins[yAxisIdx].Item2)
                     {
-                        YMins[yAxisIdx] = new Tuple<bool, double>(false, yMax_);
+                        YMins[yAxisIdx] = new Tuple<bool, double>(false, lower);
                     }
-                    if (YMaxs[yAxisIdx].Item1 || yMin_ > YMaxs[yAxisIdx].Item2)
+                    if (YMaxs[yAxisIdx].Item1 || upper > YMaxs[yAxisIdx].Item2)
                     {
-                        YMaxs[yAxisIdx] = new Tuple<bool, double>(false, yMin_);
+                        YMaxs[yAxisIdx] = new Tuple<bool, double>(false, upper);
                     }
                 }
             }
@@ -126,7 +125,7 @@ namespace DataAnalysis
                 int v2ub = (rowIdx + 1) * binSize2;
                 // Rows are filtered once per value2 bin, so the inner loop only scans the indices
                 // already inside this row's range.
-                List<int> indicesWithinRange = GetIndiesWithinRange(values2, v2lb, v2ub);
+                List<int> indicesWithinRange = GetIndicesWithinRange(values2, v2lb, v2ub);
                 for (int colIdx = 0; colIdx < numOfBinsForV1; ++colIdx)
                 {
                     int cnt = 0;
@@ -135,7 +134,7 @@ namespace DataAnalysis
                     foreach (int i in indicesWithinRange)
                     {
                         // Bins are half-open, with the lower bound inclusive and the upper bound
-                        // exclusive, matching GetIndiesWithinRange.
+                        // exclusive, matching GetIndicesWithinRange.
                         if (values1[i] >= v1lb && values1[i] < v1ub)
                         {
                             ++cnt;
@@ -150,10 +149,10 @@ namespace DataAnalysis
 
             // Scales the palette so its steps evenly divide 0..maxNumOfBinValue; step 0 is left as
             // it is. For example, 5 steps and a peak of 8 give limits of 2, 4, 6 and 8.
-            int numOfPalletColor = surfaceMeshSeries3DAcrossCycles.ContourPalette.Steps.Count;
-            for (int i = 1; i < numOfPalletColor; ++i)
+            int numOfPaletteColor = surfaceMeshSeries3DAcrossCycles.ContourPalette.Steps.Count;
+            for (int i = 1; i < numOfPaletteColor; ++i)
             {
-                surfaceMeshSeries3DAcrossCycles.ContourPalette.Steps[i].MaxValue = maxNumOfBinValue * ((double)i / ((double)numOfPalletColor - 1));
+                surfaceMeshSeries3DAcrossCycles.ContourPalette.Steps[i].MaxValue = maxNumOfBinValue * ((double)i / ((double)numOfPaletteColor - 1));
             }
 
             // An empty mesh is replaced with a single zero point, so the series always has data to
@@ -180,17 +179,17 @@ namespace DataAnalysis
         /// Returns the positions whose value lies in [min, max), with min inclusive and max
         /// exclusive.
         /// </summary>
-        private List<int> GetIndiesWithinRange(List<float> values, float min, float max)
+        private List<int> GetIndicesWithinRange(List<float> values, float min, float max)
         {
-            List<int> indicies = new List<int>();
+            List<int> indices = new List<int>();
             for (int i = 0; i < values.Count; ++i)
             {
                 if (values[i] >= min && values[i] < max)
                 {
-                    indicies.Add(i);
+                    indices.Add(i);
                 }
             }
-            return indicies;
+            return indices;
         }
 
         /// <summary>
@@ -375,10 +374,10 @@ namespace DataAnalysis
             Tuple<bool, double> XMax = new Tuple<bool, double>(true, 0.0);
             List<Tuple<bool, double>> YMins = new List<Tuple<bool, double>>();
             List<Tuple<bool, double>> YMaxs = new List<Tuple<bool, double>>();
-            int tlsYAxisCnt = mChargeCycleShortTermChart.ViewXY.YAxes.Count;
+            int yAxisCount = mChargeCycleShortTermChart.ViewXY.YAxes.Count;
             YMins.Clear();
             YMaxs.Clear();
-            for (int i = 0; i < tlsYAxisCnt; ++i)
+            for (int i = 0; i < yAxisCount; ++i)
             {
                 YMins.Add(new Tuple<bool, double>(true, 0.0));
                 YMaxs.Add(new Tuple<bool, double>(true, 0.0));
@@ -421,7 +420,7 @@ namespace DataAnalysis
                 this.mChargeCycleLongTermChart.ViewXY.Bands[0].ValueBegin = left;
             }
 
-            for (int i = 0; i < tlsYAxisCnt; ++i)
+            for (int i = 0; i < yAxisCount; ++i)
             {
                 if (!YMins[i].Item1 && !YMaxs[i].Item1)
                 {
@@ -546,7 +545,7 @@ namespace DataAnalysis
                     object colAverageObjOp = null;
 
                     //Special Case
-                    if (dataFieldBriefName.ToString().StartsWith("CUM", true, null))
+                    if (dataFieldBriefName.StartsWith("CUM", true, null))
                     {
                         dataFieldBriefName = dataFieldBriefName.ToUpper();
                         if (serialNumToNVSData.ContainsKey(serialNum))
@@ -717,7 +716,7 @@ namespace DataAnalysis
         /// Fits a least-squares line to colName in row order, using x = 0, 1, 2, and so on, for
         /// each distinct displayColNames combination. It reports the arctangent of the slope.
         /// </summary>
-        private DataTable AnalyzeChargerTrent(string colName, params string[] displayColNames)
+        private DataTable AnalyzeChargerTrend(string colName, params string[] displayColNames)
         {
             DataTable data = ((DataTable)mChargerCycleSummaryListDataGridView.DataSource).DefaultView.ToTable();
             DataTable problemTable = new DataTable();
@@ -757,19 +756,19 @@ namespace DataAnalysis
                     {
                         // This is the mean of x = 0..count-1, which is (count-1)/2. For example, 5
                         // values give 2.
-                        double colNameAve = (count - 1) * count / 2 / count;
+                        double xAverage = (count - 1) * count / 2 / count;
                         double topSummation = 0;
                         double bottomSummation = 0;
                         double x = 0;
-                        foreach (DataRow testWhichCycleRow in selectedData.Rows)
+                        foreach (DataRow cycleRow in selectedData.Rows)
                         {
                             double y;
                             // Only rows that parse advance x, so non-numeric rows are skipped
                             // without leaving gaps.
-                            if (double.TryParse(testWhichCycleRow[colName].ToString(), out y))
+                            if (double.TryParse(cycleRow[colName].ToString(), out y))
                             {
-                                topSummation += (x - colNameAve) * (y - average);
-                                bottomSummation += Math.Pow(x - colNameAve, 2);
+                                topSummation += (x - xAverage) * (y - average);
+                                bottomSummation += Math.Pow(x - xAverage, 2);
                                 ++x;
                             }
                         }
@@ -876,7 +875,7 @@ namespace DataAnalysis
             string[] stages = sDataRecordMetaData.GetFieldDefWithBriefName("StatusCumulative").mBitFieldToBitFieldBriefName.Values
                 .Select(bit => bit.Replace("LT80", "Bulk").Replace("GT80", "Abs").Replace("FIN", "Fin").Replace("COMPL", "Compl")).ToArray();
             html.Append("<h2>Interrupted Charges by Stage (%)</h2>").Append(DataTableToHTML(AnalyzeInterruptedCount(stages, 2)));
-            html.Append("<h2>Amp-Hours Returned Trend</h2>").Append(DataTableToHTML(AnalyzeChargerTrent("AmpHrs", "SerialNum", "AlgoID")));
+            html.Append("<h2>Amp-Hours Returned Trend</h2>").Append(DataTableToHTML(AnalyzeChargerTrend("AmpHrs", "SerialNum", "AlgoID")));
             html.Append("<h2>Software Versions</h2>").Append(DataTableToHTML(SoftwareCount("Chargers", "SerialNum", "Software Version")));
             html.Append("</body></html>");
 

@@ -101,13 +101,13 @@ namespace DataAnalysis
 
         void OnGraphSeriesMouseOverOn(object pls, EventArgs e)
         {
-            PointLineSeries pointLinseSeries = (PointLineSeries)pls;
+            PointLineSeries pointLineSeries = (PointLineSeries)pls;
             Point mousePos = this.PointToClient(Cursor.Position);
             // The offset moves the tooltip clear of the cursor; the tooltip goes away after 3.8
             // seconds.
             mousePos.X += 15;
             mousePos.Y += 35;
-            toolTip.Show(pointLinseSeries.Title.Text, this, mousePos, 3800);
+            toolTip.Show(pointLineSeries.Title.Text, this, mousePos, 3800);
         }
 
         private void chargerListBoxClickTimer_Tick(object sender, EventArgs e)
@@ -258,11 +258,11 @@ namespace DataAnalysis
             if (e.Button == MouseButtons.Left)
             {
                 // The checkbox is toggled by clicking anywhere on the row, not only on the box.
-                int croppedIdx = FleetListBox.IndexFromPoint(e.X, e.Y);
-                if (croppedIdx >= 0 && croppedIdx < FleetListBox.Items.Count)
+                int clickedIdx = FleetListBox.IndexFromPoint(e.X, e.Y);
+                if (clickedIdx >= 0 && clickedIdx < FleetListBox.Items.Count)
                 {
                     // This cast assumes every control in FleetListBox.Controls is a CheckBox.
-                    CheckBox checkBox = (CheckBox)FleetListBox.Controls[croppedIdx];
+                    CheckBox checkBox = (CheckBox)FleetListBox.Controls[clickedIdx];
                     checkBox.Checked = !(checkBox.Checked);
                 }
             }
@@ -406,21 +406,21 @@ namespace DataAnalysis
 
             if (tallyGraph.ViewXY.BarSeries.Count > 0)
             {
-                int columnSelected;
-                // The chart title picks the data column to reload: Amp-Hours uses 10, Duration
+                int binSize;
+                // The chart title picks the bin size to reload with: Amp-Hours uses 10, Duration
                 // uses 1, and anything else uses 5.
                 if (tallyGraph.Title.Text == "Amp-Hours")
-                    columnSelected = 10;
+                    binSize = 10;
                 else if (tallyGraph.Title.Text == "Duration")
-                    columnSelected = 1;
+                    binSize = 1;
                 else
-                    columnSelected = 5;
+                    binSize = 5;
 
                 // allowRangeChange stays false while the graph reloads and refits, so range
                 // handlers ignore these changes. The new range is then saved as the restore range
                 // for this axis title.
                 allowRangeChange = false;
-                UpdateTallyGraph(columnSelected, tallyGraph);
+                UpdateTallyGraph(binSize, tallyGraph);
                 tallyGraph.ViewXY.FitView();
                 ChangeTallyBarWidth(tallyGraph);
                 XAxisTitleToGraphPreMinMax[tallyGraph.ViewXY.XAxes[0].Title.Text] = new Tuple<double, double>(tallyGraph.ViewXY.XAxes[0].Minimum, tallyGraph.ViewXY.XAxes[0].Maximum);

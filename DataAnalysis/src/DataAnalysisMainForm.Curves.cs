@@ -30,13 +30,13 @@ namespace DataAnalysis
             string BoolColumn = columnNameStartStop.Substring(0, columnNameStartStop.IndexOf(","));
             string curveName = BoolColumn + "Curve";
             string correspondingBriefName = columnNameStartStop.Substring(columnNameStartStop.IndexOf(",") + 1);
-            Dictionary<string, string> x;
-            double startNum = ChargerDataHandler.SQLiteDatabaseWrapper.GetColumnSignalToCurve(cnn, getIdle, curveName, correspondingBriefName, cycleSummaryCid, out x);
+            Dictionary<string, string> signalToCurve;
+            double startNum = ChargerDataHandler.SQLiteDatabaseWrapper.GetColumnSignalToCurve(cnn, getIdle, curveName, correspondingBriefName, cycleSummaryCid, out signalToCurve);
             List<Tuple<double, string>> curveValue = new List<Tuple<double,string>>();
 
             // When the brief name is absent the graph is left untouched and only the start time is
             // returned.
-            if (!x.ContainsKey(correspondingBriefName))
+            if (!signalToCurve.ContainsKey(correspondingBriefName))
             {
                 return startNum;
             }
@@ -44,7 +44,7 @@ namespace DataAnalysis
             // The stored text is a run of "[time,signal]" groups. Splitting on both brackets
             // leaves empty pieces between groups, which are skipped. A piece with no comma throws
             // on index 1.
-            foreach (string curveSignalStr in x[correspondingBriefName].Split(new char[] { '[', ']' }))
+            foreach (string curveSignalStr in signalToCurve[correspondingBriefName].Split(new char[] { '[', ']' }))
             {
                 if (curveSignalStr != "")
                 {
@@ -209,8 +209,8 @@ namespace DataAnalysis
                     }
 
                     // populate names for series
-                    string briefName = sDataRecordMetaData.GetFieldDefWithBriefName(YColumnNames[j]).fullName;
-                    graphTitles[j].Add(briefName + " for " + item);
+                    string fullName = sDataRecordMetaData.GetFieldDefWithBriefName(YColumnNames[j]).fullName;
+                    graphTitles[j].Add(fullName + " for " + item);
                     serialNumList[j].Add(item);
                 }
             }
@@ -322,7 +322,7 @@ namespace DataAnalysis
                         // random colour, which can change on every redraw.
                         colorIdx = Convert.ToInt32(serialNumToChargerCId_Fleet[chargerSerialNum]["CId"]) % DefaultColors.SeriesForBlackBackground.Length;
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
                         colorIdx = (new Random(DateTime.Now.Millisecond)).Next(DefaultColors.SeriesForBlackBackground.Length);
                     }
@@ -417,14 +417,14 @@ namespace DataAnalysis
             List<SeriesPoint> abnormalSeries = new List<SeriesPoint>();
 
             List<string> normalSerialNums = GetChargerListBoxCheckedSerialNums();
-            foreach (Tuple<int, float, string> dr in ChargerDataHandler.SQLiteDatabaseWrapper.GetTallyCountValues(cnn, columnName, normalSerialNums))
+            foreach (Tuple<int, float, string> cycleValue in ChargerDataHandler.SQLiteDatabaseWrapper.GetTallyCountValues(cnn, columnName, normalSerialNums))
             {
-                int colInt = dr.Item1;
-                float colValue = dr.Item2;
-                string valueType = dr.Item3;
+                int cycleCId = cycleValue.Item1;
+                float colValue = cycleValue.Item2;
+                string valueType = cycleValue.Item3;
 
                 SeriesPoint sp = new SeriesPoint();
-                sp.X = colInt;
+                sp.X = cycleCId;
                 sp.Y = colValue;
 
                 // Only "Normal Finish" and "In Progress" count as normal; every other finish type,
@@ -544,7 +544,7 @@ namespace DataAnalysis
                                             string[] algoIdAndAlgoVersionIndividual = nvsFieldValueToDisplay["DEFAULTALGOVER"].Item2.Split(',');
                                             columnValue = algoIdAndAlgoVersionIndividual[1] + "." + algoIdAndAlgoVersionIndividual[2];
                                         }
-                                        catch (Exception ex)
+                                        catch (Exception)
                                         {
                                         }
                                     }
@@ -720,7 +720,7 @@ namespace DataAnalysis
                                         // leaves the key null.
                                         columnValue = faultCounts + "." + alarmCounts.ToString("000") + (totalInterruptedCharges ?? "").PadLeft(10, '0');
                                     }
-                                    catch (Exception ex1)
+                                    catch (Exception)
                                     {
                                     }
                                     columnValues[i] = columnValue;
@@ -744,7 +744,7 @@ namespace DataAnalysis
                                             }
                                         }
                                     }
-                                    catch (Exception ex2)
+                                    catch (Exception)
                                     {
                                     }
                                     columnValues[i] = columnValue;

@@ -420,8 +420,8 @@ namespace DataAnalysis
 			DataGridViewCellToolTipTextNeededEventArgs e)
 		{
 			var chargerSummaryDataGridView = sender as DataGridView;
-			int numOfFaultsColomnIndex = chargerSummaryDataGridView.Columns["Faults"].Index;
-			int numOfAlarmsColomnIndex = chargerSummaryDataGridView.Columns["Alarms"].Index;
+			int numOfFaultsColumnIndex = chargerSummaryDataGridView.Columns["Faults"].Index;
+			int numOfAlarmsColumnIndex = chargerSummaryDataGridView.Columns["Alarms"].Index;
 			int tempDerateColIndex = chargerSummaryDataGridView.Columns["TempDerate"].Index;
 			string toolTipMsg = "Right Click to View Detailed Charger Summary or Save to CSV.";
 
@@ -429,7 +429,7 @@ namespace DataAnalysis
 			if (e.RowIndex == -1)
 				toolTipMsg = "Click to Sort This Column.\nRight Click to Add an " +
 							 "Average Cycle Summary Column.\nDrag a Column Header to Re-order Table.\n";
-			else if ((e.ColumnIndex == numOfFaultsColomnIndex || e.ColumnIndex == numOfAlarmsColomnIndex)
+			else if ((e.ColumnIndex == numOfFaultsColumnIndex || e.ColumnIndex == numOfAlarmsColumnIndex)
 					 &&
 					 chargerSummaryDataGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString() !=
 					 "None")
@@ -439,7 +439,7 @@ namespace DataAnalysis
 					chargerSummaryDataGridView.Rows[e.RowIndex].Cells["SerialNum"].FormattedValue.ToString();
 				Dictionary<string, List<long>> serialNumToCyclesWithAlarms = sSerialNumToAlarmsCycleId;
 				string columnName = "Cumulative Alarms";
-				if (e.ColumnIndex == numOfFaultsColomnIndex)
+				if (e.ColumnIndex == numOfFaultsColumnIndex)
 				{
 					serialNumToCyclesWithAlarms = sSerialNumToFaultsCycleId;
 					columnName = "Cumulative Faults";
@@ -474,8 +474,8 @@ namespace DataAnalysis
 				string selectedChargerSerialnum =
 					chargerSummaryDataGridView.Rows[e.RowIndex].Cells["SerialNum"].FormattedValue.ToString();
 				// The temperature derate tooltip is a comma-separated list of cycle ids.
-				foreach (long ind in sSerialNumToTempDerateCycleId[selectedChargerSerialnum])
-					toolTipMsg += ind + ", ";
+				foreach (long cycleId in sSerialNumToTempDerateCycleId[selectedChargerSerialnum])
+					toolTipMsg += cycleId + ", ";
 			}
 			e.ToolTipText = toolTipMsg;
 		}
@@ -568,20 +568,20 @@ namespace DataAnalysis
 
 				// DefaultView.ToTable applies the current row filter and sort, so the totals count
 				// only the rows on display.
-				var tmp = ((DataTable) mChargerCycleSummaryListDataGridView.DataSource).DefaultView.ToTable();
+				var shownCycles = ((DataTable) mChargerCycleSummaryListDataGridView.DataSource).DefaultView.ToTable();
 				// This gives a distinct copy on SerialNum, so the count is of chargers, not
 				// cycles.
 				numOfCharger =
-					tmp.DefaultView.ToTable(true, "SerialNum")
+					shownCycles.DefaultView.ToTable(true, "SerialNum")
 						.Rows.Count.ToString();
-				numOfCycle = tmp.Rows.Count.ToString();
+				numOfCycle = shownCycles.Rows.Count.ToString();
 				// The sum is DBNull when no row has AmpHrs, which turns into "" and leaves the
 				// total at "0".
-				var res = tmp.Compute("sum(AmpHrs)", "").ToString();
+				var ampHrSum = shownCycles.Compute("sum(AmpHrs)", "").ToString();
 				// The "0.#" format keeps at most one decimal. For example, 12.34 shows as "12.3"
 				// and 12.0 shows as "12".
-				if (res.Length > 0)
-					totalAmpHr = Convert.ToDouble(res).ToString("0.#");
+				if (ampHrSum.Length > 0)
+					totalAmpHr = Convert.ToDouble(ampHrSum).ToString("0.#");
 
 				DisplayedNumOfChargerLabel.Text = numOfCharger;
 				DisplayedNumOfCycleLabel.Text = numOfCycle;
@@ -773,8 +773,8 @@ namespace DataAnalysis
 				terminationReasonDropDownButton.DropDownItems.Add(menuItem);
 			}
 
-			Dictionary<string, string> faultBitNamesToFullName = (Dictionary<string, string>)sDataRecordMetaData.GetFieldDefWithBriefName("FaultsCumulative").mBitFieldFullNameToBitFieldBriefName;
-			foreach (string faultBitName in faultBitNamesToFullName.Keys)
+			Dictionary<string, string> faultBitFullNameToBriefName = sDataRecordMetaData.GetFieldDefWithBriefName("FaultsCumulative").mBitFieldFullNameToBitFieldBriefName;
+			foreach (string faultBitName in faultBitFullNameToBriefName.Keys)
 			{
 				// Fault bits whose names start with "Free Fault Bit" are not offered as filters.
 				if (!Regex.IsMatch(faultBitName, "^Free Fault Bit"))
@@ -785,7 +785,7 @@ namespace DataAnalysis
 					menuItem.DisplayStyle = ToolStripItemDisplayStyle.Text;
 					// The item shows the full bit name, but its Name holds the value mapped from
 					// it in the metadata.
-					menuItem.Name = faultBitNamesToFullName[faultBitName];
+					menuItem.Name = faultBitFullNameToBriefName[faultBitName];
 					menuItem.CheckedChanged += cycleFilterMenuItem_CheckedChanged;
 					terminationReasonDropDownButton.DropDownItems.Add(menuItem);
 				}

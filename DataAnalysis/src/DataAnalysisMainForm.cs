@@ -70,7 +70,6 @@ namespace DataAnalysis {
                 GridColumnBinding.Attach(grid);
                 GridCellToolTips.Attach(grid, toolTip);
             }
-            string[] verParts = Application.ProductVersion.Split('.');
             string gitHash = "";
             if (File.Exists("./GitHash.txt"))
             {
@@ -287,10 +286,10 @@ namespace DataAnalysis {
                 double deltaTallyBar = (tallyGraph.ViewXY.BarSeries[0].BarThickness) / ((tallyGraph.Size.Width) / range);
                 // The left edge is not allowed past the first bar's location minus one bar width.
                 // This keeps the first bar fully visible while the width of the range is kept.
-                double tallyBarMax = tallyGraph.ViewXY.BarSeries[0].Values[0].Location - deltaTallyBar;
-                if (newMin < tallyBarMax)
+                double leftEdgeLimit = tallyGraph.ViewXY.BarSeries[0].Values[0].Location - deltaTallyBar;
+                if (newMin < leftEdgeLimit)
                 {
-                    newMin = tallyBarMax;
+                    newMin = leftEdgeLimit;
                     newMax = range + newMin;
                     axis.SetRange(newMin, newMax);
                     return;
@@ -369,20 +368,20 @@ namespace DataAnalysis {
             e.ToolTipText = toolTipText;
         }
         private void cycleFilterMenuItem_CheckedChanged(object sender, EventArgs e) {
-            ToolStripDropDownButton ss = (sender as ToolStripMenuItem).OwnerItem as ToolStripDropDownButton;
+            ToolStripDropDownButton dropDownButton = (sender as ToolStripMenuItem).OwnerItem as ToolStripDropDownButton;
             // The button text keeps everything up to and including the first ':' as its fixed
             // prefix. With no ':' present, IndexOf returns -1 and the prefix becomes empty.
-            string baseButtonName = ss.Text.Substring(0, ss.Text.IndexOf(':') + 1);
+            string baseButtonName = dropDownButton.Text.Substring(0, dropDownButton.Text.IndexOf(':') + 1);
             string selectedList = " ";
             bool isSelectAll=true;
-            foreach (ToolStripMenuItem tSMI in ss.DropDownItems) {
-                if (!tSMI.Checked) {
+            foreach (ToolStripMenuItem menuItem in dropDownButton.DropDownItems) {
+                if (!menuItem.Checked) {
                     isSelectAll=false;
                 }
                 else {
                     // Each checked item is added with a trailing ", ", so the text starts with a
                     // space and, when short, ends with a separator.
-                    selectedList+= tSMI.Text+", ";
+                    selectedList+= menuItem.Text+", ";
                 }
             }
             if (isSelectAll) { selectedList = " All"; }
@@ -392,16 +391,16 @@ namespace DataAnalysis {
             else if (selectedList == " ") {
                 selectedList = " Empty";
             }
-            ss.Text = baseButtonName + selectedList;
+            dropDownButton.Text = baseButtonName + selectedList;
 
             // If another filter is narrowed down, the first cycle type option is unchecked
-            if (!isSelectAll && ss != cycleTypeDropDownButton) {
+            if (!isSelectAll && dropDownButton != cycleTypeDropDownButton) {
                 if( ((ToolStripMenuItem)cycleTypeDropDownButton.DropDownItems[0]).Checked) {
                     ((ToolStripMenuItem)cycleTypeDropDownButton.DropDownItems[0]).Checked = false;
                 }
             }
             // Keeping the dropdown open between selections
-            ss.ShowDropDown();
+            dropDownButton.ShowDropDown();
             ApplyFilterToMainForm();
         }
         private void ChargeCycleBand_ValuesChanged(Band sender, double newBeginValue, double newEndValue, ref bool cancelRendering)
@@ -461,8 +460,8 @@ namespace DataAnalysis {
 
         private void OnChargeCycleGraphPointSeriesSingleClick(object sender, EventArgs e)
         {
-            MouseEventArgs eventing = e as MouseEventArgs;
-            if (eventing.Button == MouseButtons.Right)
+            MouseEventArgs mouseArgs = e as MouseEventArgs;
+            if (mouseArgs.Button == MouseButtons.Right)
             {
                 PointLineSeries pLS = sender as PointLineSeries;
                 // The series must have been registered in the lookup when it was created,
@@ -488,16 +487,16 @@ namespace DataAnalysis {
         private void UpdateNewChargerVec(Dictionary<string, List<string>> newChargers) {
 
             foreach (KeyValuePair<string, List<string>> entry in newChargers) {
-                string chargerName = entry.Key;
-                foreach (string cidPath in entry.Value) {
-                    if (!newChargerUSBImportVec.ContainsKey(chargerName)) {
-                        newChargerUSBImportVec.Add(chargerName, new List<string>());
+                string fleetName = entry.Key;
+                foreach (string serialNum in entry.Value) {
+                    if (!newChargerUSBImportVec.ContainsKey(fleetName)) {
+                        newChargerUSBImportVec.Add(fleetName, new List<string>());
                     }
 
-                    // Paths are deduplicated per charger, so importing the same drive twice does
-                    // not queue the same cycle path twice.
-                    if (!newChargerUSBImportVec[chargerName].Contains(cidPath)) {
-                        newChargerUSBImportVec[chargerName].Add(cidPath);
+                    // Serial numbers are deduplicated per fleet, so importing the same drive twice
+                    // does not list the same charger twice.
+                    if (!newChargerUSBImportVec[fleetName].Contains(serialNum)) {
+                        newChargerUSBImportVec[fleetName].Add(serialNum);
                     }
                 }
             }
@@ -563,11 +562,11 @@ namespace DataAnalysis {
             }
 
             // In either case, we move the legend boxes in front of the graphs in the full render mode, and back as needed
-            ChargerUseCaseGraph.View3D.LegendBox.Visible = (((Control)ChargerUseCaseGraph).Parent == splitContainer3.Panel1);
-            CycleDurationVsCycleGraph.ViewXY.LegendBox.Visible = (((Control)CycleDurationVsCycleGraph).Parent == splitContainer3.Panel1);
-            BattTempMaxVsCycleGraph.ViewXY.LegendBox.Visible = (((Control)BattTempMaxVsCycleGraph).Parent == splitContainer3.Panel1);
-            AHrReturnVsCycleGraph.ViewXY.LegendBox.Visible = (((Control)AHrReturnVsCycleGraph).Parent == splitContainer3.Panel1);
-            PackVoltVsCycleGraph.ViewXY.LegendBox.Visible = (((Control)PackVoltVsCycleGraph).Parent == splitContainer3.Panel1);
+            ChargerUseCaseGraph.View3D.LegendBox.Visible = (ChargerUseCaseGraph.Parent == splitContainer3.Panel1);
+            CycleDurationVsCycleGraph.ViewXY.LegendBox.Visible = (CycleDurationVsCycleGraph.Parent == splitContainer3.Panel1);
+            BattTempMaxVsCycleGraph.ViewXY.LegendBox.Visible = (BattTempMaxVsCycleGraph.Parent == splitContainer3.Panel1);
+            AHrReturnVsCycleGraph.ViewXY.LegendBox.Visible = (AHrReturnVsCycleGraph.Parent == splitContainer3.Panel1);
+            PackVoltVsCycleGraph.ViewXY.LegendBox.Visible = (PackVoltVsCycleGraph.Parent == splitContainer3.Panel1);
 
             ChangeChargerSummaryRowColor();
             splitContainer3.Panel1.ResumeLayout();
