@@ -263,7 +263,7 @@ namespace ChargerDataAnalysis.Tests
             using (DataAnalysisMainForm form = MainWindow.Open("user"))
             {
                 Assert.False(MainWindow.Get<ToolStripButton>(form, "binFileParsingButton").Visible);
-                Assert.False(MainWindow.Get<ToolStripButton>(form, "nvsFileParingButton").Visible);
+                Assert.False(MainWindow.Get<ToolStripButton>(form, "nvsFileParsingButton").Visible);
 
                 // An empty charger table asks for no file.
                 Assert.Empty(Run(() => MainWindow.Call(form, "ExportAllChargeSummary")));

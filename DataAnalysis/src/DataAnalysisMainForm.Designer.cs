@@ -32,7 +32,7 @@ namespace DataAnalysis
             this.importLogDataSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.binFileParsingButton = new System.Windows.Forms.ToolStripButton();
             this.binSeparator = new System.Windows.Forms.ToolStripSeparator();
-            this.nvsFileParingButton = new System.Windows.Forms.ToolStripButton();
+            this.nvsFileParsingButton = new System.Windows.Forms.ToolStripButton();
             this.nvsSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.analyzeChargersButton = new System.Windows.Forms.ToolStripButton();
             this.analyzeSeparator = new System.Windows.Forms.ToolStripSeparator();
@@ -164,7 +164,7 @@ namespace DataAnalysis
             this.importLogDataSeparator,
             this.binFileParsingButton,
             this.binSeparator,
-            this.nvsFileParingButton,
+            this.nvsFileParsingButton,
             this.nvsSeparator,
             this.analyzeChargersButton,
             this.analyzeSeparator,
@@ -254,15 +254,15 @@ namespace DataAnalysis
             this.binSeparator.Name = "binSeparator";
             this.binSeparator.Size = new System.Drawing.Size(6, 26);
             // 
-            // nvsFileParingButton
+            // nvsFileParsingButton
             // 
-            this.nvsFileParingButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.nvsFileParingButton.Font = new System.Drawing.Font("Segoe UI", 10F);
-            this.nvsFileParingButton.Name = "nvsFileParingButton";
-            this.nvsFileParingButton.Size = new System.Drawing.Size(112, 23);
-            this.nvsFileParingButton.Text = "NVS File Parsing";
-            this.nvsFileParingButton.ToolTipText = "Parse NVS File";
-            this.nvsFileParingButton.Click += new System.EventHandler(this.nvsFileParsingToolStripMenuItem_Click);
+            this.nvsFileParsingButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.nvsFileParsingButton.Font = new System.Drawing.Font("Segoe UI", 10F);
+            this.nvsFileParsingButton.Name = "nvsFileParsingButton";
+            this.nvsFileParsingButton.Size = new System.Drawing.Size(112, 23);
+            this.nvsFileParsingButton.Text = "NVS File Parsing";
+            this.nvsFileParsingButton.ToolTipText = "Parse NVS File";
+            this.nvsFileParsingButton.Click += new System.EventHandler(this.nvsFileParsingToolStripMenuItem_Click);
             // 
             // nvsSeparator
             // 
@@ -1085,7 +1085,7 @@ namespace DataAnalysis
         private System.Windows.Forms.ToolStripSeparator importLogDataSeparator;
         private System.Windows.Forms.ToolStripButton binFileParsingButton;
         private System.Windows.Forms.ToolStripSeparator binSeparator;
-        private System.Windows.Forms.ToolStripButton nvsFileParingButton;
+        private System.Windows.Forms.ToolStripButton nvsFileParsingButton;
         private System.Windows.Forms.ToolStripSeparator nvsSeparator;
         private System.Windows.Forms.ToolStripButton analyzeChargersButton;
         private System.Windows.Forms.ToolStripSeparator analyzeSeparator;

@@ -92,7 +92,7 @@ namespace DataAnalysis {
                 binFileParsingButton.Visible = false;
                 binSeparator.Visible = false;
 
-                nvsFileParingButton.Visible = false;
+                nvsFileParsingButton.Visible = false;
                 nvsSeparator.Visible = false;
             }
 

@@ -180,7 +180,7 @@ namespace DataAnalysis
                 this.importCANSeparator.Visible = false;
                 this.binFileParsingButton.Visible = false;
                 this.binSeparator.Visible = false;
-                this.nvsFileParingButton.Visible = false;
+                this.nvsFileParsingButton.Visible = false;
                 this.nvsSeparator.Visible = false;
             }
 
@@ -1360,7 +1360,7 @@ namespace DataAnalysis
         private System.Windows.Forms.ToolStripSeparator firstSeparator;
         private System.Windows.Forms.ToolStripButton binFileParsingButton;
         private System.Windows.Forms.ToolStripSeparator binSeparator;
-        private System.Windows.Forms.ToolStripButton nvsFileParingButton;
+        private System.Windows.Forms.ToolStripButton nvsFileParsingButton;
         private System.Windows.Forms.ToolStripDropDownButton importChargerDropDownButton;
         private System.Windows.Forms.ToolStripMenuItem browseFolderMenuItem;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
@@ -1435,7 +1435,7 @@ namespace DataAnalysis
             this.importCANSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.binFileParsingButton = new System.Windows.Forms.ToolStripButton();
             this.binSeparator = new System.Windows.Forms.ToolStripSeparator();
-            this.nvsFileParingButton = new System.Windows.Forms.ToolStripButton();
+            this.nvsFileParsingButton = new System.Windows.Forms.ToolStripButton();
             this.nvsSeparator = new System.Windows.Forms.ToolStripSeparator();
             this.ExportTableButton = new System.Windows.Forms.ToolStripButton();
             this.exportSeparator = new System.Windows.Forms.ToolStripSeparator();
@@ -1653,7 +1653,7 @@ namespace DataAnalysis
             this.importCANSeparator,
             this.binFileParsingButton,
             this.binSeparator,
-            this.nvsFileParingButton,
+            this.nvsFileParsingButton,
             this.nvsSeparator,
             this.ExportTableButton,
             this.exportSeparator,
@@ -1736,15 +1736,15 @@ namespace DataAnalysis
             this.binSeparator.Name = "binSeparator";
             this.binSeparator.Size = new System.Drawing.Size(6, 26);
             // 
-            // nvsFileParingButton
+            // nvsFileParsingButton
             // 
-            this.nvsFileParingButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.nvsFileParingButton.Font = new System.Drawing.Font("Segoe UI", 10F);
-            this.nvsFileParingButton.Name = "nvsFileParingButton";
-            this.nvsFileParingButton.Size = new System.Drawing.Size(112, 23);
-            this.nvsFileParingButton.Text = "NVS File Parsing";
-            this.nvsFileParingButton.ToolTipText = "Parse NVS File";
-            this.nvsFileParingButton.Click += new System.EventHandler(this.nvsFileParsingToolStripMenuItem_Click);
+            this.nvsFileParsingButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            this.nvsFileParsingButton.Font = new System.Drawing.Font("Segoe UI", 10F);
+            this.nvsFileParsingButton.Name = "nvsFileParsingButton";
+            this.nvsFileParsingButton.Size = new System.Drawing.Size(112, 23);
+            this.nvsFileParsingButton.Text = "NVS File Parsing";
+            this.nvsFileParsingButton.ToolTipText = "Parse NVS File";
+            this.nvsFileParsingButton.Click += new System.EventHandler(this.nvsFileParsingToolStripMenuItem_Click);
             // 
             // nvsSeparator
             // 
